@@ -96,18 +96,18 @@ namespace ElriFen.Office
                     }
                     finally
                     {
-                        // Released in reverse order of creation, each only if it was obtained.
-                        if (recipient != null)
+                        // Released in reverse order of creation, each only if it was obtained as a COM object.
+                        if (recipient != null && Marshal.IsComObject(recipient))
                         {
                             Marshal.ReleaseComObject(recipient);
                             recipient = null;
                         }
-                        if (recipients != null)
+                        if (recipients != null && Marshal.IsComObject(recipients))
                         {
                             Marshal.ReleaseComObject(recipients);
                             recipients = null;
                         }
-                        if (tempMail != null)
+                        if (tempMail != null && Marshal.IsComObject(tempMail))
                         {
                             Marshal.ReleaseComObject(tempMail);
                             tempMail = null;

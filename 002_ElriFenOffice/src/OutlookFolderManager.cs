@@ -77,7 +77,7 @@ namespace ElriFen.Office
             }
 
             //release the outlook object
-            if (folders != null)
+            if (folders != null && Marshal.IsComObject(folders))
             {
                 // Only the Folders collection is released; the returned folder stays live for the
                 // caller.
@@ -135,7 +135,7 @@ namespace ElriFen.Office
                 }
 
                 //release the outlook object
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(folders);
+                if (Marshal.IsComObject(folders)) System.Runtime.InteropServices.Marshal.ReleaseComObject(folders);
                 folders = null;
             }
         }
