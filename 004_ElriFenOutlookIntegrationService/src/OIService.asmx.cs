@@ -360,11 +360,11 @@ namespace ElriFen.OutlookIntegrationService
 
             if (SPContext.Current.Web.CurrentUser == null)
             {
-                ThrowSoapException(OI.OIWebMethod.Test, OI.SoapExceptionErrorType.NotExistingUser);
+                ThrowSoapException(OI.OIWebMethod.Test, OI.SoapExceptionErrorType.UserNotFound);
             }
             else if (!IsFeatureActivated(SPContext.Current.Site))
             {
-                ThrowSoapException(OI.OIWebMethod.Test, OI.SoapExceptionErrorType.FeatureNotActivated);
+                ThrowSoapException(OI.OIWebMethod.Test, OI.SoapExceptionErrorType.FeatureDeactivated);
             }
 
             bool isTestOnly = IsTestOnly(clientInfo);
@@ -711,17 +711,17 @@ namespace ElriFen.OutlookIntegrationService
 
             if (!isValidDestination)
             {
-                ThrowSoapException(OI.OIWebMethod.GetDocumentStates, OI.SoapExceptionErrorType.DestinationIsNotValid);
+                ThrowSoapException(OI.OIWebMethod.GetDocumentStates, OI.SoapExceptionErrorType.InvalidDestination);
             }
             if (!isDestinationAvailable)
             {
-                ThrowSoapException(OI.OIWebMethod.GetDocumentStates, OI.SoapExceptionErrorType.DestinationIsNotAvailable);
+                ThrowSoapException(OI.OIWebMethod.GetDocumentStates, OI.SoapExceptionErrorType.DestinationDeactivated);
             }
 
             if (!hasPermission)
             {
                 //has no permission
-                ThrowSoapException(OI.OIWebMethod.GetDocumentStates, OI.SoapExceptionErrorType.AccessDenied);
+                ThrowSoapException(OI.OIWebMethod.GetDocumentStates, OI.SoapExceptionErrorType.NoPermission);
             }
 
             return OI.DocumentStateCollection.ToXml(stateCollection);
@@ -808,11 +808,11 @@ namespace ElriFen.OutlookIntegrationService
 
             if (!isValidDestination)
             {
-                ThrowSoapException(OI.OIWebMethod.GetDestinationFields, OI.SoapExceptionErrorType.DestinationIsNotValid);
+                ThrowSoapException(OI.OIWebMethod.GetDestinationFields, OI.SoapExceptionErrorType.InvalidDestination);
             }
             if (!isDestinationAvailable)
             {
-                ThrowSoapException(OI.OIWebMethod.GetDestinationFields, OI.SoapExceptionErrorType.DestinationIsNotAvailable);
+                ThrowSoapException(OI.OIWebMethod.GetDestinationFields, OI.SoapExceptionErrorType.DestinationDeactivated);
             }
 
             return OI.OIContentTypeCollection.ToXml(contentTypeCollection);
@@ -1024,27 +1024,27 @@ namespace ElriFen.OutlookIntegrationService
 
             if (!isValidDestination)
             {
-                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.DestinationIsNotValid);
+                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.InvalidDestination);
             }
             if (!isDestinationAvailable)
             {
-                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.DestinationIsNotAvailable);
+                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.DestinationDeactivated);
             }
 
             if (!hasPermission)
             {
                 //has no permission
-                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.AccessDenied);
+                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.NoPermission);
             }
 
             if (!isFileSizeAllowed)
             {
-                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.FileSizeIsNotAllowed);
+                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.FileExceedMaxiumSize);
             }
 
             if (isFileBlocked)
             {
-                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.FileTypeIsBlocked);
+                ThrowSoapException(OI.OIWebMethod.UploadDocument, OI.SoapExceptionErrorType.FileIsBlocked);
             }
 
         }
@@ -1467,7 +1467,7 @@ namespace ElriFen.OutlookIntegrationService
                 }
                 if (!string.IsNullOrEmpty(md.CCFieldInternalName) && fields.ContainsField(md.CCFieldInternalName))
                 {
-                    item[md.CCFieldInternalName] = GetFieldValue(manifest, OI.RecipientTypes.Cc, md.CCFieldInternalName, fields);
+                    item[md.CCFieldInternalName] = GetFieldValue(manifest, OI.RecipientTypes.CC, md.CCFieldInternalName, fields);
                 }
                 if (!string.IsNullOrEmpty(md.SentOnFieldInternalName) && fields.ContainsField(md.SentOnFieldInternalName))
                 {
@@ -1990,7 +1990,7 @@ namespace ElriFen.OutlookIntegrationService
             LicenseUtilityEx lic = ProjectGlobal.GetLicenseUtilityEx(SPContext.Current.Site);
 
             OI.LicenseStatus ls = new OI.LicenseStatus();
-            ls.Category = lic.License.LicenseCategory;
+            ls.Category = ProjectGlobal.ToLicenseCategory(lic.License.LicenseCategory);
             if (lic.TrialLicense)
             {
                 ls.Category = OI.LicenseCategory.Trial;
@@ -2053,12 +2053,12 @@ namespace ElriFen.OutlookIntegrationService
             //No Login error overriden is not working when the user is not login    
             if (SPContext.Current.Web.CurrentUser == null)
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.NotExistingUser);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.UserNotFound);
             }
 
             if (!IsFeatureActivated(site))
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.FeatureNotActivated);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.FeatureDeactivated);
             }
         }
 
@@ -2068,29 +2068,29 @@ namespace ElriFen.OutlookIntegrationService
 
             if (!IsLicenseValid(site))
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.LicenseIsNotValid);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.InvalidLicense);
             }
 
             if (!DoesClientExist(clientCode, site))
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.CurrentClientNotFound);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.ClientNotFound);
             }
 
             if (!IsClientActivated(clientCode, site))
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.ClientNotActivated);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.ClientDeactivated);
             }
 
             //throw SoapExtensions when access denied, so that client can aware of the problem
             //No Login error overriden is not working when the user is not login    
             if (SPContext.Current.Web.CurrentUser == null)
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.NotExistingUser);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.UserNotFound);
             }
 
             if (!IsFeatureActivated(site))
             {
-                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.FeatureNotActivated);
+                ThrowSoapException(webMethodName, OI.SoapExceptionErrorType.FeatureDeactivated);
             }
         }
 

@@ -138,7 +138,7 @@ namespace ElriFen.OutlookIntegrationService
                         if (this.RoleForCCCheckBoxList.Items[i].Selected)
                         {
                             recipientPermission = new RecipientPermission();
-                            recipientPermission.RecipientType = RecipientTypes.Cc;
+                            recipientPermission.RecipientType = RecipientTypes.CC;
                             recipientPermission.RoleID = Convert.ToInt32(this.RoleForCCCheckBoxList.Items[i].Value);
                             setting.RecipientPermissions.Add(recipientPermission);
                         }
@@ -380,7 +380,7 @@ namespace ElriFen.OutlookIntegrationService
                                     if (this.setting != null)
                                     {
                                         toListItem.Selected = this.setting.Contains(RecipientTypes.To, roleDefinition.Id);
-                                        ccListItem.Selected = this.setting.Contains(RecipientTypes.Cc, roleDefinition.Id);
+                                        ccListItem.Selected = this.setting.Contains(RecipientTypes.CC, roleDefinition.Id);
                                     }
                                     
                                     RoleForToCheckBoxList.Items.Add(toListItem);

@@ -1315,7 +1315,7 @@ namespace ElriFen.OutlookIntegrationService
                             default:
                                 if ((int)listType == 1100)
                                 {
-                                    dstList.Type = DestinationListType.OutlookIntegrationLibrary;
+                                    dstList.Type = DestinationListType.IssueTracking;
                                 }
                                 break;
                         }

@@ -106,7 +106,7 @@ namespace ElriFen.OutlookIntegrationService
                 ProductKey = ProductKey,
                 BuyNowUrl = BuyNowUrl,
                 ExternalLicensePageUrl = LicenseManagementPageUrl,
-                ProductName = Resources.FeatureTitle,
+                ProductName = ElriFen.OutlookIntegrationService.Resources.ElriFen_OutlookIntegrationService.FeatureTitle,
                 ProductVersion = ProductVersion,
                 MajorVersionReleaseDate = MajorVersionReleaseDate,
                 SupportedLicenseType = FeatureLicenseType.Client,
@@ -356,7 +356,7 @@ namespace ElriFen.OutlookIntegrationService
             if (license != null)
             {
                 licenseStatus = new LicenseStatus();
-                licenseStatus.Category = license.License.LicenseCategory;
+                licenseStatus.Category = ToLicenseCategory(license.License.LicenseCategory);
                 licenseStatus.Available = license.LicenseValid;
                 licenseStatus.AllowDays = license.TrialAllowDays;
                 licenseStatus.ExpireDate = license.License.InvalidDate;
@@ -403,7 +403,7 @@ namespace ElriFen.OutlookIntegrationService
                             {
                                 licenseStatus.Registered = false;
                                 licenseStatus.ExpireDate = DateTime.Now.AddDays(license.TrialAllowDays);
-                                licenseStatus.Category = license.License.LicenseCategory;
+                                licenseStatus.Category = ToLicenseCategory(license.License.LicenseCategory);
                                 licenseStatus.LicenseValid = license.LicenseValid;
                             }
                         }
@@ -419,7 +419,7 @@ namespace ElriFen.OutlookIntegrationService
                         }
                         else
                         {
-                            client.Licenses.GetCurrent(farmID).Category = license.License.LicenseCategory;
+                            client.Licenses.GetCurrent(farmID).Category = ToLicenseCategory(license.License.LicenseCategory);
                             client.Licenses.GetCurrent(farmID).ExpireDate = license.License.InvalidDate;
                         }
                         client.Licenses.GetCurrent(farmID).LicenseValid = license.LicenseValid;
@@ -441,7 +441,7 @@ namespace ElriFen.OutlookIntegrationService
                         }
                         else
                         {
-                            licenseStatus.Category = license.License.LicenseCategory;
+                            licenseStatus.Category = ToLicenseCategory(license.License.LicenseCategory);
                         }
                     }
                 }
@@ -665,6 +665,26 @@ namespace ElriFen.OutlookIntegrationService
             });
 
             return farmID;
+        }
+
+        /// <summary>
+        /// The licence library's category as the shared model's category.
+        /// </summary>
+        public static LicenseCategory ToLicenseCategory(FeatureLicenseCategory category)
+        {
+            switch (category)
+            {
+                case FeatureLicenseCategory.Regular:
+                    return LicenseCategory.Official;
+                case FeatureLicenseCategory.Trial:
+                    return LicenseCategory.Trial;
+                case FeatureLicenseCategory.PO:
+                    return LicenseCategory.PO;
+                case FeatureLicenseCategory.NFR:
+                    return LicenseCategory.NFR;
+                default:
+                    return LicenseCategory.Invalid;
+            }
         }
 
         public static int GetLicenseAmount()

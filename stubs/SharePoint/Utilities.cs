@@ -1,15 +1,22 @@
 // Stand-in for SharePoint's Microsoft.SharePoint.Utilities namespace: redirects, message pages, encoding helpers
-// and the web property bag. Empty Microsoft.SharePoint.Workflow and .Security namespaces stand in for those too.
+// and the web property bag. Microsoft.SharePoint.Workflow and .Security stand in (empty) for those namespaces too.
 using System;
 using System.Collections.Specialized;
 using System.Web;
 
 namespace Microsoft.SharePoint.Workflow
 {
+    /// <summary>Keeps the namespace in the assembly (an empty namespace is not emitted).</summary>
+    internal static class NamespaceMarker
+    {
+    }
 }
 
 namespace Microsoft.SharePoint.Security
 {
+    internal static class NamespaceMarker
+    {
+    }
 }
 
 namespace Microsoft.SharePoint.Utilities

@@ -228,17 +228,17 @@ namespace ElriFen.OutlookIntegrationService.BL
                     LicenseStatus licenseStatus = client.Licenses.GetCurrent(SPContext.Current.Site.WebApplication.Farm.Id.ToString());
                     if (licenseStatus != null)
                     {
-                        info.ClientStatus = licenseStatus.Registered ? ClientStatus.Registered : ClientStatus.Unregistered;
+                        info.ClientStatus = licenseStatus.Registered ? Model.ClientStatus.Registered : Model.ClientStatus.Unregistered;
                         // An unavailable license overrides the registered flag. Registered plus
                         // not available gives Blocked. A missing status gives Unregistered.
                         if (!licenseStatus.Available)
                         {
-                            info.ClientStatus = ClientStatus.Blocked;
+                            info.ClientStatus = Model.ClientStatus.Blocked;
                         }
                     }
                     else
                     {
-                        info.ClientStatus = ClientStatus.Unregistered;
+                        info.ClientStatus = Model.ClientStatus.Unregistered;
 
                     }
                     if (logic.AddClient(info))
