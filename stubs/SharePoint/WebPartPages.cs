@@ -1,5 +1,7 @@
 // Stand-in for SharePoint's Microsoft.SharePoint.WebPartPages namespace: the web parts and connections of a web
 // part page, kept in memory per page URL of a web (a list's default view page holds its ListViewWebPart).
+// Mono's System.Web has no WebPartTransformer nor connection point collections: there the members using them fail
+// when first called (the product calls them inside a catch-all).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -26,18 +28,15 @@ namespace Microsoft.SharePoint.WebPartPages
 
     public class SPWebPartConnection
     {
-        internal SPWebPartConnection(WebPart provider, WebPart consumer, WebPartTransformer transformer)
+        internal SPWebPartConnection(WebPart provider, WebPart consumer)
         {
             ProviderID = provider.ID;
             ConsumerID = consumer.ID;
-            Transformer = transformer;
         }
 
         public string ProviderID { get; private set; }
 
         public string ConsumerID { get; private set; }
-
-        public WebPartTransformer Transformer { get; private set; }
     }
 
     public class SPWebPartConnectionCollection : IEnumerable<SPWebPartConnection>
@@ -179,7 +178,7 @@ namespace Microsoft.SharePoint.WebPartPages
             {
                 throw new ArgumentNullException(providerConnectionPoint == null ? "providerConnectionPoint" : "consumerConnectionPoint");
             }
-            SPWebPartConnection connection = new SPWebPartConnection(provider, consumer, transformer);
+            SPWebPartConnection connection = new SPWebPartConnection(provider, consumer);
             page.Connections.Add(connection);
             return connection;
         }

@@ -168,7 +168,7 @@ namespace ElriFen.OutlookIntegrationService.BL
                         }
                         else
                         {
-                            errorMessage = string.Format(DataManagementFormRes.ErrorMessage_ClientListExist, ClientListConfig.ListTitle);
+                            errorMessage = string.Format(DataManagementFormRes.ErrorMessage_ClientListExist, ClientListConfig.ListTitle, site.Url);
                             success = false;
                         }
                     }
