@@ -39,6 +39,13 @@ namespace ElriFen.OutlookIntegration.UI
             : base(outlook)
         {
         }
+        /// <summary>
+        /// Finds or creates the add-in's store and its root folder.
+        /// </summary>
+        public override void BuildComponent()
+        {
+            this.BuildRootFolder();
+        }
         public static string StorePath
         {
             get
