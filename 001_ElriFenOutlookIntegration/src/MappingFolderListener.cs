@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Timers;
 using Microsoft.Office.Interop.Outlook;
+using ElriFen.OutlookIntegration.UI;
 
 namespace ElriFen.OutlookIntegration
 {
@@ -116,7 +117,7 @@ namespace ElriFen.OutlookIntegration
                 if (totalCount > 0)
                 {
                     WriteTimeElapsed(string.Format("Processing {0} Mail Item(s)", totalCount));
-                    OfficeIntegration.GetAddIn().ProcessManager.ValidateItems(folderEntryId, submitedFolderItems);
+                    OfficeIntegration.GetAddIn().ProcessManager.UploadSelectedItems(folderEntryId, submitedFolderItems);
                 }
                 else
                 {

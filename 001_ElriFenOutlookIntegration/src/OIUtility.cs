@@ -54,11 +54,11 @@ namespace ElriFen.OutlookIntegration
             mappingSettings = null;
             if (!string.IsNullOrEmpty(folderId))
             {
-                ClientContext.Current.OISettings.b(folderId, out siteSettings, out mappingSettings);
+                ClientContext.Current.OISettings.FindFolderByEntryId(folderId, out siteSettings, out mappingSettings);
             }
             if ((mappingSettings == null) && !string.IsNullOrEmpty(folderPath))
             {
-                ClientContext.Current.OISettings.a(folderPath, out siteSettings, out mappingSettings);
+                ClientContext.Current.OISettings.FindFolderByName(folderPath, out siteSettings, out mappingSettings);
             }
             return (mappingSettings != null);
         }

@@ -98,7 +98,7 @@ internal sealed class OutlookItemHandler : IOutlookItemHandler
         // means no Subject mapping exists.
         foreach (FieldMappingPair pair in mapping.FieldMapping)
         {
-            if (pair.ItemProperty == ItemProperty.Subject)
+            if (pair.ItemProperty == OutlookItemProperty.Subject)
             {
                 values.Add(new FieldValueData
                 {

@@ -141,18 +141,19 @@ namespace ElriFen.OutlookIntegration
                     // unique within one generated menu.
                     string menuId = RibbonXmlGenerator.MENUID + i++;
                     string spFolderName = folderSetting.MappingFolderName;
-                    // The tag joins the GUID and the folder name with RibbonXmlGenerator.TAG
-                    // between them; for Substring(38) to return the bare name, that separator must
-                    // contribute no characters.
-                    string spFolderId = syncCopy + RibbonXmlGenerator.TAG + folderSetting.MappingFolderName;
+                    // The tag joins the GUID and the folder name with nothing between them, so
+                    // Substring(38) returns the bare name.
+                    string spFolderId = syncCopy + folderSetting.MappingFolderName;
                     // A control id not listed here leaves action empty, so that folder gets no
                     // button and the menu may come back with only the open and close tags.
                     switch (control.Id)
                     {
                         case "CopyButton":
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.COPYACTION, spFolderId);
+                            break;
                         case "ContextMenuAttachmentCopy":
                         case "AttachmentCopyButton":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.COPYACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.ATTACHMENTACTION, spFolderId);
                             break;
                         case "ContextMenuMove":
                         case "SyncMoveActiveFolderButtonMail":

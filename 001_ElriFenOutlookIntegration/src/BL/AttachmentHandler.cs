@@ -58,7 +58,7 @@ namespace ElriFen.OutlookIntegration.BL
             {
                 // Only pairs whose ItemProperty is the default value produce a field; every mapped
                 // property is skipped.
-                if (pair.ItemProperty != default(ItemProperty))
+                if (pair.ItemProperty != default(OutlookItemProperty))
                     continue;
 
                 FieldValueData fiel = new FieldValueData();

@@ -37,10 +37,10 @@ namespace ElriFen.OutlookIntegration.BL
             List<FieldValueData> metadataValues = new List<FieldValueData>();
             foreach (FieldMappingPair field in fieldSettings.FieldMapping)
             {
-                // Only a mapping whose ItemProperty is Unknown takes the title; the break after
+                // Only a mapping whose ItemProperty is Subject takes the title; the break after
                 // the first such mapping means at most one field is filled, and an empty result
                 // when none match.
-                if (field.ItemProperty != OutlookItemProperty.Unknown) continue;
+                if (field.ItemProperty != OutlookItemProperty.Subject) continue;
 
                 FieldValueData fieldValueData = new FieldValueData();
                 fieldValueData.SourceValue = this.DisplayName;

@@ -49,7 +49,7 @@ namespace ElriFen.OutlookIntegration.BL
             {
                 _MailItem newMailItem = null;
                 Recipients oRecipients = null;
-                Recipient oRecip = null;
+                Microsoft.Office.Interop.Outlook.Recipient oRecip = null;
                 //Creating a dummy MailItem to get email address
                 try
                 {
@@ -68,17 +68,17 @@ namespace ElriFen.OutlookIntegration.BL
                     // Release order is recipient, then collection, then draft, innermost first, so
                     // each COM reference is dropped before the object that handed it out; the
                     // draft is never saved or shown.
-                    if (oRecip != null)
+                    if (oRecip != null && System.Runtime.InteropServices.Marshal.IsComObject(oRecip))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(oRecip);
                         oRecip = null;
                     }
-                    if (oRecipients != null)
+                    if (oRecipients != null && System.Runtime.InteropServices.Marshal.IsComObject(oRecipients))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(oRecipients);
                         oRecipients = null;
                     }
-                    if (newMailItem != null)
+                    if (newMailItem != null && System.Runtime.InteropServices.Marshal.IsComObject(newMailItem))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(newMailItem);
                         newMailItem = null;
@@ -113,7 +113,7 @@ namespace ElriFen.OutlookIntegration.BL
             {
                 _MailItem newMailItem = null;
                 Recipients oRecipients = null;
-                Recipient oRecip = null;
+                Microsoft.Office.Interop.Outlook.Recipient oRecip = null;
                 //Creating a dummy  to get email address
                 try
                 {
@@ -128,17 +128,17 @@ namespace ElriFen.OutlookIntegration.BL
                 catch { }
                 finally
                 {
-                    if (oRecip != null)
+                    if (oRecip != null && System.Runtime.InteropServices.Marshal.IsComObject(oRecip))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(oRecip);
                         oRecip = null;
                     }
-                    if (oRecipients != null)
+                    if (oRecipients != null && System.Runtime.InteropServices.Marshal.IsComObject(oRecipients))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(oRecipients);
                         oRecipients = null;
                     }
-                    if (newMailItem != null)
+                    if (newMailItem != null && System.Runtime.InteropServices.Marshal.IsComObject(newMailItem))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(newMailItem);
                         newMailItem = null;

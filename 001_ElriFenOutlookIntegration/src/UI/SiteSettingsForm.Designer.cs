@@ -405,7 +405,7 @@ namespace ElriFen.OutlookIntegration.UI
                 this.isLoginValid = loginLogic.IsLoginValidAsync(this.siteSettings);
                 this.lastErrorMessage = loginLogic.LastErrorMsg;
 
-                if (this.isLoginValid && this.siteSettings.Version == SiteVersion.NULL)
+                if (this.isLoginValid && this.siteSettings.Version == SharePointVersion.Unknown)
                 {
                     OIUtility.DetectSharePointVersion(this.siteSettings);
                 }

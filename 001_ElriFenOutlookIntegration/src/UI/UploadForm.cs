@@ -256,10 +256,9 @@ namespace ElriFen.OutlookIntegration.UI
             if (node != null)
             {
                 TreeNodeData tag = node.Tag as TreeNodeData;
-                // Placeholder and NA nodes are not valid targets, so selecting them is refused.
-                // Invalid error nodes are not blocked here, and SetUploadTarget throws if one is
-                // selected.
-                if (tag.NodeType == TreeNodeType.NA || tag.NodeType == TreeNodeType.loading)
+                // Placeholder and invalid (error) nodes are not valid targets, so selecting them is
+                // refused.
+                if (tag.NodeType == TreeNodeType.Invalid || tag.NodeType == TreeNodeType.loading)
                 {
                     e.Cancel = true;
                 }
