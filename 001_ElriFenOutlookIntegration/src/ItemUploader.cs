@@ -189,10 +189,10 @@ internal sealed class ItemUploader : SPUploaderBase
 
             foreach (string attachment in attachments)
             {
-                // An item counts as holding this mail only when an attachment name ends with
-                // ".mail" followed by the subject; an item that matches the subject field but has
+                // An item counts as holding this mail only when an attachment URL ends with "/"
+                // followed by the mail's file name; an item that matches the subject field but has
                 // no such attachment is ignored.
-                if (attachment.EndsWith(".mail" + emailSubject))
+                if (attachment.EndsWith("/" + emailSubject))
                 {
                     return true;
                 }
@@ -224,7 +224,7 @@ internal sealed class ItemUploader : SPUploaderBase
 
                     foreach (string attachment in attachments)
                     {
-                        if (attachment.EndsWith(".mail" + emailSubject))
+                        if (attachment.EndsWith("/" + emailSubject))
                         {
                             ListService.DeleteAttachment(OperationData.TargetListId, itemID, attachment);
                         }

@@ -185,7 +185,7 @@ namespace ElriFen.OutlookIntegration.BL
                     }
                     break;
                 case OutlookItemProperty.From:
-                    String fromMailName = ItemHandlerUtility.GetSenderMailName(outlookItem);
+                    String fromMailName = ItemHandlerUtility.GetSenderEmailAddess(outlookItem);
                     // When no sender address is found only the display name is used; otherwise the
                     // result is "name address", joined by one space.
                     if (String.IsNullOrEmpty(fromMailName))
@@ -224,7 +224,7 @@ namespace ElriFen.OutlookIntegration.BL
                     result = ItemHandlerUtility.GetImportanceString(importance);
                     break;
                 case OutlookItemProperty.Flag:
-                    String flagIconContent = ItemHandlerUtility.GetFlagIconHtml(outlookItem);
+                    String flagIconContent = ItemHandlerUtility.GetFlagRequest(outlookItem);
                     result = flagIconContent;
                     break;
                 case OutlookItemProperty.Category:
@@ -286,7 +286,7 @@ namespace ElriFen.OutlookIntegration.BL
                     // Releasing the shared item and forcing two collections with finalizers in
                     // between lets Outlook drop its hold on the intermediate file, so the
                     // File.Delete below can succeed.
-                    if (mail != null)
+                    if (mail != null && Marshal.IsComObject(mail))
                     {
                         Marshal.ReleaseComObject(mail);
                         mail = null;

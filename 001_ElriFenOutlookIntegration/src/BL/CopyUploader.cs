@@ -83,7 +83,7 @@ namespace ElriFen.OutlookIntegration.BL
                             }
                         }
                     }
-                    else if (overrideResult == OverrideResult.Skip)
+                    else if (overrideResult == OverrideResult.Cancel)
                     {
                         result.Success = false;
                         result.FailedReason = UploadFailedReason.FileExist;
@@ -231,6 +231,20 @@ namespace ElriFen.OutlookIntegration.BL
                     UpdateListItemByName(itemServerRelativeUrl, metadataCollection, result);
                 }
             }
+
+            // A library that requires checkout keeps an uploaded file checked out to the uploader
+            // until it is checked in (as a major version).
+            if (checkoutFlag && result.Success && ParentLogic.BeginSubStep(result, UploadProgressState.CheckInFile, false))
+            {
+                try
+                {
+                    ListService.CheckInFile(encodedItemUrl, string.Empty, "1");
+                }
+                catch (Exception ex)
+                {
+                    HandleError(result, ex);
+                }
+            }
         }
 
         private void UpdateListItemByName(string itemServerRelativeUrl, List<FieldValueData> metadataCollection, UploadResult result)
@@ -302,14 +316,14 @@ namespace ElriFen.OutlookIntegration.BL
                 orderByNode.InnerXml = string.Format("<FieldRef Name='LinkFilename' Ascending='FALSE' />", EscapeXmlChar(fileName));
 
                 XmlNode queryOptionsNode = doc.CreateNode(XmlNodeType.Element, "QueryOptions", string.Empty);
-                queryOptionsNode.InnerXml = @"<ViewAttributes Scope='RecursiveAll' />";
+                queryOptionsNode.InnerXml = string.Format("<Folder>{0}</Folder>", EscapeXmlChar(targetRelativeFolderPath));
 
                 XmlNode queryNode = doc.CreateNode(XmlNodeType.Element, "Query", string.Empty);
-                // The query compares LinkFilename with the folder path passed in, and the value is
-                // XML-escaped before being inserted.
-                queryNode.InnerXml = string.Format("<Where><Eq><FieldRef Name='LinkFilename' /><Value Type='Text'>{0}</Value></Eq></Where>", EscapeXmlChar(targetRelativeFolderPath));
+                // The query compares the file name with the one passed in, within the target folder
+                // only, and the value is XML-escaped before being inserted.
+                queryNode.InnerXml = string.Format("<Where><Eq><FieldRef Name='FileLeafRef' /><Value Type='Text'>{0}</Value></Eq></Where>", EscapeXmlChar(fileName));
 
-                XmlNode items = listClient.GetListItems(OperationData.TargetListId, string.Empty, orderByNode, queryOptionsNode, "", queryNode, string.Empty);
+                XmlNode items = listClient.GetListItems(OperationData.TargetListId, string.Empty, queryNode, null, "", queryOptionsNode, string.Empty);
                 int rowCount = GetResultCount(items);
                 // Any ItemCount above zero counts as existing; a failed query returns false with
                 // the failure recorded in result.
@@ -343,12 +357,12 @@ namespace ElriFen.OutlookIntegration.BL
                 orderByNode.InnerXml = string.Format(@"<FieldRef Name='LinkFilename' Ascending='FALSE' />", EscapeXmlChar(fileName));
 
                 XmlNode queryOptionsNode = doc.CreateNode(XmlNodeType.Element, "QueryOptions", string.Empty);
-                queryOptionsNode.InnerXml = @"<ViewAttributes Scope='RecursiveAll' />";
+                queryOptionsNode.InnerXml = string.Format("<Folder>{0}</Folder>", EscapeXmlChar(targetRelativeFolderPath));
 
                 XmlNode queryNode = doc.CreateNode(XmlNodeType.Element, "Query", string.Empty);
-                queryNode.InnerXml = string.Format("<Where><Eq><FieldRef Name='LinkFilename' /><Value Type='Text'>{0}</Value></Eq></Where>", EscapeXmlChar(targetRelativeFolderPath));
+                queryNode.InnerXml = string.Format("<Where><Eq><FieldRef Name='FileLeafRef' /><Value Type='Text'>{0}</Value></Eq></Where>", EscapeXmlChar(fileName));
 
-                XmlNode items = listClient.GetListItems(OperationData.TargetListId, string.Empty, orderByNode, queryOptionsNode, "", queryNode, string.Empty);
+                XmlNode items = listClient.GetListItems(OperationData.TargetListId, string.Empty, queryNode, null, "", queryOptionsNode, string.Empty);
                 List<string> fileIds = ParseItemIds(items);
 
                 if (fileIds.Count > 0)
@@ -375,7 +389,7 @@ namespace ElriFen.OutlookIntegration.BL
         private int GetResultCount(XmlNode xml)
         {
             int rowCount = 0;
-            XmlNode root = FindChilldNode(xml, "rs:root");
+            XmlNode root = FindChilldNode(xml, "rs:data");
             if (root != null)
             {
                 // A missing or non-numeric ItemCount leaves rowCount at 0, so the item is treated
@@ -439,9 +453,9 @@ namespace ElriFen.OutlookIntegration.BL
                 string r = DAVHelper.UploadFile(encodedItemUrl, localFile, OperationData.Credentials);
 
 
-                // Only a "Created" response counts as success; any other response or exception
+                // Only a "success" response counts as success; any other response or exception
                 // leaves result unchanged, so the earlier failure stays recorded.
-                if (r == "Created")
+                if (r == "success")
                 {
                     result.FailedReason = UploadFailedReason.Success;
                     result.ErrorMessage = string.Empty;

@@ -32,9 +32,8 @@ namespace ElriFen.OutlookIntegration.BL
             get
             {
                 var subject = currentItem.Subject;
-                // Only a null subject is replaced here; an empty subject is returned as is,
-                // whereas GetItemProperty also replaces an empty one.
-                if (subject == null)
+                // A null or empty subject is replaced here, as GetItemProperty also does.
+                if (string.IsNullOrEmpty(subject))
                     subject = UploadLogic.NoSubject;
 
                 return subject;
@@ -189,7 +188,7 @@ namespace ElriFen.OutlookIntegration.BL
                 }
                 finally
                 {
-                    if (sharedMailItem != null)
+                    if (sharedMailItem != null && System.Runtime.InteropServices.Marshal.IsComObject(sharedMailItem))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(sharedMailItem);
                         sharedMailItem = null;

@@ -114,9 +114,9 @@ namespace ElriFen.OutlookIntegration.BL
             List<string> fileIds = new List<string>();
             XmlNode resultRoot = resultNode;
             XmlNode resultData = null;
-            // Only the first child named "data" is examined; rows under any other data node are
+            // Only the first child named "rs:data" is examined; rows under any other data node are
             // ignored.
-            resultData = FindChilldNode(resultRoot, "data");
+            resultData = FindChilldNode(resultRoot, "rs:data");
 
             if (resultData != null)
             {
@@ -419,8 +419,9 @@ namespace ElriFen.OutlookIntegration.BL
                     {
                         result.ErrorMessage = errorMessage;
                     }
-                    // "-1" is ignored here, like an empty code, and leaves the result unchanged.
-                    if (!string.IsNullOrEmpty(errorCode) && errorCode != "-1")
+                    // "-1" and the success code "0x00000000" are ignored here, like an empty code,
+                    // and leave the result unchanged.
+                    if (!string.IsNullOrEmpty(errorCode) && errorCode != "-1" && errorCode != "0x00000000")
                     {
                         if (errorCode == "0x80070005")
                         {
@@ -559,7 +560,7 @@ namespace ElriFen.OutlookIntegration.BL
             {
                 foreach (FieldValueData fv in fieldValues)
                 {
-                    if (fv.ValueType == FieldValueType.String && fieldValueLengthDic.ContainsKey(fv.FieldInternalName))
+                    if (fv.ValueType == FieldValueType.Text && fieldValueLengthDic.ContainsKey(fv.FieldInternalName))
                     {
                         int strLimitation = fieldValueLengthDic[fv.FieldInternalName];
                         // A null SourceValue on a limited string field throws here.

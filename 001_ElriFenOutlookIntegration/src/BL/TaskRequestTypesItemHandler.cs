@@ -107,7 +107,7 @@ namespace ElriFen.OutlookIntegration.BL
                 {
                     // The COM object is released and the collector run twice so Outlook lets go of
                     // the temp file before it is deleted.
-                    if (taskRequestItem != null)
+                    if (taskRequestItem != null && Marshal.IsComObject(taskRequestItem))
                     {
                         Marshal.ReleaseComObject(taskRequestItem);
                         taskRequestItem = null;
