@@ -46,6 +46,32 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
+        public void SavingTheSettingsFormsMappingsCreatesTheNewMappingsFolderAndDeletesTheRemovedOnes()
+        {
+            Settings.Save(Settings.DroppingSite, "Reports");
+            Application outlook = new Application();
+            ThisAddIn addIn = new ThisAddIn();
+            addIn.Application = outlook;
+            addIn.RequestRibbonExtensibility();
+            addIn.OnStartup();
+            MAPIFolder root = outlook.Session.Stores.Cast<Store>().Single(s => s.FilePath == OIFolderManager.StorePath).GetRootFolder();
+            string reportsId = root.Folders["Reports"].EntryID;
+
+            // The settings form edits its own copy, then validates the mapping folders before saving it.
+            OutlookIntegrationSettings edited = new ConfigurationLogic().LoadSettings();
+            edited.RemoveMappingFolder(edited.AllMappingFolders[0]);
+            MappingFolderSettings contracts = new MappingFolderSettings();
+            contracts.MappingFolderName = "Contracts";
+            contracts.ListType = SupportedListType.DocumentLibrary;
+            edited.SiteConnections[0].MappingFolders.Add(contracts);
+
+            Assert.True(addIn.UIComponentManager.FolderComponent.ValidateMappingFolders(edited));
+            Assert.Equal(root.Folders["Contracts"].EntryID, contracts.MapiFolderEntryID);
+            Assert.DoesNotContain(root.Folders.Cast<MAPIFolder>(), f => f.EntryID == reportsId);
+            addIn.OnShutdown();
+        }
+
+        [Fact]
         public void Outlook2007GetsCommandBarMenusWithOneCopyAndOneMoveButtonPerMappingInsteadOfARibbon()
         {
             Settings.Save(Settings.DroppingSite, "Reports");
