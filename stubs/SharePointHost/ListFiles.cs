@@ -1,0 +1,104 @@
+// Stand-in for SharePoint 2010's plain HTTP access to webs and list files (what a WebDAV client uses): GET of a web,
+// a folder or a file, PUT of a file into a list folder.
+using System;
+using System.IO;
+using System.Text;
+using System.Web;
+using Microsoft.SharePoint;
+
+namespace SharePointHost
+{
+    internal static class ListFiles
+    {
+        public static void Serve(HttpContext context, SPWeb web, string path)
+        {
+            HttpRequest request = context.Request;
+            HttpResponse response = context.Response;
+            int slash = path.TrimEnd('/').LastIndexOf('/');
+            SPFolder parent = web.GetFolder(slash <= 0 ? "/" : path.Substring(0, slash));
+            string name = path.TrimEnd('/').Substring(slash + 1);
+            if (request.HttpMethod == "PUT")
+            {
+                if (!parent.Exists)
+                {
+                    response.StatusCode = 409;
+                    return;
+                }
+                if (!web.GetList(parent.ServerRelativeUrl).DoesUserHavePermissions(SPBasePermissions.AddListItems))
+                {
+                    HostModule.Refuse(context, 401);
+                    return;
+                }
+                bool exists = FindFile(parent, name) != null;
+                if (exists && string.Equals(request.Headers["Overwrite"], "F", StringComparison.OrdinalIgnoreCase))
+                {
+                    response.StatusCode = 412;
+                    return;
+                }
+                byte[] content = new byte[request.InputStream.Length];
+                request.InputStream.Read(content, 0, content.Length);
+                parent.Files.Add(name, content, true);
+                response.StatusCode = exists ? 200 : 201;
+                return;
+            }
+            if (request.HttpMethod != "GET" && request.HttpMethod != "HEAD")
+            {
+                response.StatusCode = 405;
+                return;
+            }
+            string webPath = web.ServerRelativeUrl.TrimEnd('/');
+            SPFolder folder = web.GetFolder(path);
+            SPFile file = parent.Exists ? FindFile(parent, name) : null;
+            if (string.Equals(path.TrimEnd('/'), webPath, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(path, webPath + "/default.aspx", StringComparison.OrdinalIgnoreCase))
+            {
+                WritePage(response, web.Title, web.Lists, null);
+            }
+            else if (folder.Exists)
+            {
+                WritePage(response, folder.Name, folder.SubFolders, folder.Files);
+            }
+            else if (file != null)
+            {
+                response.ContentType = "application/octet-stream";
+                response.BinaryWrite(file.OpenBinary());
+            }
+            else
+            {
+                response.StatusCode = 404;
+            }
+        }
+
+        private static SPFile FindFile(SPFolder folder, string name)
+        {
+            foreach (SPFile file in folder.Files)
+            {
+                if (string.Equals(file.Name, name, StringComparison.OrdinalIgnoreCase))
+                {
+                    return file;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A plain page naming the web's lists or the folder's subfolders and files.</summary>
+        private static void WritePage(HttpResponse response, string title, System.Collections.IEnumerable entries, SPFileCollection files)
+        {
+            StringBuilder page = new StringBuilder("<html><head><title>" + HttpUtility.HtmlEncode(title) + "</title></head><body><ul>");
+            foreach (object entry in entries)
+            {
+                string name = entry is SPList ? ((SPList)entry).Title : ((SPFolder)entry).Name;
+                page.Append("<li>" + HttpUtility.HtmlEncode(name) + "</li>");
+            }
+            if (files != null)
+            {
+                foreach (SPFile file in files)
+                {
+                    page.Append("<li>" + HttpUtility.HtmlEncode(file.Name) + "</li>");
+                }
+            }
+            response.ContentType = "text/html";
+            response.Write(page.Append("</ul></body></html>").ToString());
+        }
+    }
+}

@@ -1,0 +1,137 @@
+// Stand-in for what SharePoint 2010's SOAP services (Microsoft.SharePoint.SoapServer) share: the web of the request,
+// lists named by GUID or title, answers built in the service's namespace and faults in SharePoint's shape.
+using System;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml;
+using Microsoft.SharePoint;
+
+namespace Microsoft.SharePoint.SoapServer
+{
+    public abstract class SoapService : WebService
+    {
+        public const string SoapNamespace = "http://schemas.microsoft.com/sharepoint/soap/";
+        public const string ListNotFoundCode = "0x82000006";
+        public const string AccessDeniedCode = "0x80070005";
+        public const string NameInUseCode = "0x81020067";
+
+        private readonly XmlDocument document = new XmlDocument();
+
+        /// <summary>The web the service was called under.</summary>
+        protected SPWeb Web
+        {
+            get { return SPContext.Current.Web; }
+        }
+
+        /// <summary>The namespace of the service's answers.</summary>
+        protected virtual string Namespace
+        {
+            get { return SoapNamespace; }
+        }
+
+        /// <summary>A list of the web by GUID (with or without braces) or title; a fault when there is none.</summary>
+        protected SPList FindList(string listName)
+        {
+            foreach (SPList list in Web.Lists)
+            {
+                Guid id;
+                if ((TryParseGuid(listName, out id) && list.ID == id) || string.Equals(list.Title, listName, StringComparison.OrdinalIgnoreCase))
+                {
+                    return list;
+                }
+            }
+            throw Fault("List does not exist.\n\nThe page you selected contains a list that does not exist.  It may have been deleted by another user.", ListNotFoundCode);
+        }
+
+        protected static bool TryParseGuid(string text, out Guid id)
+        {
+            id = Guid.Empty;
+            try
+            {
+                id = new Guid(text.Trim());
+                return true;
+            }
+            catch (FormatException)
+            {
+                return false;
+            }
+            catch (ArgumentNullException)
+            {
+                return false;
+            }
+        }
+
+        /// <summary>Faults with SharePoint's access-denied code unless the user has the permissions on the list.</summary>
+        protected void Demand(SPList list, SPBasePermissions permissions)
+        {
+            if (!list.DoesUserHavePermissions(permissions))
+            {
+                throw Fault("Access denied. You do not have permission to perform this action or access this resource.", AccessDeniedCode);
+            }
+        }
+
+        /// <summary>An element of the service's namespace with the attributes given as name, value pairs (null values left out).</summary>
+        protected XmlElement Element(string name, params object[] attributes)
+        {
+            XmlElement element = document.CreateElement(name, Namespace);
+            for (int index = 0; index + 1 < attributes.Length; index += 2)
+            {
+                if (attributes[index + 1] != null)
+                {
+                    element.SetAttribute((string)attributes[index], Convert.ToString(attributes[index + 1]));
+                }
+            }
+            return element;
+        }
+
+        /// <summary>An element of the service's namespace holding text.</summary>
+        protected XmlElement TextElement(string name, string text)
+        {
+            XmlElement element = Element(name);
+            element.InnerText = text;
+            return element;
+        }
+
+        protected static string Bool(bool value)
+        {
+            return value ? "True" : "False";
+        }
+
+        /// <summary>The fault SharePoint's services answer with: errorstring and errorcode in the detail.</summary>
+        protected SoapException Fault(string errorString, string errorCode)
+        {
+            XmlNode detail = document.CreateElement(SoapException.DetailElementName.Name, SoapException.DetailElementName.Namespace);
+            XmlElement text = document.CreateElement("errorstring", SoapNamespace);
+            text.InnerText = errorString;
+            detail.AppendChild(text);
+            if (errorCode != null)
+            {
+                XmlElement code = document.CreateElement("errorcode", SoapNamespace);
+                code.InnerText = errorCode;
+                detail.AppendChild(code);
+            }
+            return new SoapException("Exception of type 'Microsoft.SharePoint.SoapServer.SoapServerException' was thrown.",
+                SoapException.ServerFaultCode, Context.Request.Url.AbsoluteUri, detail);
+        }
+
+        /// <summary>The element a request's XmlNode parameter holds (its wrapper element, named as the parameter, is skipped), or null.</summary>
+        protected static XmlElement Content(XmlNode parameter, string parameterName)
+        {
+            if (parameter == null)
+            {
+                return null;
+            }
+            if (parameter.LocalName == parameterName)
+            {
+                foreach (XmlNode child in parameter.ChildNodes)
+                {
+                    if (child is XmlElement)
+                    {
+                        return (XmlElement)child;
+                    }
+                }
+            }
+            return parameter as XmlElement;
+        }
+    }
+}
