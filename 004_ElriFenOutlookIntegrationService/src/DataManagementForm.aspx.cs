@@ -208,7 +208,7 @@ namespace ElriFen.OutlookIntegrationService
             // empty SiteId.
             if (!Page.IsPostBack && Request.QueryString[NoListKey] != null && Request.QueryString[SiteIdParameter] == "")
             {
-                LabelErrorMessage.Text = DataManagementFormRes.NoListNotification;
+                LabelErrorMessage.Text = string.Format(DataManagementFormRes.NoListNotification, ClientListConfig.ListTitle);
             }
         }
 

@@ -925,6 +925,8 @@ namespace ElriFen.OutlookIntegrationService
 
                                 tr.Cells.Add(enableTC);
 
+                                tr.Cells.Add(permissionManagementTC);
+
                                 #endregion
 
                                 switch ((SPListTemplateType)list.BaseTemplate)

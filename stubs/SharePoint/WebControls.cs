@@ -20,8 +20,13 @@ namespace Microsoft.SharePoint.WebControls
     {
     }
 
+    /// <summary>A required-field validator with SharePoint's message for an empty field.</summary>
     public class InputFormRequiredFieldValidator : RequiredFieldValidator
     {
+        public InputFormRequiredFieldValidator()
+        {
+            ErrorMessage = "You must specify a value for this required field.";
+        }
     }
 
     /// <summary>A drop-down of the farm's site collections; CurrentId is the chosen site's id ("" for none).</summary>
