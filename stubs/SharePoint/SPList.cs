@@ -427,6 +427,8 @@ namespace Microsoft.SharePoint
         public SPFile File;
         public SPFolder Folder;
         public SPFileLevel Level = SPFileLevel.Published;
+        public SPUser CheckedOutBy;
+        public readonly Guid UniqueId = Guid.NewGuid();
         public SPModerationInformation Moderation;
     }
 
@@ -453,6 +455,14 @@ namespace Microsoft.SharePoint
                 throw new SPException("A file with the name " + leafName + " already exists.");
             }
             files[leafName] = data;
+        }
+
+        public void Delete(string leafName)
+        {
+            if (!files.Remove(leafName))
+            {
+                throw new SPException("The attachment " + leafName + " does not exist.");
+            }
         }
 
         public IEnumerator<string> GetEnumerator()
@@ -522,6 +532,17 @@ namespace Microsoft.SharePoint
         public SPFolder Folder
         {
             get { return row.Folder; }
+        }
+
+        public Guid UniqueId
+        {
+            get { return row.Folder != null ? row.Folder.UniqueId : row.UniqueId; }
+        }
+
+        /// <summary>The URL relative to the web: the file's, the folder's, or "{folder}/{ID}_.000" for an item.</summary>
+        public string Url
+        {
+            get { return row.File != null ? row.File.Url : row.Folder != null ? row.Folder.Url : row.Parent.Url + "/" + row.Id + "_.000"; }
         }
 
         public SPAttachmentCollection Attachments
@@ -1105,10 +1126,20 @@ namespace Microsoft.SharePoint
             get { return new SPListItem(folder.List, row); }
         }
 
-        /// <summary>Null: the stand-in has no check-out.</summary>
+        /// <summary>The user who checked the file out, else null.</summary>
         public SPUser CheckedOutBy
         {
-            get { return null; }
+            get { return row.CheckedOutBy; }
+        }
+
+        public void CheckOut()
+        {
+            if (row.CheckedOutBy != null)
+            {
+                throw new SPException("The file \"" + ServerRelativeUrl + "\" is checked out for editing by " + row.CheckedOutBy.Name + ".");
+            }
+            row.CheckedOutBy = folder.List.ParentWeb.CurrentUser;
+            row.Level = SPFileLevel.Checkout;
         }
 
         internal byte[] Content { get; set; }
@@ -1120,6 +1151,7 @@ namespace Microsoft.SharePoint
 
         public void CheckIn(string comment, SPCheckinType checkinType)
         {
+            row.CheckedOutBy = null;
             row.Level = checkinType == SPCheckinType.MinorCheckIn ? SPFileLevel.Draft : SPFileLevel.Published;
         }
 

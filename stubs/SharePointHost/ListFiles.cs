@@ -1,5 +1,5 @@
 // Stand-in for SharePoint 2010's plain HTTP access to webs and list files (what a WebDAV client uses): GET of a web,
-// a folder or a file, PUT of a file into a list folder.
+// a folder or a file, PUT of a file into a list folder; a site-definition page put is stored as its customized copy.
 using System;
 using System.IO;
 using System.Text;
@@ -17,6 +17,14 @@ namespace SharePointHost
             int slash = path.TrimEnd('/').LastIndexOf('/');
             SPFolder parent = web.GetFolder(slash <= 0 ? "/" : path.Substring(0, slash));
             string name = path.TrimEnd('/').Substring(slash + 1);
+            byte[] customized;
+            if (request.HttpMethod == "PUT" && WebState.IsSiteDefinitionPage(web, path))
+            {
+                // Saving a page of the site definition customizes it for this web.
+                WebState.Of(web).Customized[path] = ReadBody(request);
+                response.StatusCode = 200;
+                return;
+            }
             if (request.HttpMethod == "PUT")
             {
                 if (!parent.Exists)
@@ -35,9 +43,7 @@ namespace SharePointHost
                     response.StatusCode = 412;
                     return;
                 }
-                byte[] content = new byte[request.InputStream.Length];
-                request.InputStream.Read(content, 0, content.Length);
-                parent.Files.Add(name, content, true);
+                parent.Files.Add(name, ReadBody(request), true);
                 response.StatusCode = exists ? 200 : 201;
                 return;
             }
@@ -49,7 +55,11 @@ namespace SharePointHost
             string webPath = web.ServerRelativeUrl.TrimEnd('/');
             SPFolder folder = web.GetFolder(path);
             SPFile file = parent.Exists ? FindFile(parent, name) : null;
-            if (string.Equals(path.TrimEnd('/'), webPath, StringComparison.OrdinalIgnoreCase)
+            if (WebState.Of(web).Customized.TryGetValue(path, out customized))
+            {
+                response.BinaryWrite(customized);
+            }
+            else if (string.Equals(path.TrimEnd('/'), webPath, StringComparison.OrdinalIgnoreCase)
                 || string.Equals(path, webPath + "/default.aspx", StringComparison.OrdinalIgnoreCase))
             {
                 WritePage(response, web.Title, web.Lists, null);
@@ -67,6 +77,17 @@ namespace SharePointHost
             {
                 response.StatusCode = 404;
             }
+        }
+
+        private static byte[] ReadBody(HttpRequest request)
+        {
+            byte[] content = new byte[request.InputStream.Length];
+            int read = 0;
+            while (read < content.Length)
+            {
+                read += request.InputStream.Read(content, read, content.Length - read);
+            }
+            return content;
         }
 
         private static SPFile FindFile(SPFolder folder, string name)

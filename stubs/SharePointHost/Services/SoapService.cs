@@ -1,6 +1,7 @@
 // Stand-in for what SharePoint 2010's SOAP services (Microsoft.SharePoint.SoapServer) share: the web of the request,
 // lists named by GUID or title, answers built in the service's namespace and faults in SharePoint's shape.
 using System;
+using System.Globalization;
 using System.Web.Services;
 using System.Web.Services.Protocols;
 using System.Xml;
@@ -16,6 +17,11 @@ namespace Microsoft.SharePoint.SoapServer
         public const string NameInUseCode = "0x81020067";
 
         private readonly XmlDocument document = new XmlDocument();
+
+        protected XmlDocument Document
+        {
+            get { return document; }
+        }
 
         /// <summary>The web the service was called under.</summary>
         protected SPWeb Web
@@ -92,6 +98,48 @@ namespace Microsoft.SharePoint.SoapServer
             return element;
         }
 
+        /// <summary>Stores a value given as text: dates, numbers and content types in their types, the rest as text.</summary>
+        protected static void SetValue(SPList list, SPListItem item, string name, string text)
+        {
+            if (name == "ContentType")
+            {
+                foreach (SPContentType contentType in list.ContentTypes)
+                {
+                    if (contentType.Name == text)
+                    {
+                        item["ContentTypeId"] = contentType.Id;
+                    }
+                }
+                return;
+            }
+            SPField field = list.Fields.GetField(name);
+            if (field.Type == SPFieldType.ContentTypeId)
+            {
+                item[name] = new SPContentTypeId(text);
+            }
+            else if (field.Type == SPFieldType.DateTime && text.Length > 0)
+            {
+                item[name] = DateTime.Parse(text, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal);
+            }
+            else if ((field.Type == SPFieldType.Number || field.Type == SPFieldType.Integer) && text.Length > 0)
+            {
+                item[name] = double.Parse(text, CultureInfo.InvariantCulture);
+            }
+            else
+            {
+                item[name] = text;
+            }
+        }
+
+        /// <summary>A field as list and web schemas give it.</summary>
+        protected XmlElement FieldElement(SPField field)
+        {
+            SPFieldText text = field as SPFieldText;
+            return Element("Field", "Type", field.TypeAsString, "Name", field.InternalName, "StaticName", field.InternalName,
+                "DisplayName", field.Title, "MaxLength", text == null ? null : (object)text.MaxLength,
+                "Required", field.Required ? "TRUE" : null, "Hidden", field.Hidden ? "TRUE" : null, "ReadOnly", field.ReadOnlyField ? "TRUE" : null);
+        }
+
         protected static string Bool(bool value)
         {
             return value ? "True" : "False";
@@ -112,6 +160,68 @@ namespace Microsoft.SharePoint.SoapServer
             }
             return new SoapException("Exception of type 'Microsoft.SharePoint.SoapServer.SoapServerException' was thrown.",
                 SoapException.ServerFaultCode, Context.Request.Url.AbsoluteUri, detail);
+        }
+
+        /// <summary>The web of the site collection that holds the absolute or server-relative URL (the deepest one).</summary>
+        protected SPWeb WebOf(string url)
+        {
+            string path = ServerRelative(url);
+            SPWeb found = SPContext.Current.Site.RootWeb;
+            foreach (SPWeb web in SPContext.Current.Site.AllWebs)
+            {
+                string webPath = web.ServerRelativeUrl.TrimEnd('/');
+                if ((string.Equals(path, webPath, StringComparison.OrdinalIgnoreCase) || path.StartsWith(webPath + "/", StringComparison.OrdinalIgnoreCase))
+                    && webPath.Length > found.ServerRelativeUrl.TrimEnd('/').Length)
+                {
+                    found = web;
+                }
+            }
+            return found;
+        }
+
+        /// <summary>The decoded server-relative path of an absolute or server-relative URL, without a trailing "/".</summary>
+        protected static string ServerRelative(string url)
+        {
+            if (url.StartsWith("http:", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https:", StringComparison.OrdinalIgnoreCase))
+            {
+                url = new Uri(url).AbsolutePath;
+            }
+            return "/" + Uri.UnescapeDataString(url).Trim('/');
+        }
+
+        /// <summary>The file at an absolute or server-relative URL in the site collection, else null.</summary>
+        protected SPFile FindFile(string url)
+        {
+            string path = ServerRelative(url);
+            int slash = path.LastIndexOf('/');
+            SPFolder folder = WebOf(path).GetFolder(slash == 0 ? "/" : path.Substring(0, slash));
+            if (folder.Exists)
+            {
+                foreach (SPFile file in folder.Files)
+                {
+                    if (string.Equals(file.Name, path.Substring(slash + 1), StringComparison.OrdinalIgnoreCase))
+                    {
+                        return file;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The first child element with the local name, else null.</summary>
+        protected static XmlElement Child(XmlNode parent, string localName)
+        {
+            if (parent != null)
+            {
+                foreach (XmlNode child in parent.ChildNodes)
+                {
+                    if (child is XmlElement && child.LocalName == localName)
+                    {
+                        return (XmlElement)child;
+                    }
+                }
+            }
+            return null;
         }
 
         /// <summary>The element a request's XmlNode parameter holds (its wrapper element, named as the parameter, is skipped), or null.</summary>
