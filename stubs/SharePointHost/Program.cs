@@ -16,31 +16,36 @@ namespace SharePointHost
         {
             string url = "http://127.0.0.1:8080/";
             string adminUrl = "http://127.0.0.1:8081/";
-            for (int index = 0; index + 1 < args.Length; index += 2)
+            for (int index = 0; index < args.Length; index += 2)
             {
-                if (args[index] == "--url")
+                if (index + 1 < args.Length && args[index] == "--url")
                 {
                     url = args[index + 1];
                 }
-                else if (args[index] == "--admin-url")
+                else if (index + 1 < args.Length && args[index] == "--admin-url")
                 {
                     adminUrl = args[index + 1];
                 }
                 else
                 {
-                    break;
+                    Console.Error.WriteLine("Usage: SharePointHost.exe [--url http://127.0.0.1:8080/] [--admin-url http://127.0.0.1:8081/]");
+                    return 2;
                 }
-            }
-            if (args.Length % 2 != 0)
-            {
-                Console.Error.WriteLine("Usage: SharePointHost.exe [--url http://127.0.0.1:8080/] [--admin-url http://127.0.0.1:8081/]");
-                return 2;
             }
             string webRoot = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ".."));
             HostServer server = (HostServer)ApplicationHost.CreateApplicationHost(typeof(HostServer), "/", webRoot);
             server.Start(url, adminUrl, Path.GetFullPath(Path.Combine(webRoot, "..")));
             Console.WriteLine("SharePoint stand-in serving " + url + " (central administration " + adminUrl + ")");
-            server.Serve();
+            try
+            {
+                server.Serve();
+            }
+            catch (AppDomainUnloadedException)
+            {
+                // ASP.NET unloads the application when its bin or web.config changes (a rebuild).
+                Console.Error.WriteLine("The web root changed; start the host again.");
+                return 1;
+            }
             return 0;
         }
     }
