@@ -159,10 +159,12 @@ namespace Microsoft.SharePoint.WebControls
 
         protected override void Render(HtmlTextWriter writer)
         {
+            writer.RenderBeginTag(HtmlTextWriterTag.Div);
             writer.RenderBeginTag(HtmlTextWriterTag.Label);
             writer.WriteEncodedText(LabelText ?? string.Empty);
             writer.RenderEndTag();
             base.Render(writer);
+            writer.RenderEndTag();
         }
     }
 }
