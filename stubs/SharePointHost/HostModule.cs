@@ -46,14 +46,22 @@ namespace SharePointHost
                 path = path.Replace("//", "/");
             }
             SPContext current = SPContext.GetContext(context);
-            if (path.StartsWith("/_admin/", StringComparison.OrdinalIgnoreCase))
-            {
-                context.RewritePath(PhysicalCase(context, path), false);
-                return;
-            }
             if (current == null)
             {
                 Refuse(context, 404);
+                return;
+            }
+            if (path.StartsWith("/_admin/", StringComparison.OrdinalIgnoreCase))
+            {
+                // Central administration's pages exist on its web application only.
+                if (current.Site.WebApplication.IsAdministrationWebApplication)
+                {
+                    context.RewritePath(PhysicalCase(path), false);
+                }
+                else
+                {
+                    Refuse(context, 404);
+                }
                 return;
             }
             string webPath = current.Web.ServerRelativeUrl.TrimEnd('/');
@@ -72,7 +80,7 @@ namespace SharePointHost
                     }
                     else
                     {
-                        context.RewritePath(PhysicalCase(context, path.Substring(index)), false);
+                        context.RewritePath(PhysicalCase(path.Substring(index)), false);
                     }
                     return;
                 }
@@ -136,7 +144,7 @@ namespace SharePointHost
         }
 
         /// <summary>The virtual path with each segment spelt as the file or folder of the web root is (paths match in any case).</summary>
-        private static string PhysicalCase(HttpContext context, string virtualPath)
+        private static string PhysicalCase(string virtualPath)
         {
             string physical = HttpRuntime.AppDomainAppPath;
             StringBuilder result = new StringBuilder();

@@ -21,6 +21,9 @@ namespace SharePointHost
 
         private HttpListener listener;
 
+        /// <summary>Set when ASP.NET shuts the application down (a rebuild changed its bin or web.config).</summary>
+        private readonly ManualResetEvent stopped = new ManualResetEvent(false);
+
         public override object InitializeLifetimeService()
         {
             return null;
@@ -45,19 +48,28 @@ namespace SharePointHost
             listener.Prefixes.Add(url.TrimEnd('/') + "/");
             listener.Prefixes.Add(adminUrl.TrimEnd('/') + "/");
             listener.Start();
+            AppDomain.CurrentDomain.DomainUnload += delegate { Stop(); };
         }
 
-        /// <summary>Serves requests until the process ends.</summary>
+        /// <summary>Serves requests until ASP.NET shuts the application down.</summary>
         public void Serve()
         {
-            while (true)
+            while (!stopped.WaitOne(0))
             {
-                HttpListenerContext context = listener.GetContext();
+                HttpListenerContext context;
+                try
+                {
+                    context = listener.GetContext();
+                }
+                catch (Exception) when (stopped.WaitOne(0))
+                {
+                    return;
+                }
                 ListenerWorkerRequest request = new ListenerWorkerRequest(context);
                 try
                 {
                     HttpRuntime.ProcessRequest(request);
-                    request.Ended.WaitOne();
+                    WaitHandle.WaitAny(new WaitHandle[] { request.Ended, stopped });
                 }
                 catch (Exception ex)
                 {
@@ -65,6 +77,13 @@ namespace SharePointHost
                     context.Response.Abort();
                 }
             }
+        }
+
+        /// <summary>Stops listening so that Serve returns; ASP.NET unloads the application when a rebuild changes its bin or web.config.</summary>
+        private void Stop()
+        {
+            stopped.Set();
+            listener.Close();
         }
 
         /// <summary>Installs the feature of a feature folder as its feature.xml declares it; returns its id.</summary>

@@ -42,11 +42,10 @@ namespace SharePointHost
             }
             catch (AppDomainUnloadedException)
             {
-                // ASP.NET unloads the application when its bin or web.config changes (a rebuild).
-                Console.Error.WriteLine("The web root changed; start the host again.");
-                return 1;
             }
-            return 0;
+            // ASP.NET shuts the application down when its bin or web.config changes (a rebuild).
+            Console.Error.WriteLine("The web root changed; start the host again.");
+            return 1;
         }
     }
 }
