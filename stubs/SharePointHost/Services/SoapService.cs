@@ -146,7 +146,7 @@ namespace Microsoft.SharePoint.SoapServer
         }
 
         /// <summary>The fault SharePoint's services answer with: errorstring and errorcode in the detail.</summary>
-        protected SoapException Fault(string errorString, string errorCode)
+        protected SoapServerException Fault(string errorString, string errorCode)
         {
             XmlNode detail = document.CreateElement(SoapException.DetailElementName.Name, SoapException.DetailElementName.Namespace);
             XmlElement text = document.CreateElement("errorstring", SoapNamespace);
@@ -158,8 +158,7 @@ namespace Microsoft.SharePoint.SoapServer
                 code.InnerText = errorCode;
                 detail.AppendChild(code);
             }
-            return new SoapException("Exception of type 'Microsoft.SharePoint.SoapServer.SoapServerException' was thrown.",
-                SoapException.ServerFaultCode, Context.Request.Url.AbsoluteUri, detail);
+            return new SoapServerException(detail, Context.Request.Url.AbsoluteUri);
         }
 
         /// <summary>The web of the site collection that holds the absolute or server-relative URL (the deepest one).</summary>
@@ -242,6 +241,20 @@ namespace Microsoft.SharePoint.SoapServer
                 }
             }
             return parameter as XmlElement;
+        }
+    }
+
+    /// <summary>SharePoint's fault: its type name as the fault string (Mono writes the exception's text), the error in the detail.</summary>
+    public class SoapServerException : SoapException
+    {
+        public SoapServerException(XmlNode detail, string actor)
+            : base("Exception of type 'Microsoft.SharePoint.SoapServer.SoapServerException' was thrown.", ServerFaultCode, actor, detail)
+        {
+        }
+
+        public override string ToString()
+        {
+            return Message;
         }
     }
 }

@@ -273,7 +273,7 @@ namespace Microsoft.SharePoint.SoapServer
                             fieldRefs.RemoveChild(existing);
                         }
                     }
-                    catch (System.Web.Services.Protocols.SoapException)
+                    catch (SoapServerException)
                     {
                         errorCode = "0x81020014";
                     }
