@@ -90,7 +90,7 @@ namespace SharePointHost
             return content;
         }
 
-        private static SPFile FindFile(SPFolder folder, string name)
+        internal static SPFile FindFile(SPFolder folder, string name)
         {
             foreach (SPFile file in folder.Files)
             {

@@ -165,7 +165,7 @@ namespace Microsoft.SharePoint.SoapServer
             {
                 throw Fault("Attachments are disabled for this list.", null);
             }
-            SPListItem item = FindItem(list, listItemID);
+            SPListItem item = DemandItem(list, listItemID);
             try
             {
                 item.Attachments.Add(fileName, attachment);
@@ -182,7 +182,7 @@ namespace Microsoft.SharePoint.SoapServer
         {
             SPList list = FindList(listName);
             Demand(list, SPBasePermissions.ViewListItems);
-            SPListItem item = FindItem(list, listItemID);
+            SPListItem item = DemandItem(list, listItemID);
             XmlElement attachments = Element("Attachments");
             foreach (string name in item.Attachments)
             {
@@ -196,7 +196,7 @@ namespace Microsoft.SharePoint.SoapServer
         {
             SPList list = FindList(listName);
             Demand(list, SPBasePermissions.EditListItems);
-            SPListItem item = FindItem(list, listItemID);
+            SPListItem item = DemandItem(list, listItemID);
             try
             {
                 item.Attachments.Delete(Uri.UnescapeDataString(url.Substring(url.LastIndexOf('/') + 1)));
@@ -305,13 +305,21 @@ namespace Microsoft.SharePoint.SoapServer
                     item = folder == list.RootFolder ? list.Items.Add() : list.Items.Add(folder.ServerRelativeUrl, SPFileSystemObjectType.File);
                     break;
                 case "Update":
-                    DemandItems(list, SPBasePermissions.EditListItems);
-                    item = FindListItem(list, values);
-                    break;
                 case "Delete":
-                    DemandItems(list, SPBasePermissions.DeleteListItems);
-                    list.Items.DeleteItemById(FindListItem(list, values).ID);
-                    return null;
+                    DemandItems(list, command == "Update" ? SPBasePermissions.EditListItems : SPBasePermissions.DeleteListItems);
+                    string id;
+                    values.TryGetValue("ID", out id);
+                    item = FindItem(list, id);
+                    if (item == null)
+                    {
+                        throw new ArgumentException("Item does not exist. It may have been deleted by another user.", "ID");
+                    }
+                    if (command == "Delete")
+                    {
+                        (item.Folder != null ? list.Folders : list.Items).DeleteItemById(item.ID);
+                        return null;
+                    }
+                    break;
                 default:
                     throw new NotSupportedException("The command " + command + " is not supported.");
             }
@@ -334,44 +342,22 @@ namespace Microsoft.SharePoint.SoapServer
             }
         }
 
-        private static SPListItem FindListItem(SPList list, Dictionary<string, string> values)
+        /// <summary>The item or folder with the id given as text, else null.</summary>
+        private static SPListItem FindItem(SPList list, string id)
         {
-            int id;
-            string text;
-            if (values.TryGetValue("ID", out text) && int.TryParse(text, out id))
-            {
-                foreach (SPListItem item in list.Folders)
-                {
-                    if (item.ID == id)
-                    {
-                        return item;
-                    }
-                }
-                foreach (SPListItem item in list.Items)
-                {
-                    if (item.ID == id)
-                    {
-                        return item;
-                    }
-                }
-            }
-            throw new ArgumentException("Item does not exist. It may have been deleted by another user.", "ID");
+            List<SPListItem> items = new List<SPListItem>(list.Folders);
+            items.AddRange(list.Items);
+            return items.Find(delegate(SPListItem item) { return item.ID.ToString(CultureInfo.InvariantCulture) == id; });
         }
 
-        private SPListItem FindItem(SPList list, string listItemID)
+        private SPListItem DemandItem(SPList list, string listItemID)
         {
-            int id;
-            if (int.TryParse(listItemID, out id))
+            SPListItem item = FindItem(list, listItemID);
+            if (item == null)
             {
-                foreach (SPListItem item in list.Items)
-                {
-                    if (item.ID == id)
-                    {
-                        return item;
-                    }
-                }
+                throw Fault("Item does not exist. It may have been deleted by another user.", "0x81020016");
             }
-            throw Fault("Item does not exist. It may have been deleted by another user.", "0x81020016");
+            return item;
         }
 
         private SPFile DemandFile(string pageUrl)

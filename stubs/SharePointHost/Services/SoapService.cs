@@ -194,17 +194,7 @@ namespace Microsoft.SharePoint.SoapServer
             string path = ServerRelative(url);
             int slash = path.LastIndexOf('/');
             SPFolder folder = WebOf(path).GetFolder(slash == 0 ? "/" : path.Substring(0, slash));
-            if (folder.Exists)
-            {
-                foreach (SPFile file in folder.Files)
-                {
-                    if (string.Equals(file.Name, path.Substring(slash + 1), StringComparison.OrdinalIgnoreCase))
-                    {
-                        return file;
-                    }
-                }
-            }
-            return null;
+            return folder.Exists ? SharePointHost.ListFiles.FindFile(folder, path.Substring(slash + 1)) : null;
         }
 
         /// <summary>The first child element with the local name, else null.</summary>
