@@ -16,7 +16,7 @@ namespace ElriFen.OutlookIntegration.BL
 
         private static readonly string oldFolderSettingsFileName = Path.Combine(ConfigurationLogic.SettingsFilePath, "FolderSettings.xml");
 
-        private static readonly string XML_ROOT = "SydaRel";
+        private static readonly string XML_ROOT = "OutlookIntegrationSettings";
 
         private static readonly string POLL_NODE_VALUE = "OutlookPoller";
 
@@ -98,12 +98,12 @@ namespace ElriFen.OutlookIntegration.BL
                         if (node.SelectSingleNode("username") != null)
                         {
                             if (string.IsNullOrEmpty(node.SelectSingleNode("domain").InnerText))
-                                xmlSite.SetAttribute("Account", node.SelectSingleNode("username").InnerText);
+                                xmlSite.SetAttribute("Username", node.SelectSingleNode("username").InnerText);
                             else
-                                xmlSite.SetAttribute("Account", node.SelectSingleNode("domain").InnerText + "\\" + node.SelectSingleNode("username").InnerText);
+                                xmlSite.SetAttribute("Username", node.SelectSingleNode("domain").InnerText + "\\" + node.SelectSingleNode("username").InnerText);
                         }
                         else
-                            xmlSite.SetAttribute("Account", string.Empty);
+                            xmlSite.SetAttribute("Username", string.Empty);
 
                         if (node.SelectSingleNode("password") != null)
                             xmlSite.SetAttribute("Password", node.SelectSingleNode("password").InnerText);
@@ -121,10 +121,10 @@ namespace ElriFen.OutlookIntegration.BL
                         xmlSiteUrl.InnerText = oldSiteUrl.InnerText;
                         xmlSite.AppendChild(xmlSiteUrl);
 
-                        XmlElement xmlUseRemember = doc.CreateElement("UseCredential");
+                        XmlElement xmlUseRemember = doc.CreateElement("SpecifyAccount");
                         // The flag is inverted: Windows authentication on means stored credentials
                         // are not used.
-                        xmlUseRemember.InnerText = string.Equals(node.SelectSingleNode("useWindowsAuth").InnerText, "true", StringComparison.OrdinalIgnoreCase) ? "False" : "true";
+                        xmlUseRemember.InnerText = string.Equals(node.SelectSingleNode("useWindowsAuth").InnerText, "true", StringComparison.OrdinalIgnoreCase) ? "false" : "true";
                         xmlSite.AppendChild(xmlUseRemember);
                     }
                 }
@@ -166,21 +166,21 @@ namespace ElriFen.OutlookIntegration.BL
                         {
                             xmlListMapping = doc.CreateElement("MappingFolderSettings");
                             AppendNodeValue(xmlListMapping, "WebLevel", string.Empty);
-                            AppendNodeValue(xmlListMapping, "ConfigurationPath", siteSettingNode.SelectSingleNode("ListName").InnerText);
+                            AppendNodeValue(xmlListMapping, "MappingFolderName", siteSettingNode.SelectSingleNode("ListName").InnerText);
                             AppendNodeValue(xmlListMapping, "WebUrl", siteSettingNode.SelectSingleNode("ServerUrl").InnerText);
                             AppendNodeValue(xmlListMapping, "ListId", siteSettingNode.SelectSingleNode("ListId").InnerText);
-                            AppendNodeValue(xmlListMapping, "ListTitle", siteSettingNode.SelectSingleNode("ListTitle").InnerText);
+                            AppendNodeValue(xmlListMapping, "ListName", siteSettingNode.SelectSingleNode("ListTitle").InnerText);
                             // The old WebID is stored without braces; the new format wraps it in
                             // them.
                             AppendNodeValue(xmlListMapping, "WebId", "{" + siteSettingNode.SelectSingleNode("WebID").InnerText + "}");
-                            AppendNodeValue(xmlListMapping, "ListType", "AnyListType");
+                            AppendNodeValue(xmlListMapping, "ListType", "NotSupportedList");
                             AppendNodeValue(xmlListMapping, "ListSubtype", siteSettingNode.SelectSingleNode("ListSubtype").InnerText);
                             // The leading slash is dropped to keep the value relative, while
                             // FolderFullUrl below joins ServerUrl and the untrimmed
                             // server-relative URL.
                             AppendNodeValue(xmlListMapping, "ListRelativeUrl", siteSettingNode.SelectSingleNode("ListServerRelativeUrl").InnerText.TrimStart('/'));
 
-                            AppendNodeValue(xmlListMapping, "FolderFullUrl", siteSettingNode.SelectSingleNode("ServerUrl").InnerText + siteSettingNode.SelectSingleNode("ListServerRelativeUrl").InnerText);
+                            AppendNodeValue(xmlListMapping, "FolderUrl", siteSettingNode.SelectSingleNode("ServerUrl").InnerText + siteSettingNode.SelectSingleNode("ListServerRelativeUrl").InnerText);
                             AppendNodeValue(xmlListMapping, "IsSubFolderEnabled", string.Equals(siteSettingNode.SelectSingleNode("HierarchySupport").InnerText, "true", StringComparison.OrdinalIgnoreCase) ? "true" : "False");
                             AppendNodeValue(xmlListMapping, "ConflictResolutionType", GetConflictResolutionType(siteSettingNode.SelectSingleNode("ConflictType").InnerText));
                             AppendNodeValue(xmlListMapping, "MindateToFetchString", siteSettingNode.SelectSingleNode("MindateToFetchString").InnerText);
@@ -205,18 +205,16 @@ namespace ElriFen.OutlookIntegration.BL
                                         emailMetadataMapping.SetAttribute("IsContentType", fieldMappingNode.Attributes["IsContentType"].Value.ToString());
                                         emailMetadataMapping.SetAttribute("IsEnabled", "true");
 
-                                        XmlElement emFieldMappings = doc.CreateElement("FieldMappings");
+                                        XmlElement emFieldMappings = doc.CreateElement("FieldMapping");
 
                                         emailMetadataMapping.AppendChild(emFieldMappings);
 
                                         XmlNode secondChild = fieldMappingNode.LastChild;
+                                        // The model's item properties have no received date, body,
+                                        // attachment URL or Bcc, so only these four are carried over.
                                         SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "SendOn_EmailMessageProperties_DateSent", "DateSent");
-                                        SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "ReceiveOn_EmailMessageProperties_DateReceived", "DateReceived");
                                         SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "Cc_SmtpMailProperties_Cc", "Cc");
                                         SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "Title_EmailMessageProperties_Subject", "Title");
-                                        SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "Body_EmailMessageProperties_EntireBody", "Body");
-                                        SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "AttachmentUrl_All_AttachCount", "AttachmentUrl");
-                                        SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "Bcc_SmtpMailProperties_Bcc", "Bcc");
                                         SetValuesForEmailMetaData(doc, emFieldMappings, secondChild, "From_EmailMessageProperties_Sender", "From");
                                         break;
                                     }
@@ -244,14 +242,14 @@ namespace ElriFen.OutlookIntegration.BL
             XmlNode dateSent = oldfieldMappingNode.SelectSingleNode(newPropertyXPath);
             if (dateSent != null && !string.IsNullOrEmpty(dateSent.InnerText))
             {
-                XmlElement emFieldMapping = doc.CreateElement("FieldMapping");
+                XmlElement emFieldMapping = doc.CreateElement("FieldMappingPair");
                 emFieldMappings.AppendChild(emFieldMapping);
 
-                XmlNode property = doc.CreateNode(XmlNodeType.Element, "OutlookMetadataField", string.Empty);
+                XmlNode property = doc.CreateNode(XmlNodeType.Element, "ItemProperty", string.Empty);
                 property.InnerText = ConvertPropertyToNewValue(newPropertyXPath);
                 emFieldMapping.AppendChild(property);
 
-                XmlNode mapping = doc.CreateNode(XmlNodeType.Element, "SharePointFieldName", string.Empty);
+                XmlNode mapping = doc.CreateNode(XmlNodeType.Element, "InternalName", string.Empty);
                 mapping.InnerText = dateSent.InnerText;
                 emFieldMapping.AppendChild(mapping);
 
@@ -270,13 +268,13 @@ namespace ElriFen.OutlookIntegration.BL
             switch (oldValue)
             {
                 case "SendOn_EmailMessageProperties_DateSent":
-                    return "DateSent";
+                    return "SentOn";
                 case "ReceiveOn_EmailMessageProperties_DateReceived":
                     return "DateReceived";
                 case "Cc_SmtpMailProperties_Cc":
-                    return "Cc";
+                    return "CC";
                 case "Title_EmailMessageProperties_Subject":
-                    return "Title";
+                    return "Subject";
                 case "Body_EmailMessageProperties_EntireBody":
                     return "Body";
                 case "AttachmentUrl_All_AttachCount":

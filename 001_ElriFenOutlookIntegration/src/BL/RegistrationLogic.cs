@@ -186,7 +186,15 @@ namespace ElriFen.OutlookIntegration.BL
             string farmId = string.Empty;
             ICredentials credential = OIUtility.CreateCredentials(connection);
             OIServiceWrapper oIServiceWrapper = new OIServiceWrapper(credential, connection.SiteUrl);
-            farmId = oIServiceWrapper.GetFarmId();
+            // A server that cannot be asked gives no farm id: the licence checks then go on without one
+            // (ClientLicenseManager) instead of ending their thread.
+            try
+            {
+                farmId = oIServiceWrapper.GetFarmId();
+            }
+            catch (Exception)
+            {
+            }
             return farmId;
         }
 
