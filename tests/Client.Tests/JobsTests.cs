@@ -27,7 +27,7 @@ namespace ElriFen.OutlookIntegration.Tests
                     {
                         timer.Stop();
                         Dictionary<string, string> texts = new Dictionary<string, string>();
-                        foreach (Control control in Texts(form))
+                        foreach (Control control in Descendants(form))
                         {
                             texts[control.Name] = control.Text;
                         }
@@ -41,9 +41,9 @@ namespace ElriFen.OutlookIntegration.Tests
             return shown;
         }
 
-        private static IEnumerable<Control> Texts(Control parent)
+        private static IEnumerable<Control> Descendants(Control parent)
         {
-            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Texts(c)));
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
 
         private static ThisAddIn Start(string version)
