@@ -81,10 +81,15 @@ namespace ElriFen.OutlookIntegration
                     else
                     {
                         flagCheck = true;
-                        ValidationTimer();
-                        // If ValidationTimer throws, this line is skipped and every later tick
-                        // reports busy.
-                        flagCheck = false;
+                        try
+                        {
+                            ValidationTimer();
+                        }
+                        finally
+                        {
+                            // Cleared also when ValidationTimer throws, so later ticks still run.
+                            flagCheck = false;
+                        }
                     }
                 }
             }

@@ -457,6 +457,13 @@ namespace Microsoft.SharePoint
             files[leafName] = data;
         }
 
+        /// <summary>The attachment's content, which SharePoint serves as a file of the item's attachment folder.</summary>
+        public byte[] OpenBinary(string leafName)
+        {
+            byte[] data;
+            return files.TryGetValue(leafName, out data) ? data : null;
+        }
+
         public void Delete(string leafName)
         {
             if (!files.Remove(leafName))

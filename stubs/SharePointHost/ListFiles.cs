@@ -1,5 +1,6 @@
 // Stand-in for SharePoint 2010's plain HTTP access to webs and list files (what a WebDAV client uses): GET of a web,
-// a folder or a file, PUT of a file into a list folder; a site-definition page put is stored as its customized copy.
+// a folder, a file or a list item's attachment, PUT of a file into a list folder; a site-definition page put is stored
+// as its customized copy.
 using System;
 using System.IO;
 using System.Text;
@@ -17,7 +18,7 @@ namespace SharePointHost
             int slash = path.TrimEnd('/').LastIndexOf('/');
             SPFolder parent = web.GetFolder(slash <= 0 ? "/" : path.Substring(0, slash));
             string name = path.TrimEnd('/').Substring(slash + 1);
-            byte[] customized;
+            byte[] customized, attachment;
             if (request.HttpMethod == "PUT" && WebState.IsSiteDefinitionPage(web, path))
             {
                 // Saving a page of the site definition customizes it for this web.
@@ -73,10 +74,37 @@ namespace SharePointHost
                 response.ContentType = "application/octet-stream";
                 response.BinaryWrite(file.OpenBinary());
             }
+            else if ((attachment = Attachment(web, path)) != null)
+            {
+                response.ContentType = "application/octet-stream";
+                response.BinaryWrite(attachment);
+            }
             else
             {
                 response.StatusCode = 404;
             }
+        }
+
+        /// <summary>The content of a list item's attachment, {list folder}/Attachments/{item id}/{file name}; else null.</summary>
+        private static byte[] Attachment(SPWeb web, string path)
+        {
+            foreach (SPList list in web.Lists)
+            {
+                string prefix = list.RootFolder.ServerRelativeUrl.TrimEnd('/') + "/Attachments/";
+                string[] parts = path.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) ? path.Substring(prefix.Length).Split('/') : new string[0];
+                int id;
+                if (parts.Length == 2 && int.TryParse(parts[0], out id))
+                {
+                    foreach (SPListItem item in list.Items)
+                    {
+                        if (item.ID == id)
+                        {
+                            return item.Attachments.OpenBinary(parts[1]);
+                        }
+                    }
+                }
+            }
+            return null;
         }
 
         private static byte[] ReadBody(HttpRequest request)

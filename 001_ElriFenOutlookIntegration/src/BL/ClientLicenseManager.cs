@@ -126,12 +126,17 @@ namespace ElriFen.OutlookIntegration.BL
         {
             if (ClientContext.Current.OISettings != null)
             {
-                // Clearing first forces every connection to be checked again instead of reusing
-                // cached results.
-                Clear();
-                foreach (SiteSettings connection in ClientContext.Current.OISettings.SiteConnections)
+                // One check at a time: the start-up check's thread and the uploads' checks share
+                // the status tables.
+                lock (syncLock)
                 {
-                    CheckLicenseForConnection(connection);
+                    // Clearing first forces every connection to be checked again instead of reusing
+                    // cached results.
+                    Clear();
+                    foreach (SiteSettings connection in ClientContext.Current.OISettings.SiteConnections)
+                    {
+                        CheckLicenseForConnection(connection);
+                    }
                 }
             }
         }
@@ -202,11 +207,14 @@ namespace ElriFen.OutlookIntegration.BL
                 return ClientStatus.Error;
             }
 
-            // After this call a farm with a valid id has a cached status unless it was skipped as
-            // already cached.
-            CheckLicenseForConnection(connection);
+            lock (syncLock)
+            {
+                // After this call a farm with a valid id has a cached status unless it was skipped as
+                // already cached.
+                CheckLicenseForConnection(connection);
 
-            return GetClientStatus(connection.FarmId);
+                return GetClientStatus(connection.FarmId);
+            }
         }
 
         /// <summary>

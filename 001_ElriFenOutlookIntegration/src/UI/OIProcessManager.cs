@@ -74,16 +74,21 @@ namespace ElriFen.OutlookIntegration.UI
                         // dialogs shown by DoProcessUpload are then owned by this thread.
                         uploadThread = new Thread(()=>
                         {
-                            // The items are copied into a list on the worker thread, so a lazy
-                            // enumerable is not read until the thread runs.
-                            var outlookItems = GetOutlookItem(itemsToUpload); 
+                            try
+                            {
+                                // The items are copied into a list on the worker thread, so a lazy
+                                // enumerable is not read until the thread runs.
+                                var outlookItems = GetOutlookItem(itemsToUpload); 
 
-                            DoProcessUpload(mappingFolderName, folderEntryID, outlookItems, removeSourceItem);
-
-                            listener.StartListen();
-                            // Cleared last, after listening restarts. If DoProcessUpload throws,
-                            // this line is never reached and later uploads are refused.
-                            isProcessing = false;
+                                DoProcessUpload(mappingFolderName, folderEntryID, outlookItems, removeSourceItem);
+                            }
+                            finally
+                            {
+                                listener.StartListen();
+                                // Cleared last, after listening restarts, also when DoProcessUpload
+                                // throws.
+                                isProcessing = false;
+                            }
                         });
                         uploadThread.Start();
                     }
@@ -113,23 +118,29 @@ namespace ElriFen.OutlookIntegration.UI
                     if (!isProcessing)
                     {
                         isProcessing = true;
+                        try
+                        {
+                            //stop listner
+                            listener.PauseListen();
 
-                        //stop listner
-                        listener.PauseListen();
+                            IList itemsToUpload = GetOutlookItem(items);
+                            // Passing false, not null, means the RemoveSourceAfterUploading value from
+                            // BuildUploadData is always overridden to false here.
+                            // Only the items that reached SharePoint are removed; after a cancelled
+                            // upload, a failed licence check, a missing mapping or a failed upload the
+                            // others stay in the mapping folder.
+                            DeleteItemReference(DoProcessUpload(null, folderEntryID, itemsToUpload,false));
+                        }
+                        finally
+                        {
+                            // The dialogs leave their window context on this timer thread, where a later
+                            // call waiting on a web request would wait for that window for ever.
+                            SynchronizationContext.SetSynchronizationContext(null);
+                            //start listen
+                            listener.StartListen();
 
-                        IList itemsToUpload = GetOutlookItem(items);
-                        // Passing false, not null, means the RemoveSourceAfterUploading value from
-                        // BuildUploadData is always overridden to false here.
-                        DoProcessUpload(null, folderEntryID, itemsToUpload,false);
-
-                        // Runs even when the upload was cancelled, failed the licence check or
-                        // found no mapping settings, because DoProcessUpload returns no result.
-                        DeleteItemReference(itemsToUpload);
-                        
-                        //start listen
-                        listener.StartListen();
-                         
-                        isProcessing = false;
+                            isProcessing = false;
+                        }
                     }
                 }
             }
@@ -160,9 +171,11 @@ namespace ElriFen.OutlookIntegration.UI
         /// <summary>
         /// do the process of uploading using dataconverter and uploadService
         /// </summary>
-        static void DoProcessUpload(string mappingFolderName, string folderEntryID, IList itemsToUpload, bool? removeSourceItem)
+        /// <returns>The items uploaded, over every run.</returns>
+        static IList DoProcessUpload(string mappingFolderName, string folderEntryID, IList itemsToUpload, bool? removeSourceItem)
         {
             UploadLogic uploader = new UploadLogic();
+            List<object> uploadedItems = new List<object>();
 
             if (itemsToUpload != null && itemsToUpload.Count != 0)
             {
@@ -173,7 +186,7 @@ namespace ElriFen.OutlookIntegration.UI
                 if (!OIUtility.TryGetMappingSettings(mappingFolderName, folderEntryID, out siteSetting, out mappingFolder))
                 {
                     MessageBox.Show(LabelResources.LabelText076(), LabelResources.LabelText096(), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                    return;
+                    return uploadedItems;
                 }
 
                 // Only Registered and Trial connections may upload; every other status is reported
@@ -190,7 +203,7 @@ namespace ElriFen.OutlookIntegration.UI
                             if (DialogResult.OK != confirmForm.ShowDialog())
                             {
                                 //the user cancel the upload in the UploadForm.
-                                return ;
+                                return uploadedItems;
                             }
                         }
                         else
@@ -212,6 +225,7 @@ namespace ElriFen.OutlookIntegration.UI
                             //Check the output items to ensure tell the user automatically if a item fall into fail or partial success easily.
                             UploadProgressForm checkForm = new UploadProgressForm(uploader);
                             checkForm.ShowDialog();
+                            uploader.UploadResults.ForEach(r => { if (r.Success) uploadedItems.Add(r.ItemToUpload); });
 
                             if (uploader.HasUploadError)
                             {
@@ -231,6 +245,7 @@ namespace ElriFen.OutlookIntegration.UI
             {
                 MessageBox.Show(LabelResources.LabelText073(), LabelResources.LabelText074(), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
             }
+            return uploadedItems;
         }
 
         /// <summary>

@@ -56,7 +56,7 @@ namespace ElriFen.OutlookIntegration.UI
             resources.ApplyResources(this.btnChangeName, "btnChangeName");
             this.btnChangeName.Name = "btnChangeName";
             this.btnChangeName.UseVisualStyleBackColor = true;
-            this.btnChangeName.Click += new System.EventHandler(this.btnOverride_Click);
+            this.btnChangeName.Click += new System.EventHandler(this.btnChangeName_Click);
             // 
             // lbContent
             // 
@@ -70,14 +70,14 @@ namespace ElriFen.OutlookIntegration.UI
             resources.ApplyResources(this.btnCancel, "btnCancel");
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.UseVisualStyleBackColor = true;
-            this.btnCancel.Click += new System.EventHandler(this.btnChangeName_Click);
+            this.btnCancel.Click += new System.EventHandler(this.btnCancel_Click);
             // 
             // btnOverride
             // 
             resources.ApplyResources(this.btnOverride, "btnOverride");
             this.btnOverride.Name = "btnOverride";
             this.btnOverride.UseVisualStyleBackColor = true;
-            this.btnOverride.Click += new System.EventHandler(this.btnCancel_Click);
+            this.btnOverride.Click += new System.EventHandler(this.btnOverride_Click);
             // 
             // ckApplyToAll
             // 
