@@ -1,6 +1,6 @@
 // Stand-in for SharePoint 2010's plain HTTP access to webs and list files (what a WebDAV client uses): GET of a web,
-// a folder, a file or a list item's attachment, PUT of a file into a list folder; a site-definition page put is stored
-// as its customized copy.
+// a folder, a file, a list's default view or a list item's attachment, PUT of a file into a list folder; a
+// site-definition page put is stored as its customized copy.
 using System;
 using System.IO;
 using System.Text;
@@ -19,6 +19,7 @@ namespace SharePointHost
             SPFolder parent = web.GetFolder(slash <= 0 ? "/" : path.Substring(0, slash));
             string name = path.TrimEnd('/').Substring(slash + 1);
             byte[] customized, attachment;
+            SPList viewed;
             if (request.HttpMethod == "PUT" && WebState.IsSiteDefinitionPage(web, path))
             {
                 // Saving a page of the site definition customizes it for this web.
@@ -79,10 +80,53 @@ namespace SharePointHost
                 response.ContentType = "application/octet-stream";
                 response.BinaryWrite(attachment);
             }
+            else if ((viewed = ViewedList(web, path)) != null)
+            {
+                WriteView(response, viewed);
+            }
             else
             {
                 response.StatusCode = 404;
             }
+        }
+
+        /// <summary>The list whose default view page is at path; else null.</summary>
+        private static SPList ViewedList(SPWeb web, string path)
+        {
+            foreach (SPList list in web.Lists)
+            {
+                if (string.Equals(list.DefaultViewUrl, path, StringComparison.OrdinalIgnoreCase))
+                {
+                    return list;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>A plain table of the list's items: the title and the default view's fields.</summary>
+        private static void WriteView(HttpResponse response, SPList list)
+        {
+            System.Collections.Generic.List<SPField> fields = new System.Collections.Generic.List<SPField>();
+            fields.Add(list.Fields.GetFieldByInternalName("Title"));
+            foreach (string name in list.DefaultView.ViewFields)
+            {
+                fields.Add(list.Fields.GetFieldByInternalName(name));
+            }
+            StringBuilder page = new StringBuilder("<html><head><title>" + HttpUtility.HtmlEncode(list.Title) + "</title></head><body><table><tr>");
+            foreach (SPField field in fields)
+            {
+                page.Append("<th>" + HttpUtility.HtmlEncode(field.Title) + "</th>");
+            }
+            foreach (SPListItem item in list.Items)
+            {
+                page.Append("</tr><tr>");
+                foreach (SPField field in fields)
+                {
+                    page.Append("<td>" + HttpUtility.HtmlEncode(Convert.ToString(item[field.InternalName])) + "</td>");
+                }
+            }
+            response.ContentType = "text/html";
+            response.Write(page.Append("</tr></table></body></html>").ToString());
         }
 
         /// <summary>The content of a list item's attachment, {list folder}/Attachments/{item id}/{file name}; else null.</summary>
