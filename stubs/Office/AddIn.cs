@@ -9,12 +9,9 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.VisualStudio.Tools.Applications.Runtime
 {
-    /// <summary>What the host calls on a loaded add-in, in this order.</summary>
+    /// <summary>Implemented by the add-in base; keeps the namespace that the add-in imports.</summary>
     public interface IStartup
     {
-        IRibbonExtensibility RequestRibbonExtensibility();
-        void OnStartup();
-        void OnShutdown();
     }
 }
 

@@ -8,23 +8,14 @@ using Microsoft.Office.Core;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    public delegate void ExplorerEvents_10_SelectionChangeEventHandler();
-    public delegate void ExplorerEvents_10_FolderSwitchEventHandler();
-
     public class Application
     {
         private readonly NameSpace session;
         private readonly Explorer explorer;
-        private readonly List<Inspector> inspectors = new List<Inspector>();
-
-        /// <summary>Outlook with an empty mailbox: a default store holding the default folders.</summary>
-        public Application() : this(null)
-        {
-        }
 
         /// <summary>
         /// Outlook whose Inbox holds every *.eml file of the folder (by file name), read as OpenSharedItem reads
-        /// them; the explorer shows the Inbox.
+        /// them (none without a folder); the explorer shows the Inbox.
         /// </summary>
         public Application(string mailFolderPath)
         {
@@ -66,31 +57,16 @@ namespace Microsoft.Office.Interop.Outlook
             return explorer;
         }
 
-        /// <summary>The most recently displayed item window still open, or null.</summary>
+        /// <summary>The active item window: null, since no item window is opened here.</summary>
         public Inspector ActiveInspector()
         {
-            lock (inspectors)
-            {
-                return inspectors.Count == 0 ? null : inspectors[inspectors.Count - 1];
-            }
+            return null;
         }
 
         /// <summary>A new, unsaved item in no folder.</summary>
         public object CreateItem(OlItemType ItemType)
         {
             return OutlookItem.Create(OutlookItem.ClassOf(ItemType), this);
-        }
-
-        internal void Opened(Inspector inspector, bool open)
-        {
-            lock (inspectors)
-            {
-                inspectors.Remove(inspector);
-                if (open)
-                {
-                    inspectors.Add(inspector);
-                }
-            }
         }
     }
 
@@ -181,16 +157,6 @@ namespace Microsoft.Office.Interop.Outlook
             stores.AddMember(store);
         }
 
-        /// <summary>Closes the store whose root folder is given, after Stores.BeforeStoreRemove, which may cancel it.</summary>
-        public void RemoveStore(MAPIFolder Folder)
-        {
-            Store store = Folder.Store;
-            if (store != DefaultStore && !stores.OnBeforeStoreRemove(store))
-            {
-                stores.RemoveMember(store);
-            }
-        }
-
         /// <summary>The address book that recipients resolve against.</summary>
         public AddressList GetGlobalAddressList()
         {
@@ -216,9 +182,6 @@ namespace Microsoft.Office.Interop.Outlook
             Height = 768;
         }
 
-        public event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
-        public event ExplorerEvents_10_FolderSwitchEventHandler FolderSwitch;
-
         public Application Application
         {
             get { return application; }
@@ -229,7 +192,7 @@ namespace Microsoft.Office.Interop.Outlook
             get { return commandBars; }
         }
 
-        /// <summary>Setting it clears the selection and raises FolderSwitch.</summary>
+        /// <summary>Setting it clears the selection.</summary>
         public MAPIFolder CurrentFolder
         {
             get { return currentFolder; }
@@ -237,10 +200,6 @@ namespace Microsoft.Office.Interop.Outlook
             {
                 currentFolder = value;
                 ClearSelection();
-                if (FolderSwitch != null)
-                {
-                    FolderSwitch();
-                }
             }
         }
 
@@ -267,52 +226,24 @@ namespace Microsoft.Office.Interop.Outlook
                     selection.Add(Item);
                 }
             }
-            OnSelectionChange();
         }
 
         public void ClearSelection()
         {
             lock (selection) { selection.Clear(); }
-            OnSelectionChange();
         }
 
         public int Left { get; set; }
         public int Top { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
-
-        private void OnSelectionChange()
-        {
-            if (SelectionChange != null)
-            {
-                SelectionChange();
-            }
-        }
     }
 
-    /// <summary>The window of one item, opened by the item's Display.</summary>
+    /// <summary>The window of one item.</summary>
     public class Inspector
     {
-        private readonly OutlookItem item;
-
-        internal Inspector(OutlookItem item)
-        {
-            this.item = item;
-            AttachmentSelection = new AttachmentSelection();
-        }
-
-        public object CurrentItem
-        {
-            get { return item; }
-        }
-
         /// <summary>The attachments selected in the window; the host sets it.</summary>
         public AttachmentSelection AttachmentSelection { get; set; }
-
-        public void Close(OlInspectorClose SaveMode)
-        {
-            item.Close(SaveMode);
-        }
     }
 
     public class Selection : OutlookCollection<object>
@@ -334,13 +265,6 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>A mail account; an item's SendUsingAccount.</summary>
     public class Account
     {
-        public Account(string displayName, string smtpAddress)
-        {
-            DisplayName = displayName;
-            SmtpAddress = smtpAddress;
-        }
-
-        public string DisplayName { get; private set; }
         public string SmtpAddress { get; private set; }
     }
 }

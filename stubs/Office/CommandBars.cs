@@ -4,13 +4,12 @@
 using System;
 using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Outlook;
-using stdole;
 
 namespace Microsoft.Office.Core
 {
-    public enum MsoControlType { msoControlCustom = 0, msoControlButton = 1, msoControlPopup = 10 }
+    public enum MsoControlType { msoControlButton = 1, msoControlPopup = 10 }
 
-    public enum MsoBarPosition { msoBarLeft = 0, msoBarTop = 1, msoBarRight = 2, msoBarBottom = 3, msoBarFloating = 4, msoBarPopup = 5, msoBarMenuBar = 6 }
+    public enum MsoBarPosition { msoBarTop = 1 }
 
     public delegate void _CommandBarButtonEvents_ClickEventHandler(CommandBarButton Ctrl, ref bool CancelDefault);
 
@@ -22,7 +21,6 @@ namespace Microsoft.Office.Core
     public interface IRibbonUI
     {
         void Invalidate();
-        void InvalidateControl(string ControlID);
     }
 
     public interface IRibbonControl
@@ -67,7 +65,7 @@ namespace Microsoft.Office.Core
                     throw new ArgumentException("A command bar named " + name + " exists.", "Name");
                 }
             }
-            CommandBar added = new CommandBar(this, name, Given(Position) ? (MsoBarPosition)Position : MsoBarPosition.msoBarTop);
+            CommandBar added = new CommandBar(name);
             added.IsMenuBar = Given(MenuBar) && (bool)MenuBar;
             AddMember(added);
             return added;
@@ -76,22 +74,18 @@ namespace Microsoft.Office.Core
 
     public class CommandBar
     {
-        private readonly CommandBars bars;
         private readonly CommandBarControls controls;
 
-        internal CommandBar(CommandBars bars, string name, MsoBarPosition position)
+        internal CommandBar(string name)
         {
-            this.bars = bars;
             controls = new CommandBarControls(this);
             Name = name;
-            Position = position;
             Enabled = true;
         }
 
         internal bool IsMenuBar { get; set; }
 
         public string Name { get; set; }
-        public MsoBarPosition Position { get; set; }
         public bool Visible { get; set; }
         public bool Enabled { get; set; }
 
@@ -126,15 +120,6 @@ namespace Microsoft.Office.Core
                 }
             }
             return null;
-        }
-
-        /// <summary>Removes the bar from the explorer (a pop-up menu's own bar has no explorer to leave).</summary>
-        public void Delete()
-        {
-            if (bars != null)
-            {
-                bars.RemoveMember(this);
-            }
         }
     }
 
@@ -177,7 +162,6 @@ namespace Microsoft.Office.Core
         internal CommandBarControl()
         {
             Visible = true;
-            Enabled = true;
         }
 
         public MsoControlType Type { get; internal set; }
@@ -186,7 +170,6 @@ namespace Microsoft.Office.Core
         public string Tag { get; set; }
         public string Parameter { get; set; }
         public bool Visible { get; set; }
-        public bool Enabled { get; set; }
 
         /// <summary>The bar holding the control.</summary>
         public CommandBar Parent { get; internal set; }
@@ -216,9 +199,6 @@ namespace Microsoft.Office.Core
 
         public event _CommandBarButtonEvents_ClickEventHandler Click;
 
-        public IPictureDisp Picture { get; set; }
-        public IPictureDisp Mask { get; set; }
-
         /// <summary>Raises Click.</summary>
         public override void Execute()
         {
@@ -236,7 +216,7 @@ namespace Microsoft.Office.Core
 
         internal CommandBarPopup()
         {
-            commandBar = new CommandBar(null, null, MsoBarPosition.msoBarPopup);
+            commandBar = new CommandBar(null);
         }
 
         /// <summary>The menu's own bar.</summary>

@@ -13,24 +13,23 @@ namespace Microsoft.Office.Interop.Outlook
         olFolderContacts = 10, olFolderJournal = 11, olFolderNotes = 12, olFolderTasks = 13, olFolderDrafts = 16
     }
 
-    public enum OlStoreType { olStoreDefault = 1, olStoreUnicode = 2, olStoreANSI = 3 }
+    public enum OlStoreType { olStoreUnicode = 2 }
 
     public enum OlSaveAsType
     {
-        olTXT = 0, olRTF = 1, olTemplate = 2, olMSG = 3, olDoc = 4, olHTML = 5, olVCard = 6, olVCal = 7, olICal = 8,
-        olMSGUnicode = 9, olMHTML = 10
+        olTXT = 0, olRTF = 1, olMSG = 3, olDoc = 4, olHTML = 5, olMSGUnicode = 9, olMHTML = 10
     }
 
-    public enum OlAttachmentType { olByValue = 1, olByReference = 4, olEmbeddeditem = 5, olOLE = 6 }
+    public enum OlAttachmentType { olByValue = 1, olEmbeddeditem = 5, olOLE = 6 }
 
     public enum OlImportance { olImportanceLow = 0, olImportanceNormal = 1, olImportanceHigh = 2 }
 
     public enum OlBodyFormat { olFormatUnspecified = 0, olFormatPlain = 1, olFormatHTML = 2, olFormatRichText = 3 }
 
-    public enum OlInspectorClose { olSave = 0, olDiscard = 1, olPromptForSave = 2 }
+    public enum OlInspectorClose { olDiscard = 1 }
 
     /// <summary>Recipient.Type holds one of these as an int.</summary>
-    public enum OlMailRecipientType { olOriginator = 0, olTo = 1, olCC = 2, olBCC = 3 }
+    public enum OlMailRecipientType { olTo = 1, olCC = 2, olBCC = 3 }
 
     public enum OlAddressEntryUserType
     {

@@ -7,31 +7,15 @@ using stdole;
 
 namespace Microsoft.Office.Interop.Outlook
 {
-    public delegate void StoresEvents_12_BeforeStoreRemoveEventHandler(Store Store, ref bool Cancel);
-    public delegate void ItemsEvents_ItemAddEventHandler(object Item);
-
     public class Stores : OutlookCollection<Store>
     {
         internal Stores()
         {
         }
 
-        public event StoresEvents_12_BeforeStoreRemoveEventHandler BeforeStoreRemove;
-
         protected override string KeyOf(Store member)
         {
             return member.DisplayName;
-        }
-
-        /// <summary>True when a handler cancels the removal.</summary>
-        internal bool OnBeforeStoreRemove(Store store)
-        {
-            bool cancel = false;
-            if (BeforeStoreRemove != null)
-            {
-                BeforeStoreRemove(store, ref cancel);
-            }
-            return cancel;
         }
     }
 
@@ -125,11 +109,6 @@ namespace Microsoft.Office.Interop.Outlook
             items = new Items(this);
         }
 
-        public Application Application
-        {
-            get { return store.Session.Application; }
-        }
-
         public string Name { get; set; }
 
         public string EntryID
@@ -181,11 +160,6 @@ namespace Microsoft.Office.Interop.Outlook
         public void SetCustomIcon(StdPicture Picture)
         {
             customIcon = Picture;
-        }
-
-        public StdPicture GetCustomIcon()
-        {
-            return customIcon;
         }
 
         /// <summary>Moves the folder, with its items and sub-folders, under the destination.</summary>
@@ -304,18 +278,6 @@ namespace Microsoft.Office.Interop.Outlook
             this.folder = folder;
         }
 
-        /// <summary>Raised when an item arrives in the folder (Add or Move).</summary>
-        public event ItemsEvents_ItemAddEventHandler ItemAdd;
-
-        /// <summary>A new item in the folder; Type is an OlItemType or a message class (default: the folder's item type).</summary>
-        public object Add([Optional] object Type)
-        {
-            string messageClass = Type as string ?? OutlookItem.ClassOf(Given(Type) ? (OlItemType)Convert.ToInt32(Type) : folder.DefaultItemType);
-            OutlookItem item = OutlookItem.Create(messageClass, folder.Application);
-            item.Move(folder);
-            return item;
-        }
-
         /// <summary>The last item added, or null for an empty folder.</summary>
         public object GetLast()
         {
@@ -326,10 +288,6 @@ namespace Microsoft.Office.Interop.Outlook
         {
             AddMember(item);
             item.folder = folder;
-            if (ItemAdd != null)
-            {
-                ItemAdd(item);
-            }
         }
 
         internal void Take(OutlookItem item)

@@ -29,7 +29,6 @@ namespace Microsoft.Office.Interop.Outlook
         private readonly Recipients recipients;
         private readonly Attachments attachments;
         private readonly PropertyAccessor propertyAccessor = new PropertyAccessor();
-        private Inspector inspector;
         private object rtfBody;
 
         internal OutlookItem()
@@ -82,12 +81,6 @@ namespace Microsoft.Office.Interop.Outlook
         public NameSpace Session
         {
             get { return Application.Session; }
-        }
-
-        /// <summary>The folder holding the item; null for an item in no folder.</summary>
-        public object Parent
-        {
-            get { return folder; }
         }
 
         public string MessageClass { get; set; }
@@ -195,7 +188,7 @@ namespace Microsoft.Office.Interop.Outlook
             }
         }
 
-        /// <summary>Moves the item into the folder (raising its Items.ItemAdd) and returns it.</summary>
+        /// <summary>Moves the item into the folder and returns it.</summary>
         public object Move(MAPIFolder DestFldr)
         {
             if (folder != null)
@@ -206,23 +199,9 @@ namespace Microsoft.Office.Interop.Outlook
             return this;
         }
 
-        /// <summary>Opens the item's window, which becomes the active inspector.</summary>
-        public void Display([Optional] object Modal)
-        {
-            if (inspector == null)
-            {
-                inspector = new Inspector(this);
-            }
-            Application.Opened(inspector, true);
-        }
-
+        /// <summary>Closes the item's window; no item window is opened here, so there is nothing to close.</summary>
         public void Close(OlInspectorClose SaveMode)
         {
-            if (inspector != null)
-            {
-                Application.Opened(inspector, false);
-                inspector = null;
-            }
         }
     }
 

@@ -152,12 +152,6 @@ namespace Microsoft.Office.Interop.Outlook
         /// <summary>The Exchange (X.500) address of an Exchange entry; the e-mail address of others.</summary>
         public string Address { get; private set; }
 
-        /// <summary>"EX" for Exchange entries, "SMTP" for others.</summary>
-        public string Type
-        {
-            get { return this is ExchangeUser || this is ExchangeDistributionList ? "EX" : "SMTP"; }
-        }
-
         /// <summary>The Exchange user of this entry; null for any other entry.</summary>
         public ExchangeUser GetExchangeUser()
         {

@@ -50,7 +50,7 @@ namespace ElriFen.OutlookIntegration.Tests
         {
             Settings.Save(Settings.DroppingSite, "Reports");
             ThisAddIn addIn = new ThisAddIn();
-            addIn.Application = new Outlook.Application();
+            addIn.Application = new Outlook.Application(null);
             addIn.Application.Version = version;
             addIn.RequestRibbonExtensibility();
             addIn.OnStartup();

@@ -37,7 +37,7 @@ namespace ElriFen.OutlookIntegration.Tests
             try
             {
                 ThisAddIn addIn = new ThisAddIn();
-                addIn.Application = new Application();
+                addIn.Application = new Application(null);
                 addIn.RequestRibbonExtensibility();
                 addIn.OnStartup();
 

@@ -16,7 +16,7 @@ namespace ElriFen.OutlookIntegration.Tests
         public void StartupBuildsTheStoreAndOneFolderPerSavedMappingAndPersistsItsEntryId()
         {
             Settings.Save(Settings.DroppingSite, "Reports", "Contracts");
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             ThisAddIn addIn = new ThisAddIn();
             addIn.Application = outlook;
 
@@ -49,7 +49,7 @@ namespace ElriFen.OutlookIntegration.Tests
         public void SavingTheSettingsFormsMappingsCreatesTheNewMappingsFolderAndDeletesTheRemovedOnes()
         {
             Settings.Save(Settings.DroppingSite, "Reports");
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             ThisAddIn addIn = new ThisAddIn();
             addIn.Application = outlook;
             addIn.RequestRibbonExtensibility();
@@ -75,7 +75,7 @@ namespace ElriFen.OutlookIntegration.Tests
         public void Outlook2007GetsCommandBarMenusWithOneCopyAndOneMoveButtonPerMappingInsteadOfARibbon()
         {
             Settings.Save(Settings.DroppingSite, "Reports");
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             outlook.Version = "12.0.0.0";
             ThisAddIn addIn = new ThisAddIn();
             addIn.Application = outlook;

@@ -30,7 +30,7 @@ namespace ElriFen.OutlookIntegration.Tests
                 + "<Title_EmailMessageProperties_Subject>Title</Title_EmailMessageProperties_Subject></Properties></FieldMapping></FieldMappings></Mappings></SiteSetting></FolderSettings>");
 
             ThisAddIn addIn = new ThisAddIn();
-            addIn.Application = new Application();
+            addIn.Application = new Application(null);
             addIn.RequestRibbonExtensibility();
             addIn.OnStartup();
 

@@ -31,7 +31,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void ExchangeSenderOutsideTheAddressBookCannotBeResolvedAndUnsentMailHasNoSender()
         {
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             MailItem mail = (MailItem)outlook.CreateItem(OlItemType.olMailItem);
             Assert.Equal(string.Empty, MailItemManager.GetSenderEmailAddress(mail));
 
@@ -44,7 +44,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void RecipientAddressesFollowTheAddressEntryTypeAndSkipUnresolvedOnes()
         {
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             AddressEntries book = outlook.Session.GetGlobalAddressList().AddressEntries;
             book.Add(new ExchangeUser("Bob Builder", "/o=Contoso/cn=Recipients/cn=bob", "bob@contoso.test"));
             book.Add(new ExchangeDistributionList("Sales Team", "/o=Contoso/cn=Recipients/cn=sales", "sales@contoso.test"));

@@ -9,7 +9,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void AddMenuPutsTheMenuBeforeTheLastOneAndReusesItByCaption()
         {
-            Explorer explorer = new Application().ActiveExplorer();
+            Explorer explorer = new Application(null).ActiveExplorer();
             OutlookCommandBarManager manager = new OutlookCommandBarManager(explorer);
             CommandBarControls menus = explorer.CommandBars.ActiveMenuBar.Controls;
             int count = menus.Count;
@@ -27,7 +27,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void MenuButtonsAreAddedOnceAndGoWithTheirMenu()
         {
-            Explorer explorer = new Application().ActiveExplorer();
+            Explorer explorer = new Application(null).ActiveExplorer();
             OutlookCommandBarManager manager = new OutlookCommandBarManager(explorer);
             CommandBarPopup menu = manager.AddMenu("SharePoint");
             menu.Tag = "ElriFenMenu";
@@ -49,7 +49,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void AddToolBarCreatesTheBarOnceAndEveryToolbarButtonIsNew()
         {
-            Explorer explorer = new Application().ActiveExplorer();
+            Explorer explorer = new Application(null).ActiveExplorer();
             OutlookCommandBarManager manager = new OutlookCommandBarManager(explorer);
             int bars = explorer.CommandBars.Count;
 

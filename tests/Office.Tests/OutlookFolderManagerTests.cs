@@ -30,7 +30,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void GetFolderLooksTheFolderUpInTheGivenStoreOnly()
         {
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             string path = Path.Combine(Path.GetTempPath(), System.Guid.NewGuid().ToString("N") + ".pst");
             outlook.Session.AddStoreEx(path, OlStoreType.olStoreUnicode);
             Store pst = outlook.Session.Stores[2];
@@ -47,7 +47,7 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void DeleteOutlookFolderPermanentlyRemovesTheFolderThroughDeletedItems()
         {
-            Application outlook = new Application();
+            Application outlook = new Application(null);
             OutlookFolderManager manager = new OutlookFolderManager(outlook);
             MAPIFolder root = outlook.Session.DefaultStore.GetRootFolder();
             MAPIFolder deletedItems = outlook.Session.GetDefaultFolder(OlDefaultFolders.olFolderDeletedItems);
@@ -65,11 +65,9 @@ namespace ElriFen.Office.Tests
         [Fact]
         public void CleanFolderItemsDeletesMailDocumentsAndOtherItems()
         {
-            Application outlook = new Application();
+            Application outlook = Mailbox.With("X-Outlook-Message-Class: IPM.Note\n\n", "X-Outlook-Message-Class: IPM.Document.Word.Document.12\n\n",
+                "X-Outlook-Message-Class: IPM.Task\n\n");
             MAPIFolder folder = outlook.Session.GetDefaultFolder(OlDefaultFolders.olFolderInbox);
-            folder.Items.Add(OlItemType.olMailItem);
-            folder.Items.Add("IPM.Document.Word.Document.12");
-            folder.Items.Add(OlItemType.olTaskItem);
 
             OutlookFolderManager.CleanFolderItems((Folder)folder);
 
