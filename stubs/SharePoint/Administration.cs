@@ -288,7 +288,6 @@ namespace Microsoft.SharePoint.Administration
             SPSite site = new SPSite(application, serverRelativeUrl);
             sites.Add(site);
             SPUser owner = site.RootWeb.EnsureUser(ownerLogin);
-            owner.Email = ownerEmail;
             owner.IsSiteAdmin = true;
             return site;
         }
@@ -306,11 +305,7 @@ namespace Microsoft.SharePoint.Administration
 
     public enum SPUrlZone
     {
-        Default = 0,
-        Intranet = 1,
-        Internet = 2,
-        Custom = 3,
-        Extranet = 4
+        Default = 0
     }
 
     public class SPAlternateUrl

@@ -201,21 +201,6 @@ namespace Microsoft.SharePoint
             return feature;
         }
 
-        /// <summary>Deactivates a feature: FeatureDeactivating of its receiver runs first.</summary>
-        public void Remove(Guid featureId)
-        {
-            SPFeature feature = this[featureId];
-            if (feature != null)
-            {
-                SPFeatureReceiver receiver = CreateReceiver(feature.Definition);
-                if (receiver != null)
-                {
-                    receiver.FeatureDeactivating(new SPFeatureReceiverProperties(feature));
-                }
-                features.Remove(featureId);
-            }
-        }
-
         private static SPFeatureReceiver CreateReceiver(SPFeatureDefinition definition)
         {
             return string.IsNullOrEmpty(definition.ReceiverClass) ? null
@@ -276,7 +261,6 @@ namespace Microsoft.SharePoint
     public enum SPEventReceiverStatus
     {
         Continue = 0,
-        CancelNoError = 1,
         CancelWithError = 2
     }
 
@@ -287,13 +271,10 @@ namespace Microsoft.SharePoint
         internal SPEventReceiverDefinition(SPEventReceiverDefinitionCollection owner, SPEventReceiverType type, string assembly, string className)
         {
             this.owner = owner;
-            Id = Guid.NewGuid();
             Type = type;
             Assembly = assembly;
             Class = className;
         }
-
-        public Guid Id { get; private set; }
 
         public SPEventReceiverType Type { get; private set; }
 
@@ -313,11 +294,6 @@ namespace Microsoft.SharePoint
 
         internal SPEventReceiverDefinitionCollection(SPList list)
         {
-        }
-
-        public int Count
-        {
-            get { return definitions.Count; }
         }
 
         public void Add(SPEventReceiverType receiverType, string assembly, string className)

@@ -124,11 +124,6 @@ namespace Microsoft.SharePoint
             this.fields = fields;
         }
 
-        public int Count
-        {
-            get { return fields.Count; }
-        }
-
         public bool ContainsField(string strDisplayName)
         {
             return Find(strDisplayName) != null;
@@ -259,8 +254,6 @@ namespace Microsoft.SharePoint
 
     public static class SPBuiltInContentTypeId
     {
-        public static readonly SPContentTypeId Item = new SPContentTypeId("0x01");
-        public static readonly SPContentTypeId Document = new SPContentTypeId("0x0101");
         public static readonly SPContentTypeId Folder = new SPContentTypeId("0x0120");
     }
 
@@ -297,11 +290,6 @@ namespace Microsoft.SharePoint
         internal SPContentTypeCollection(List<SPContentType> contentTypes)
         {
             this.contentTypes = contentTypes;
-        }
-
-        public int Count
-        {
-            get { return contentTypes.Count; }
         }
 
         public IEnumerator<SPContentType> GetEnumerator()

@@ -12,7 +12,6 @@ namespace Microsoft.SharePoint
 {
     public enum SPListTemplateType
     {
-        InvalidType = -1,
         GenericList = 100,
         DocumentLibrary = 101,
         Announcements = 104,
@@ -26,7 +25,6 @@ namespace Microsoft.SharePoint
 
     public enum SPFileSystemObjectType
     {
-        Invalid = -1,
         File = 0,
         Folder = 1
     }
@@ -41,7 +39,6 @@ namespace Microsoft.SharePoint
     public enum SPModerationStatusType
     {
         Approved = 0,
-        Denied = 1,
         Pending = 2,
         Draft = 3
     }
@@ -49,8 +46,7 @@ namespace Microsoft.SharePoint
     public enum SPCheckinType
     {
         MinorCheckIn = 0,
-        MajorCheckIn = 1,
-        OverwriteCheckIn = 2
+        MajorCheckIn = 1
     }
 
     public enum DraftVisibilityType
@@ -87,21 +83,6 @@ namespace Microsoft.SharePoint
                     }
                 }
                 throw new SPException("List does not exist.");
-            }
-        }
-
-        public SPList this[string strListName]
-        {
-            get
-            {
-                foreach (SPList list in lists)
-                {
-                    if (string.Equals(list.Title, strListName, StringComparison.OrdinalIgnoreCase))
-                    {
-                        return list;
-                    }
-                }
-                throw new ArgumentException("List '" + strListName + "' does not exist.");
             }
         }
 
@@ -435,8 +416,6 @@ namespace Microsoft.SharePoint
     public class SPModerationInformation
     {
         public SPModerationStatusType Status { get; set; }
-
-        public string Comment { get; set; }
     }
 
     public class SPAttachmentCollection : IEnumerable<string>
@@ -889,13 +868,10 @@ namespace Microsoft.SharePoint
         internal SPView(string url)
         {
             ID = Guid.NewGuid();
-            Title = "All Items";
             Url = url;
         }
 
         public Guid ID { get; private set; }
-
-        public string Title { get; set; }
 
         /// <summary>The view page URL relative to the web.</summary>
         public string Url { get; private set; }
@@ -1172,7 +1148,6 @@ namespace Microsoft.SharePoint
             if (row.Moderation != null)
             {
                 row.Moderation.Status = SPModerationStatusType.Approved;
-                row.Moderation.Comment = comment;
             }
         }
     }
@@ -1184,11 +1159,6 @@ namespace Microsoft.SharePoint
         internal SPFileCollection(SPFolder folder)
         {
             this.folder = folder;
-        }
-
-        public int Count
-        {
-            get { return folder.FileList.Count; }
         }
 
         /// <summary>Adds a file (or replaces it when overwrite is set) with its list item.</summary>

@@ -25,7 +25,6 @@ namespace Microsoft.SharePoint
         Open = 0x10000,
         ViewPages = 0x20000,
         CreateSSCSite = 0x400000,
-        ManagePermissions = 0x2000000,
         BrowseDirectories = 0x4000000,
         BrowseUserInfo = 0x8000000,
         AddDelPrivateWebParts = 0x10000000,
@@ -45,7 +44,6 @@ namespace Microsoft.SharePoint
         Guest = 1,
         Reader = 2,
         Contributor = 3,
-        WebDesigner = 4,
         Administrator = 5
     }
 

@@ -117,12 +117,9 @@ namespace Microsoft.SharePoint
 
     public class SPUserToken
     {
-        internal SPUserToken(string loginName)
+        internal SPUserToken()
         {
-            LoginName = loginName;
         }
-
-        internal string LoginName { get; private set; }
     }
 
     public class SPUser
@@ -142,13 +139,11 @@ namespace Microsoft.SharePoint
 
         public string Name { get; set; }
 
-        public string Email { get; set; }
-
         public bool IsSiteAdmin { get; set; }
 
         public SPUserToken UserToken
         {
-            get { return new SPUserToken(LoginName); }
+            get { return new SPUserToken(); }
         }
 
         internal static SPUser CreateSystemAccount()
@@ -166,11 +161,6 @@ namespace Microsoft.SharePoint
 
         internal SPUserCollection()
         {
-        }
-
-        public int Count
-        {
-            get { return users.Count; }
         }
 
         /// <summary>Throws when the site collection has no such user.</summary>

@@ -73,11 +73,6 @@ namespace Microsoft.SharePoint.WebPartPages
             this.webParts = webParts;
         }
 
-        public int Count
-        {
-            get { return webParts.Count; }
-        }
-
         public WebPart this[string id]
         {
             get { return webParts.Find(part => part.ID == id); }

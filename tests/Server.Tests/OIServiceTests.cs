@@ -99,7 +99,7 @@ namespace ElriFen.Tests.Server
         {
             Assert.Equal(DataManagementFormRes.SuccessMessage, farm.ConfigureStorage());
 
-            SPList list = farm.Site.RootWeb.Lists[ClientListConfig.ListTitle];
+            SPList list = farm.Site.RootWeb.Lists.First(candidate => candidate.Title == ClientListConfig.ListTitle);
             Assert.Equal(list.ID.ToString("B"), service.GetDestinationLists(string.Empty, string.Empty));
             Assert.Equal(ClientListConfig.FieldTitle_ComputerName, list.Fields.GetFieldByInternalName("Title").Title);
             Assert.IsType<SPFieldText>(list.Fields.GetField(ClientListConfig.FieldTitle_ClientCode));
@@ -118,7 +118,7 @@ namespace ElriFen.Tests.Server
             farm.ConfigureStorage();
 
             Assert.Equal(listId, ConfigrationLogic.GetConfigData().ListId);
-            Assert.Equal(2, farm.StorageList.EventReceivers.Count);
+            Assert.Equal(2, farm.StorageList.EventReceivers.Count());
         }
 
         [Fact]
