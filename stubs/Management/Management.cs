@@ -112,7 +112,7 @@ namespace System.Management
         }
     }
 
-    public class ManagementObjectCollection : IEnumerable, IDisposable
+    public class ManagementObjectCollection : IEnumerable
     {
         private readonly List<ManagementObject> objects;
 
@@ -121,18 +121,9 @@ namespace System.Management
             this.objects = objects;
         }
 
-        public int Count
-        {
-            get { return objects.Count; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return objects.GetEnumerator();
-        }
-
-        public void Dispose()
-        {
         }
     }
 

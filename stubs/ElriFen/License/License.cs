@@ -40,10 +40,6 @@ namespace ElriFen.License
 
     public class DuplicatedLicenseException : Exception
     {
-        public DuplicatedLicenseException()
-            : base("The licence code is already installed.")
-        {
-        }
     }
 
     /// <summary>A licence summary; the stand-in's is the empty one: no amount, no category, no dates.</summary>
