@@ -20,11 +20,6 @@ namespace ElriFen.WS.Wrapper
         {
         }
 
-        public UserGroupWrapper(string username, string password, string domain, string host)
-            : base(username, password, domain, host)
-        {
-        }
-
         /// <summary>
         /// Builds a new proxy on each call, carrying this wrapper's Credentials and ServiceUrl. The
         /// caller owns it and must dispose it.
