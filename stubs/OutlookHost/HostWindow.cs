@@ -172,11 +172,6 @@ namespace OutlookHost
             BeginInvoke(new MethodInvoker(RefreshFolders));
         }
 
-        public void InvalidateControl(string ControlID)
-        {
-            Invalidate();
-        }
-
         /// <summary>Outlook 2007: the menu bar's controls; a button click runs the add-in's Click handler.</summary>
         private void FillCommandBars(ToolStripDropDownItem menu, CommandBarControls controls)
         {

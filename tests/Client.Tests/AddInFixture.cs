@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using ElriFen.OutlookIntegration.BL;
 using ElriFen.OutlookIntegration.Model;
@@ -49,6 +50,7 @@ namespace ElriFen.OutlookIntegration.Tests
         /// </summary>
         public static OutlookIntegrationSettings Save(string siteUrl, params string[] mappingNames)
         {
+            PauseEarlierListener();
             SiteSettings site = new SiteSettings();
             site.SiteUrl = siteUrl;
             site.SpecifyAccount = true;
@@ -72,6 +74,20 @@ namespace ElriFen.OutlookIntegration.Tests
             new ConfigurationLogic().SaveOrUpdateSettings(settings);
             ClientContext.Current.ReloadOISettings();
             return settings;
+        }
+
+        /// <summary>
+        /// Pauses the drop-folder listener of the add-in an earlier test started: its timer goes on ticking on the thread
+        /// pool, and a tick loads the shared settings, racing the next start-up's own load of them.
+        /// </summary>
+        public static void PauseEarlierListener()
+        {
+            ThisAddIn earlier = OfficeIntegration.GetAddIn();
+            if (earlier != null && earlier.ProcessManager != null)
+            {
+                FieldInfo listener = typeof(OIProcessManager).GetField("listener", BindingFlags.NonPublic | BindingFlags.Instance);
+                ((MappingFolderListener)listener.GetValue(earlier.ProcessManager)).PauseListen();
+            }
         }
     }
 

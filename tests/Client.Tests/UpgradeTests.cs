@@ -17,6 +17,7 @@ namespace ElriFen.OutlookIntegration.Tests
             // A 3.x installation: no current settings, its sites and folder mappings in two encrypted files (the key is the
             // converter's own). The server drops every connection, so the list details cannot be fetched.
             string site = Settings.DroppingSite;
+            Settings.PauseEarlierListener();
             ConfigurationLogic logic = new ConfigurationLogic();
             File.Delete(logic.ConfigFilePath);
             WriteOldSettings("Settings.xml", "<Settings><SiteConnection><Site><ServerUrl>" + site + "</ServerUrl><username>anna</username><domain>CORP</domain>"

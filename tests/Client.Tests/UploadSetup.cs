@@ -33,6 +33,7 @@ namespace ElriFen.OutlookIntegration.Tests
                 File.WriteAllText(Path.Combine(folder, i + ".eml"), mails[i]);
             }
             Outlook = new Microsoft.Office.Interop.Outlook.Application(folder);
+            Settings.PauseEarlierListener();
             AddIn = new ThisAddIn();
             AddIn.Application = Outlook;
             Site = new SiteSettings();
