@@ -69,6 +69,12 @@ namespace ElriFen.OutlookIntegration.Tests
                 mapping.ListType = SupportedListType.DocumentLibrary;
                 site.MappingFolders.Add(mapping);
             }
+            return Save(site);
+        }
+
+        /// <summary>Saves the connection and its mappings as the settings form does, and makes the add-in read them.</summary>
+        public static OutlookIntegrationSettings Save(SiteSettings site)
+        {
             OutlookIntegrationSettings settings = new OutlookIntegrationSettings();
             settings.SiteConnections.Add(site);
             new ConfigurationLogic().SaveOrUpdateSettings(settings);

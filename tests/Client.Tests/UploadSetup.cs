@@ -106,10 +106,7 @@ namespace ElriFen.OutlookIntegration.Tests
         /// <summary>Saves the connection and its mappings as the settings form does, and makes the add-in read them.</summary>
         public void Save()
         {
-            OutlookIntegrationSettings settings = new OutlookIntegrationSettings();
-            settings.SiteConnections.Add(Site);
-            new ConfigurationLogic().SaveOrUpdateSettings(settings);
-            ClientContext.Current.ReloadOISettings();
+            Settings.Save(Site);
         }
 
         /// <summary>Starts the add-in as Outlook does; gives the ribbon (null for Outlook 2007).</summary>
