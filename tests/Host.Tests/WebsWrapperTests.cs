@@ -59,6 +59,7 @@ namespace ElriFen.Tests.Host
             string id = webs.CreatecontentType("Mail", "0x0101", FieldRefs("Title"), new WSContentType { Description = "Filed mail" });
 
             Assert.StartsWith("0x010100", id);
+            Assert.Equal("Mail", webs.GetContentTypes().ContentTypes.Single(c => c.ID == id).Name);
             WSContentType created = webs.GetContentType(id);
             Assert.Equal(new[] { "Mail", "Filed mail", "FileLeafRef Title" }, new[] { created.Name, created.Description, string.Join(" ", created.Fields.Select(f => f.Name)) });
             Assert.True(webs.UpdateContentType(id, new WSContentType { Description = "Dated mail" }, FieldRefs("MailDate"), new WSFieldRefsContentType(), new WSFieldRefsContentType()));

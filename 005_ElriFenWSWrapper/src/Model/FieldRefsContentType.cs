@@ -49,11 +49,7 @@ namespace ElriFen.WS.Wrapper.Model
          }
     }
 
-    /// <summary>
-    /// Unlike WSFieldRefsContentType, this root carries no namespace, so it only binds to a
-    /// ContentTypes element in the empty namespace.
-    /// </summary>
-    [XmlRoot("ContentTypes")]
+    [XmlRoot("ContentTypes", Namespace = "http://schemas.microsoft.com/sharepoint/soap/")]
     public class WSContentTypes
     {
         /// <summary>
