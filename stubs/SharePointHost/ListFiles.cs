@@ -59,7 +59,7 @@ namespace SharePointHost
             SPFile file = parent.Exists ? FindFile(parent, name) : null;
             if (WebState.Of(web).Customized.TryGetValue(path, out customized))
             {
-                response.BinaryWrite(customized);
+                WriteBytes(response, customized);
             }
             else if (string.Equals(path.TrimEnd('/'), webPath, StringComparison.OrdinalIgnoreCase)
                 || string.Equals(path, webPath + "/default.aspx", StringComparison.OrdinalIgnoreCase))
@@ -73,12 +73,12 @@ namespace SharePointHost
             else if (file != null)
             {
                 response.ContentType = "application/octet-stream";
-                response.BinaryWrite(file.OpenBinary());
+                WriteBytes(response, file.OpenBinary());
             }
             else if ((attachment = Attachment(web, path)) != null)
             {
                 response.ContentType = "application/octet-stream";
-                response.BinaryWrite(attachment);
+                WriteBytes(response, attachment);
             }
             else if ((viewed = ViewedList(web, path)) != null)
             {
@@ -101,6 +101,15 @@ namespace SharePointHost
                 }
             }
             return null;
+        }
+
+        /// <summary>Mono's response stream refuses a write of no bytes: an empty file is an empty answer.</summary>
+        private static void WriteBytes(HttpResponse response, byte[] content)
+        {
+            if (content.Length > 0)
+            {
+                response.BinaryWrite(content);
+            }
         }
 
         /// <summary>A plain table of the list's items: the title and the default view's fields.</summary>
