@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Threading;
 using ElriFen.OutlookIntegration.BL;
 using ElriFen.OutlookIntegration.Model;
 using ElriFen.OutlookIntegration.UI;
@@ -31,18 +30,12 @@ namespace ElriFen.OutlookIntegration.Tests
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            DroppingSite = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/sites/team";
-            Thread dropper = new Thread(delegate () { while (true) { listener.AcceptTcpClient().Close(); } });
-            dropper.IsBackground = true;
-            dropper.Start();
+            ClosedSite = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/sites/team";
+            listener.Stop();
         }
 
-        /// <summary>
-        /// A loopback site whose server closes every connection: the add-in's start-up licence check then ends with an
-        /// error status. (With no server at all it would reach LocalizedStrings, whose resource name is a hidden
-        /// string, and its thread would end the process.)
-        /// </summary>
-        public static readonly string DroppingSite;
+        /// <summary>A loopback site whose server is not listening: the add-in's start-up licence check ends with an error status.</summary>
+        public static readonly string ClosedSite;
 
         /// <summary>
         /// Saves one connection to siteUrl (signed in as user/secret, farm known) with a document-library mapping

@@ -48,7 +48,7 @@ namespace ElriFen.OutlookIntegration.Tests
 
         private static ThisAddIn Start(string version)
         {
-            Settings.Save(Settings.DroppingSite, "Reports");
+            Settings.Save(Settings.ClosedSite, "Reports");
             ThisAddIn addIn = new ThisAddIn();
             addIn.Application = new Outlook.Application(null);
             addIn.Application.Version = version;

@@ -60,6 +60,26 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
+        public void TheStartupCheckOfAServerThatIsNotListeningGivesAnErrorWithTheConnectionFailureTextAndTheAddInRunsOn()
+        {
+            SiteSettings site = Settings.Save(Settings.ClosedSite).SiteConnections[0];
+            ThisAddIn addIn = new ThisAddIn();
+            addIn.Application = new Application(null);
+            addIn.RequestRibbonExtensibility();
+            addIn.OnStartup();
+
+            Stopwatch waited = Stopwatch.StartNew();
+            while (string.IsNullOrEmpty(ClientContext.Current.LicenseChecker.GetServerMessage(site.FarmId)) && waited.Elapsed.TotalSeconds < 30)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(ClientStatus.Error, ClientContext.Current.LicenseChecker.GetClientStatus(site.FarmId));
+            Assert.Equal(LocalizedStrings.GetResourceText01(), ClientContext.Current.LicenseChecker.GetServerMessage(site.FarmId));
+            Assert.Same(addIn, OfficeIntegration.GetAddIn());
+            addIn.OnShutdown();
+        }
+
+        [Fact]
         public void WithoutClientStorageTheStatusIsAnErrorWithTheServersReasonAndNeitherRegisteringNorUnregisteringIsDone()
         {
             ConnectionTests.SaveConnection(host);

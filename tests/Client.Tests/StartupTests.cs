@@ -15,7 +15,7 @@ namespace ElriFen.OutlookIntegration.Tests
         [Fact]
         public void StartupBuildsTheStoreAndOneFolderPerSavedMappingAndPersistsItsEntryId()
         {
-            Settings.Save(Settings.DroppingSite, "Reports", "Contracts");
+            Settings.Save(Settings.ClosedSite, "Reports", "Contracts");
             Application outlook = new Application(null);
             ThisAddIn addIn = new ThisAddIn();
             addIn.Application = outlook;
@@ -48,7 +48,7 @@ namespace ElriFen.OutlookIntegration.Tests
         [Fact]
         public void SavingTheSettingsFormsMappingsCreatesTheNewMappingsFolderAndDeletesTheRemovedOnes()
         {
-            Settings.Save(Settings.DroppingSite, "Reports");
+            Settings.Save(Settings.ClosedSite, "Reports");
             Application outlook = new Application(null);
             ThisAddIn addIn = new ThisAddIn();
             addIn.Application = outlook;
@@ -74,7 +74,7 @@ namespace ElriFen.OutlookIntegration.Tests
         [Fact]
         public void Outlook2007GetsCommandBarMenusWithOneCopyAndOneMoveButtonPerMappingInsteadOfARibbon()
         {
-            Settings.Save(Settings.DroppingSite, "Reports");
+            Settings.Save(Settings.ClosedSite, "Reports");
             Application outlook = new Application(null);
             outlook.Version = "12.0.0.0";
             ThisAddIn addIn = new ThisAddIn();

@@ -16,7 +16,7 @@ namespace ElriFen.OutlookIntegration.Tests
         {
             // A 3.x installation: no current settings, its sites and folder mappings in two encrypted files (the key is the
             // converter's own). The server drops every connection, so the list details cannot be fetched.
-            string site = Settings.DroppingSite;
+            string site = Settings.ClosedSite;
             Settings.PauseEarlierListener();
             ConfigurationLogic logic = new ConfigurationLogic();
             File.Delete(logic.ConfigFilePath);

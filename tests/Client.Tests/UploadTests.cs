@@ -22,9 +22,6 @@ namespace ElriFen.OutlookIntegration.Tests
     [Collection("AddIn")]
     public class UploadTests : IClassFixture<HostFixture>
     {
-        /// <summary>The text of the LocalizedStrings resources, whose resource name is a hidden string: not embedded.</summary>
-        private const string HiddenTexts = "\"-565553926.resources\"";
-
         private readonly HostFixture host;
 
         public UploadTests(HostFixture host)
@@ -92,15 +89,15 @@ namespace ElriFen.OutlookIntegration.Tests
             Assert.Empty(setup.Rows("Reports"));
             Assert.Equal(2, setup.InboxItems().Count);
 
-            // A mail saved as MSG without its attachments is opened through a namespace whose type is hidden: refused,
-            // and the failure's own text is a hidden resource.
+            // A mail saved as MSG without its attachments is opened through a namespace whose type is hidden: refused
+            // as a local file that cannot be saved.
             library.UploadFileFormat = FileFormat.MSG;
             library.IncludeAttachment = false;
             UploadResult msg = Assert.Single(setup.Upload(library, setup.InboxItems()[1]).UploadResults);
 
-            Assert.Equal(UploadFailedReason.Unknown, msg.FailedReason);
-            Assert.Contains(HiddenTexts, msg.ErrorMessage);
-            Assert.Contains("MailItemHandler.SaveAs", msg.ErrorDetail);
+            Assert.Equal(UploadFailedReason.CannotSaveLocalFile, msg.FailedReason);
+            Assert.Equal(LocalizedStrings.GetResourceText13(), msg.ErrorMessage);
+            Assert.Contains("-565552943", msg.ErrorDetail);
             Assert.Equal(2, setup.InboxItems().Count);
         }
 
@@ -128,11 +125,10 @@ namespace ElriFen.OutlookIntegration.Tests
             }
             using (Dialogs dialogs = new Dialogs("btnCancel"))
             {
-                // Nothing is uploaded; the "file exists" text of the failure is a hidden resource.
+                // Nothing is uploaded.
                 UploadResult result = Assert.Single(setup.Upload(library, first).UploadResults);
                 Assert.False(result.Success);
-                Assert.Contains(HiddenTexts, result.ErrorMessage);
-                Assert.Contains("CopyUploader.Upload", result.ErrorDetail);
+                Assert.Equal(LocalizedStrings.GetResourceText17(), result.ErrorMessage);
             }
             using (Dialogs dialogs = new Dialogs("btnChangeName", true))
             {
@@ -327,23 +323,21 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
-        public void TheProgressWindowRunsTheUploadWhichFailsOnTheHiddenProgressTextAndTheResultWindowOffersItAgain()
+        public void TheProgressWindowRunsTheUploadAndAfterAFailedOneTheResultWindowOffersItAgain()
         {
             UploadSetup setup = new UploadSetup(host, UploadSetup.Mail("Quarterly report"));
             MappingFolderSettings list = setup.Map("Progress", 100, SupportedListType.CustomList, FileFormat.TXT);
-            UploadLogic logic = new UploadLogic();
-            logic.OperationData = OIUtility.BuildUploadData(setup.Site, list, setup.InboxItems());
+            UploadLogic logic = ShowProgress(setup, list);
 
-            using (UploadProgressForm progress = new UploadProgressForm(logic))
-            {
-                progress.ShowDialog();
-            }
+            Assert.False(logic.HasUploadError);
+            Assert.Single(setup.Rows("Progress"));
+
+            // A document library's file URL holds the hidden separator: the upload fails.
+            logic = ShowProgress(setup, setup.Map("Progress files", 101, SupportedListType.DocumentLibrary, FileFormat.TXT));
 
             UploadResult result = Assert.Single(logic.UploadResults);
             Assert.True(logic.HasUploadError);
-            Assert.Contains(HiddenTexts, result.ErrorMessage);
-            Assert.Contains("ProgressReporter", result.ErrorDetail);
-            Assert.Empty(setup.Rows("Progress"));
+            Assert.Equal(UploadFailedReason.DestinationInvalid, result.FailedReason);
             using (Dialogs dialogs = new Dialogs("btnUploadAgain"))
             using (UploadResultForm results = new UploadResultForm(logic))
             {
@@ -352,6 +346,17 @@ namespace ElriFen.OutlookIntegration.Tests
             }
             Assert.True(logic.UploadAgain);
             Assert.Same(result.ItemToUpload, logic.OperationData.ItemsToUpload.Cast<object>().Single());
+        }
+
+        private static UploadLogic ShowProgress(UploadSetup setup, MappingFolderSettings mapping)
+        {
+            UploadLogic logic = new UploadLogic();
+            logic.OperationData = OIUtility.BuildUploadData(setup.Site, mapping, setup.InboxItems());
+            using (UploadProgressForm progress = new UploadProgressForm(logic))
+            {
+                progress.ShowDialog();
+            }
+            return logic;
         }
     }
 }
