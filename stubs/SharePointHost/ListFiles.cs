@@ -2,6 +2,7 @@
 // a folder, a file, a list's default view or a list item's attachment, PUT of a file into a list folder; a
 // site-definition page put is stored as its customized copy.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Web;
@@ -115,7 +116,7 @@ namespace SharePointHost
         /// <summary>A plain table of the list's items: the title and the default view's fields.</summary>
         private static void WriteView(HttpResponse response, SPList list)
         {
-            System.Collections.Generic.List<SPField> fields = new System.Collections.Generic.List<SPField>();
+            List<SPField> fields = new List<SPField>();
             fields.Add(list.Fields.GetFieldByInternalName("Title"));
             foreach (string name in list.DefaultView.ViewFields)
             {

@@ -15,7 +15,7 @@ namespace ElriFen.OutlookIntegration.Tests
         public void StartupUpgradesTheOldSettingsFilesIntoTheSettingsTheAddInReadsAndMakesTheMappingsFolder()
         {
             // A 3.x installation: no current settings, its sites and folder mappings in two encrypted files (the key is the
-            // converter's own). The server drops every connection, so the list details cannot be fetched.
+            // converter's own). Nothing listens at the server's address, so the list details cannot be fetched.
             string site = Settings.ClosedSite;
             Settings.PauseEarlierListener();
             ConfigurationLogic logic = new ConfigurationLogic();

@@ -131,8 +131,9 @@ namespace ElriFen.Tests.Host
                 XmlElement list = host.Soap(host.Url, "Lists", "GetList", "<listName>Client Manifest Database</listName>");
                 Dictionary<string, XmlElement> fields = list.GetElementsByTagName("Field").Cast<XmlElement>().ToDictionary(f => f.GetAttribute("DisplayName"));
                 Assert.Equal(new[] { "Text", "Text", "Choice" }, new[] { "Computer name", "Client code", "Status" }.Select(f => fields[f].GetAttribute("Type")));
-                Assert.Equal(host.Url + "Lists/Client Manifest Database/AllItems.aspx", Get(form + "?op=mc").Location);
-                Assert.Contains("<th>Computer name</th><th>Client code</th><th>Status</th>", Get(Get(form + "?op=mc").Location).Html);
+                string view = Get(form + "?op=mc").Location;
+                Assert.Equal(host.Url + "Lists/Client Manifest Database/AllItems.aspx", view);
+                Assert.Contains("<th>Computer name</th><th>Client code</th><th>Status</th>", Get(view).Html);
                 // The receivers are attached: without a licence no client can be added.
                 XmlElement result = host.Soap(host.Url, "Lists", "UpdateListItems", "<listName>Client Manifest Database</listName><updates><Batch>"
                     + "<Method ID=\"1\" Cmd=\"New\"><Field Name=\"Title\">PC-1</Field><Field Name=\"" + fields["Status"].GetAttribute("Name")
