@@ -59,6 +59,7 @@ namespace ElriFen.Office
             // white, alpha 100 gray 155. Pixels the drawing leaves untouched start transparent, so
             // they end white.
             g.DrawImage(image, 0, 0, 16, 16);
+            g.Dispose();
 
             //loop thru x
             for (int i = 0; i < 16; i++)
@@ -78,7 +79,9 @@ namespace ElriFen.Office
                 }
             }
 
-            return (IPictureDisp)GetIPictureFromPicture(mask);
+            IPictureDisp picture = (IPictureDisp)GetIPictureFromPicture(mask);
+            mask.Dispose();
+            return picture;
         }
     }
 }

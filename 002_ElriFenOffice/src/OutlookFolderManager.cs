@@ -149,16 +149,15 @@ namespace ElriFen.Office
             //Find the 'Deleted Items' folder in all root folders,
             try
             {
-                // Takes the first folder under the root of the folder's own store as the
-                // deleted-items folder. Any failure, including a null folder, is swallowed, so the
-                // caller never learns whether the delete happened.
+                // Takes the deleted-items folder of the folder's own store. Any failure, including
+                // a null folder, reaches the caller.
                 Folder deletedItems = null;
 
                 foreach (Store store in application.Session.Stores)
                 {
                     if (store.StoreID.Equals(folder.StoreID))
                     {
-                        deletedItems = store.GetRootFolder().Folders[1] as Folder;
+                        deletedItems = store.GetDefaultFolder(OlDefaultFolders.olFolderDeletedItems) as Folder;
                         break;
                     }
                 }
@@ -180,7 +179,7 @@ namespace ElriFen.Office
             }
             catch (System.Exception)
             {
-
+                throw;
             }
         }
 

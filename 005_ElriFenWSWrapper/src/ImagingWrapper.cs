@@ -40,8 +40,8 @@ namespace ElriFen.WS.Wrapper
         }
 
         /// <summary>
-        /// Any exception from the service call is caught here and not rethrown. The returned node
-        /// is not used, so this method reports neither success nor failure.
+        /// A failed service call throws a WSException, as the other wrappers' calls do. The returned
+        /// node is not used.
         /// </summary>
         public void Upload(string listName, string folder, byte[] content, string fileName, bool overWrite)
         {
@@ -52,8 +52,9 @@ namespace ElriFen.WS.Wrapper
                 {
                     XmlNode ndReturn = imagingService.Upload(listName, folder, content, fileName, overWrite);
                 }
-                catch
+                catch (System.Exception ex)
                 {
+                    HandleWebServiceException(ex);
                 }
             }
         }

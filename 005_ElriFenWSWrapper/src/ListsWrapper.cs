@@ -317,8 +317,7 @@ namespace ElriFen.WS.Wrapper
                                 string folderPath = xmlDoc.DocumentElement.ChildNodes[i].Attributes["ows_FileRef"].Value;                                
                                 folderURLAndPath.Append(folderURL);
                                 // The result is "encodedUrl|/path", so a caller splits on the
-                                // first "|"; an empty string means no match or an error, since
-                                // exceptions are swallowed here.
+                                // first "|"; an empty string means no match.
                                 folderURLAndPath.Append("|/");// the character "|" used to split the 2 strings, the character "/" is set to make the ServerURL absolute path
                                 // FileRef also comes as "id;#path", so the prefix is stripped
                                 // before the path is appended.
@@ -328,8 +327,9 @@ namespace ElriFen.WS.Wrapper
                         }
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    HandleWebServiceException(ex);
                 }
             }
             return folderURLAndPath.ToString();
