@@ -34,7 +34,7 @@ namespace ElriFen.OutlookIntegrationService
         #region Override Methods
         /// <summary>
         /// Picks the mode from the op query value: mc opens the client list, clearData wipes the
-        /// configuration, anything else shows the settings form.
+        /// configuration on the page's own postback, anything else shows the settings form.
         /// </summary>
         protected override void OnInit(EventArgs e)
         {
@@ -44,10 +44,10 @@ namespace ElriFen.OutlookIntegrationService
             {
                 RedirectToClient(initialConfig);
             }
-            else if (Page.Request.QueryString[OperationParameter] == ClearStorageData)
+            else if (Page.Request.QueryString[OperationParameter] == ClearStorageData && Page.IsPostBack && SPUtility.ValidateFormDigest())
             {
-                // Needed because the configuration is written during a GET request, which would
-                // otherwise be rejected.
+                // The form digest of this postback is validated above, so the update needs no
+                // further check.
                 SPContext.Current.Web.AllowUnsafeUpdates = true;
                 // Null clears the stored configuration; RedirectToClient(null) then always leads
                 // to the new-list form.

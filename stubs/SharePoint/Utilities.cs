@@ -2,6 +2,8 @@
 // and the web property bag. Microsoft.SharePoint.Workflow and .Security stand in (empty) for those namespaces too.
 using System;
 using System.Collections.Specialized;
+using System.Security.Cryptography;
+using System.Text;
 using System.Web;
 
 namespace Microsoft.SharePoint.Workflow
@@ -43,6 +45,25 @@ namespace Microsoft.SharePoint.Utilities
 
     public static class SPUtility
     {
+        private static readonly byte[] digestKey = Guid.NewGuid().ToByteArray();
+
+        /// <summary>The form digest of the signed-in user: what FormDigest writes into the page's __REQUESTDIGEST field.</summary>
+        internal static string GetFormDigest(HttpContext context)
+        {
+            using (HMACSHA256 hmac = new HMACSHA256(digestKey))
+            {
+                string user = context.User == null ? string.Empty : context.User.Identity.Name;
+                return Convert.ToBase64String(hmac.ComputeHash(Encoding.UTF8.GetBytes(user)));
+            }
+        }
+
+        /// <summary>Whether the request is a POST whose __REQUESTDIGEST field is the signed-in user's form digest.</summary>
+        public static bool ValidateFormDigest()
+        {
+            HttpContext context = HttpContext.Current;
+            return context.Request.HttpMethod == "POST" && context.Request.Form["__REQUESTDIGEST"] == GetFormDigest(context);
+        }
+
         /// <summary>Answers an anonymous request with 401 and a Basic challenge, ending it.</summary>
         public static void EnsureAuthentication(SPWeb web)
         {

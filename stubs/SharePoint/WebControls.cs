@@ -16,6 +16,15 @@ namespace Microsoft.SharePoint.WebControls
         }
     }
 
+    /// <summary>The form digest: a hidden __REQUESTDIGEST field that SPUtility.ValidateFormDigest checks on postback.</summary>
+    public class FormDigest : Control
+    {
+        protected override void Render(HtmlTextWriter writer)
+        {
+            writer.Write("<input type=\"hidden\" name=\"__REQUESTDIGEST\" value=\"" + Utilities.SPUtility.GetFormDigest(Context) + "\" />");
+        }
+    }
+
     public class InputFormTextBox : TextBox
     {
     }

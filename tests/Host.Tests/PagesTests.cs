@@ -139,10 +139,14 @@ namespace ElriFen.Tests.Host
                     + "<Method ID=\"1\" Cmd=\"New\"><Field Name=\"Title\">PC-1</Field><Field Name=\"" + fields["Status"].GetAttribute("Name")
                     + "\">Registered</Field></Method></Batch></updates>");
                 Assert.Contains("no valid license", result.InnerText);
+                // Neither a link nor a post from elsewhere clears the storage, only the form's own postback.
+                Get(form + "?op=clearData");
+                Request(form + "?op=clearData", "__EVENTTARGET=");
+                Assert.Equal(view, Get(form + "?op=mc").Location);
             }
             finally
             {
-                Assert.EndsWith("&SiteId=", Get(form + "?op=clearData").Location);
+                Assert.EndsWith("&SiteId=", Post(Get(form + "?op=clearData")).Location);
             }
             Assert.EndsWith("&SiteId=", Get(form + "?op=mc").Location);
         }
