@@ -21,48 +21,44 @@ namespace ElriFen.OutlookIntegrationService
 
         public override void FeatureActivated(SPFeatureReceiverProperties properties)
         {
-            // Disposing the feature parent here also disposes the SPSite that SharePoint passed in
-            // with the properties.
-            using (SPSite site = properties.Feature.Parent as SPSite)
+            // The feature parent is the SPSite that SharePoint passed in with the properties, so it
+            // is not disposed here.
+            SPSite site = properties.Feature.Parent as SPSite;
+            if (site != null)
             {
-                if (site != null)
+
+                string rootDirectory = properties.Definition.RootDirectory;
+                // Makes sure there is a trailing separator so "ListTemplate" is appended as a
+                // subfolder.
+                if (!rootDirectory.EndsWith("\\"))
+                    rootDirectory += "\\";
+
+                string templateDir = rootDirectory + "ListTemplate";
+
+                if (System.IO.Directory.Exists(templateDir))
                 {
+                    string[] templateFiles = System.IO.Directory.GetFiles(templateDir, "*.stp", SearchOption.TopDirectoryOnly);
 
-                    string rootDirectory = properties.Definition.RootDirectory;
-                    // Makes sure there is a trailing separator so "ListTemplate" is appended as a
-                    // subfolder.
-                    if (!rootDirectory.EndsWith("\\"))
-                        rootDirectory += "\\";
+                    SPDocumentLibrary templateGallery = site.GetCatalog(SPListTemplateType.ListTemplateCatalog) as SPDocumentLibrary;
 
-                    string templateDir = rootDirectory + "ListTemplate";
+                    // Uploads every .stp file in the folder. A missing folder installs
+                    // nothing.
+                    UploadTemplate(templateGallery, templateFiles);
 
-                    if (System.IO.Directory.Exists(templateDir))
-                    {
-                        string[] templateFiles = System.IO.Directory.GetFiles(templateDir, "*.stp", SearchOption.TopDirectoryOnly);
-
-                        SPDocumentLibrary templateGallery = site.GetCatalog(SPListTemplateType.ListTemplateCatalog) as SPDocumentLibrary;
-
-                        // Uploads every .stp file in the folder. A missing folder installs
-                        // nothing.
-                        UploadTemplate(templateGallery, templateFiles);
-
-                    }
                 }
             }
         }
 
         public override void FeatureDeactivating(SPFeatureReceiverProperties properties)
         {
-            using (SPSite site = properties.Feature.Parent as SPSite)
+            // The platform's SPSite is not disposed here.
+            SPSite site = properties.Feature.Parent as SPSite;
+            if (site != null)
             {
-                if (site != null)
-                {
-                    SPDocumentLibrary templateGallery = site.GetCatalog(SPListTemplateType.ListTemplateCatalog) as SPDocumentLibrary;
+                SPDocumentLibrary templateGallery = site.GetCatalog(SPListTemplateType.ListTemplateCatalog) as SPDocumentLibrary;
 
-                    // Matching by substring removes every gallery file whose name contains the
-                    // template name, not only the exact file.
-                    DeleteTemplate(templateGallery, ProjectGlobal.OIListTemplateFileName);
-                }
+                // Only the gallery file of exactly the template's name is removed.
+                DeleteTemplate(templateGallery, ProjectGlobal.OIListTemplateFileName + ".stp");
             }
         }
 
@@ -89,9 +85,8 @@ namespace ElriFen.OutlookIntegrationService
                 {
                     fileInfo = new FileInfo(templateFile);
                     ogQuery = new SPQuery();
-                    // The Contains match can also pick up other templates whose names include this
-                    // file name, and those are deleted as well.
-                    ogQuery.Query = string.Format("<Where><Contains><FieldRef Name='FileLeafRef'/><Value Type='Text'>{0}</Value></Contains></Where>", fileInfo.Name);
+                    // Only a gallery file of exactly this name is replaced.
+                    ogQuery.Query = string.Format("<Where><Eq><FieldRef Name='FileLeafRef'/><Value Type='Text'>{0}</Value></Eq></Where>", fileInfo.Name);
 
                     ogItems = templateGallery.GetItems(ogQuery);
                     itemCount = ogItems.Count;
@@ -106,14 +101,16 @@ namespace ElriFen.OutlookIntegrationService
 
                     try
                     {
+                        // Read before the old template is deleted, so a file that cannot be read
+                        // leaves the old one in place.
+                        byte[] templateData = System.IO.File.ReadAllBytes(templateFile);
+
                         foreach (int i in ogIds)
                         {
                             templateGallery.Items.DeleteItemById(i);
                         }
 
-                        byte[] templateData = System.IO.File.ReadAllBytes(templateFile);
-                        // Overwrites any file of the same name. Failures for one template are
-                        // swallowed and the loop moves on to the next file.
+                        // Overwrites any file of the same name.
                         SPFile restoredTemplate = templateGallery.RootFolder.Files.Add(fileInfo.Name, templateData, true);
 
                         // Check-in, publish and approve are needed so the template is visible in
@@ -122,7 +119,8 @@ namespace ElriFen.OutlookIntegrationService
                     }
                     catch (Exception)
                     {
-
+                        // A template that cannot be read or uploaded fails the activation.
+                        throw;
                     }
                 }
             }
@@ -138,7 +136,7 @@ namespace ElriFen.OutlookIntegrationService
                 int[] ogIds;
 
                 ogQuery = new SPQuery();
-                ogQuery.Query = string.Format("<Where><Contains><FieldRef Name='FileLeafRef'/><Value Type='Text'>{0}</Value></Contains></Where>", templateFileName);
+                ogQuery.Query = string.Format("<Where><Eq><FieldRef Name='FileLeafRef'/><Value Type='Text'>{0}</Value></Eq></Where>", templateFileName);
 
                 ogItems = templateGallery.GetItems(ogQuery);
                 itemCount = ogItems.Count;
@@ -184,7 +182,8 @@ namespace ElriFen.OutlookIntegrationService
                 }
                 catch (Exception)
                 {
-
+                    // A template left unpublished fails the activation.
+                    throw;
                 }
             }
         }

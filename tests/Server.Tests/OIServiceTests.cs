@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Web.Services.Protocols;
 using ElriFen.Common.Encrypt;
@@ -220,6 +221,31 @@ namespace ElriFen.Tests.Server
 
             Assert.Equal(DataListEventReceiverRes.ErrorMessage_LicenseInvalid, refused.Message);
             Assert.Equal(0, farm.StorageList.ItemCount);
+        }
+
+        [Fact]
+        public void ActivatingTheFeatureReplacesOnlyTheGalleryTemplateOfTheSameName()
+        {
+            string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(Path.Combine(root, "ListTemplate"));
+            File.WriteAllBytes(Path.Combine(root, "ListTemplate", "OIEmailLibraryTemplate.stp"), new byte[] { 1 });
+            SPDocumentLibrary gallery = (SPDocumentLibrary)farm.Site.GetCatalog(SPListTemplateType.ListTemplateCatalog);
+            gallery.RootFolder.Files.Add("Old OIEmailLibraryTemplate.stp", new byte[] { 2 }, true);
+            gallery.RootFolder.Files.Add("OIEmailLibraryTemplate.stp", new byte[] { 3 }, true);
+            Guid featureId = Guid.NewGuid();
+            farm.Farm.FeatureDefinitions.Add(new SPFeatureDefinition(featureId, "Templates", string.Empty, root,
+                typeof(FeatureReceiver).Assembly.FullName, typeof(FeatureReceiver).FullName));
+            try
+            {
+                farm.Site.Features.Add(featureId);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
+
+            Assert.Equal(new[] { "OIEmailLibraryTemplate.stp:1", "Old OIEmailLibraryTemplate.stp:2" },
+                gallery.RootFolder.Files.Select(file => file.Name + ":" + file.OpenBinary()[0]).OrderBy(name => name, StringComparer.Ordinal));
         }
     }
 }
