@@ -848,7 +848,8 @@ namespace ElriFen.OutlookIntegrationService
                 if (manifest != null)
                 {
                     SPListItem uploadedItem;
-                    using (SPWeb web = new SPSite(SPContext.Current.Site.ID).OpenWeb(SPContext.Current.Web.ID))
+                    using (SPSite uploadSite = new SPSite(SPContext.Current.Site.ID))
+                    using (SPWeb web = uploadSite.OpenWeb(SPContext.Current.Web.ID))
                     {
                         SPFolder folder = web.GetFolder(serverRelativeUrl);
 
@@ -955,7 +956,7 @@ namespace ElriFen.OutlookIntegrationService
 
             SecurityUtility.RunWithSystemAccountPrivileges(SPContext.Current.Site, delegate(SPSite delegateSite)
             {
-                int maxFileSize = delegateSite.WebApplication.MaximumFileSize * 1000000;
+                int maxFileSize = delegateSite.WebApplication.MaximumFileSize * 1024 * 1024;
                 if (file.LongLength > maxFileSize)
                 {
                     isFileSizeAllowed = false;
@@ -1181,6 +1182,7 @@ namespace ElriFen.OutlookIntegrationService
                                                 tmpDestSite.Url = ReplaceSiteHost(serverUrl, mySite.Url, false);
 
                                                 tmpDestSites.Add(tmpDestSite);
+                                                mySite.Dispose();
                                             }
 
                                         }
@@ -1230,7 +1232,8 @@ namespace ElriFen.OutlookIntegrationService
                 }
                 else
                 {
-                    tmpSite = SPContext.Current.Site;
+                    // A site of its own, since the one below is disposed and the context's must not be.
+                    tmpSite = new SPSite(SPContext.Current.Site.ID);
                 }
 
                 if (tmpSite != null)
@@ -1938,7 +1941,7 @@ namespace ElriFen.OutlookIntegrationService
             Uri targetUri = new Uri(targetUrl);
             if (replacePort)
             {
-                rs = targetUrl.Replace(targetUri.Scheme, sourceUri.Scheme).Replace(targetUri.Host, sourceUri.Host).Replace(targetUri.Port.ToString(), sourceUri.Port.ToString());
+                rs = targetUrl.Replace(targetUri.Scheme, sourceUri.Scheme).Replace(targetUri.Host, sourceUri.Host).Replace(":" + targetUri.Port.ToString(), ":" + sourceUri.Port.ToString());
             }
             else
             {

@@ -83,6 +83,18 @@ namespace ElriFen.OutlookIntegrationService
             });
         }
 
+        /// <summary>
+        /// The site opened in Internal_OnInit is released when the request ends.
+        /// </summary>
+        protected override void OnUnload(EventArgs e)
+        {
+            if (site != null)
+            {
+                site.Dispose();
+            }
+            base.OnUnload(e);
+        }
+
         #endregion
 
         #region Event handlers

@@ -325,6 +325,7 @@ namespace ElriFen.OutlookIntegrationService
                 ++i;
 
                 BuildWebItem(subWeb, prefix, i == itemCount, ref items);
+                subWeb.Dispose();
             }
         }
 
