@@ -327,8 +327,7 @@ namespace ElriFen.OutlookIntegrationService
                 }
                 else
                 {
-                    // With no clients a placeholder row is built, but it is never added to the
-                    // table.
+                    // With no clients a placeholder row shows the no-client text.
                     DataRow dr = dt.NewRow();
                     dr[ColumnNameHostName] = ClientManagementFormRes.NoClientText;
                     dr[ColumnNameIP] = string.Empty;
@@ -336,6 +335,7 @@ namespace ElriFen.OutlookIntegrationService
                     dr[ColumnNameClientCode] = string.Empty;
                     dr[ColumnNameStatus] = string.Empty;
                     dr[ColumnNameButtonText] = string.Empty;
+                    dt.Rows.Add(dr);
                 }
 
                 SaveClientCollection();

@@ -58,20 +58,13 @@ namespace ElriFen.OutlookIntegrationService
             //If the posted value is all asterisks, the password is not changed
             if (asteriks == emptyAsteriks)
             {
-                //Register the same raw value into the form. Since the value is not changed.
-                this.Page.ClientScript.RegisterHiddenField(PasswordFieldClientID, rawPassword);
+                //Keep the raw value; OnPreRender registers it into the form again.
                 rawPassword = OISUtility.DecryptData(rawPassword);
                 this.Text = rawPassword;                
-                return true;
-            }
-            else
-            {
-                //Encrypt password to remain it in client -- save the encrypt value into server
-                asteriks = OISUtility.EncryptData(asteriks);
-                //Register the value into the form.
-                this.Page.ClientScript.RegisterHiddenField(PasswordFieldClientID, asteriks);
+                return false;
             }
 
+            //OnPreRender encrypts the new password into the form, to remain it in client.
             return base.LoadPostData(postDataKey, postCollection);
         }
 
@@ -83,12 +76,9 @@ namespace ElriFen.OutlookIntegrationService
         {
             base.OnPreRender(e);
 
-            //Register the encrypted text into the hidden field on first load
-            if (!this.Page.IsPostBack)
-            {
-                string encrypt = OISUtility.EncryptData(Text);
-                this.Page.ClientScript.RegisterHiddenField(this.PasswordFieldClientID, encrypt);
-            }
+            //Register the encrypted text into the hidden field, also the Text set during a postback
+            string encrypt = OISUtility.EncryptData(Text);
+            this.Page.ClientScript.RegisterHiddenField(this.PasswordFieldClientID, encrypt);
 
             Attributes["onfocus"] = "JaldaZa_ADAdministration_PasswordBox_OnFocus(this)";
             Attributes["onblur"] = "JaldaZa_ADAdministration_PasswordBox_OnBlur(this)";           

@@ -453,8 +453,7 @@ namespace ElriFen.OutlookIntegrationService.BL
                                 SPListItem newItem = dataStorageList.Items.Add();
                                 // Old rows are read using the new configuration's internal names,
                                 // so both lists must use the same internal field names. If a
-                                // column is missing, the exception ends the copy in the catch
-                                // below.
+                                // column is missing, the exception ends the copy and the submit.
                                 newItem[newConfig.ComputerNameInternalName] = row[newConfig.ComputerNameInternalName];
                                 newItem[newConfig.ClientCodeInternalName] = row[newConfig.ClientCodeInternalName];
                                 newItem[newConfig.StatusInternalName] = row[newConfig.StatusInternalName];
@@ -471,7 +470,9 @@ namespace ElriFen.OutlookIntegrationService.BL
                         }
                         catch
                         {
-
+                            // A failed copy fails the submit, so an empty or partial list is not
+                            // reported as saved.
+                            throw;
                         }
                     }
                 }

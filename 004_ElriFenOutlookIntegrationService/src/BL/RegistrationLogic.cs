@@ -92,6 +92,10 @@ namespace ElriFen.OutlookIntegrationService.BL
                     unregisterResult = false;
                 }
             }
+            else
+            {
+                unregisterResult = false;
+            }
             return unregisterResult;
         }
         #endregion
@@ -118,6 +122,10 @@ namespace ElriFen.OutlookIntegrationService.BL
                 {
                     blockResult = false;
                 }
+            }
+            else
+            {
+                blockResult = false;
             }
             return blockResult;
         }
