@@ -55,7 +55,10 @@ namespace ElriFen.OutlookIntegration.Tests
             }
             finally
             {
-                Request(storage + "?op=clearData", null);
+                // Cleared by the page's own postback, with its hidden fields (the form digest among them).
+                string page = Request(storage + "?op=clearData", null);
+                Request(storage + "?op=clearData", string.Join("&", Regex.Matches(page, "<input[^>]*type=\"hidden\"[^>]*>").Cast<Match>()
+                    .Select(input => HttpUtility.UrlEncode(Attribute(input.Value, "name")) + "=" + HttpUtility.UrlEncode(Attribute(input.Value, "value")))));
             }
         }
 
