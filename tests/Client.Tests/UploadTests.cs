@@ -287,6 +287,32 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
+        public void TaskAcceptDeclineAndUpdateItemsUploadWithoutTheirTasksAttachments()
+        {
+            string[] classes = { "IPM.TaskRequest.Accept", "IPM.TaskRequest.Decline", "IPM.TaskRequest.Update" };
+            UploadSetup setup = new UploadSetup(host, classes.Select(c => "From: Anna Berg <anna.berg@example.com>\nSubject: " + c + "\nX-Outlook-Message-Class: " + c
+                + "\nMIME-Version: 1.0\nContent-Type: multipart/mixed; boundary=\"request\"\n\n--request\nContent-Type: text/plain\n\nDone.\n--request\nContent-Type: message/rfc822\n\n"
+                + UploadSetup.Mail("The task", "X-Outlook-Message-Class: IPM.Task\n", "plan.txt", "Plan.") + "\n--request--\n").ToArray());
+            MappingFolderSettings list = setup.Map("Answers", 100, SupportedListType.CustomList, FileFormat.MSG);
+            list.IncludeAttachment = false;
+
+            Assert.False(setup.Upload(list, setup.InboxItems().ToArray()).HasUploadError);
+
+            List<string> stored = setup.Rows("Answers").Select(r => Assert.Single(setup.Attachments("Answers", r.GetAttribute("ows_ID")))).ToList();
+            Assert.Equal(3, stored.Count);
+            Type[] types = { typeof(TaskRequestAcceptItem), typeof(TaskRequestDeclineItem), typeof(TaskRequestUpdateItem) };
+            for (int i = 0; i < 3; i++)
+            {
+                OutlookItem answer = (OutlookItem)setup.Open(stored[i]);
+                Assert.IsType(types[i], answer);
+                string taskFile = System.IO.Path.GetTempFileName();
+                answer.Attachments[1].SaveAsFile(taskFile);
+                TaskItem taskItem = Assert.IsType<TaskItem>(setup.Outlook.Session.OpenSharedItem(taskFile));
+                Assert.Equal(0, taskItem.Attachments.Count);
+            }
+        }
+
+        [Fact]
         public void TheMetadataControlReadsTheListsContentTypesAndFieldsAndGivesTheMappingChosen()
         {
             UploadSetup setup = new UploadSetup(host);

@@ -39,7 +39,7 @@ namespace ElriFen.OutlookIntegration.BL
             Outlook.NameSpace mapiNamespace = OfficeIntegration.GetAddIn().Application.GetNamespace("MAPI");
 
             string tempMsgFile = Path.GetTempFileName();
-            string tempAttachmentFile = Path.GetTempFileName();
+            string tempAttachmentFile = null;
 
             // GetTempFileName creates an empty file, so it is deleted before the ".msg" name is
             // used; a later file of the original name stays unused.
@@ -56,13 +56,12 @@ namespace ElriFen.OutlookIntegration.BL
 
             if (File.Exists(tempMsgFile))
             {
-                Outlook._TaskRequestItem taskRequestItem = null;
+                dynamic taskRequestItem = null;
                 try
                 {
-                    // Accept, decline and update items saved to a file may not open as a
-                    // TaskRequestItem; the cast then gives null and the requested file is never
-                    // written.
-                    taskRequestItem = mapiNamespace.OpenSharedItem(tempMsgFile) as Outlook.TaskRequestItem;
+                    // Late-bound, so request, accept, decline and update items are all edited and
+                    // saved to the requested file.
+                    taskRequestItem = mapiNamespace.OpenSharedItem(tempMsgFile);
                     if (taskRequestItem != null)
                     {
                         // Attachment index 1 is taken as the embedded task; Outlook collections
