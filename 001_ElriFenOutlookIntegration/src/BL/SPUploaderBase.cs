@@ -601,7 +601,7 @@ namespace ElriFen.OutlookIntegration.BL
             {
                 string format = ";#{0}";
                 StringBuilder sb = new StringBuilder();
-                // Example: "A; B;;C" becomes ";#A;#B;#C" after the leading ";#" is added.
+                // Example: "A; B;;C" becomes ";#A;#B;#C;#" once the closing ";#" is added.
                 string[] choices = multiChoicheString.Split(new string[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                 foreach (string choice in choices)
                 {
@@ -616,7 +616,7 @@ namespace ElriFen.OutlookIntegration.BL
                 // empty string.
                 if (sb.Length > 2)
                 {
-                    sb.Insert(0, ";#");
+                    sb.Append(";#");
                 }
                 return sb.ToString();
             }
