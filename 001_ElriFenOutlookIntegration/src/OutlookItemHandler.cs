@@ -60,8 +60,7 @@ internal sealed class OutlookItemHandler : IOutlookItemHandler
     }
 
     /// <summary>
-    /// Every failure is swallowed, so a caller cannot tell from this method whether a file was
-    /// written.
+    /// Saves in the format asked for; any failure is raised as CannotSaveLocalFile.
     /// </summary>
     public void SaveAs(string path, FileFormat format, bool overwrite)
     {
@@ -71,7 +70,7 @@ internal sealed class OutlookItemHandler : IOutlookItemHandler
             // reuse the same binding.
             if (SaveAsCache.SaveSite == null)
             {
-                SaveAsCache.SaveSite = CallSite<Action<CallSite, object, string>>.Create(Binder.InvokeMember(
+                SaveAsCache.SaveSite = CallSite<Action<CallSite, object, string, Microsoft.Office.Interop.Outlook.OlSaveAsType>>.Create(Binder.InvokeMember(
                     CSharpBinderFlags.ResultDiscarded,
                     StringResources2.GetString(SaveMethodKey),
                     null,
@@ -79,15 +78,19 @@ internal sealed class OutlookItemHandler : IOutlookItemHandler
                     new CSharpArgumentInfo[]
                     {
                         CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.None, null),
+                        CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null),
                         CSharpArgumentInfo.Create(CSharpArgumentInfoFlags.UseCompileTimeType, null)
                     }));
             }
-            // Only the path is passed; format and overwrite are not forwarded to the item's
-            // method.
-            SaveAsCache.SaveSite.Target(SaveAsCache.SaveSite, item, path);
+            // The path and the format are passed; overwrite is not forwarded to the item's method.
+            SaveAsCache.SaveSite.Target(SaveAsCache.SaveSite, item, path, ElriFen.OutlookIntegration.OIUtility.GetSaveType(format));
         }
-        catch
+        catch (Exception ex)
         {
+            throw new UploadFailedException(LocalizedStrings.GetResourceText13(), ex)
+            {
+                FailedReason = UploadFailedReason.CannotSaveLocalFile
+            };
         }
     }
 
@@ -225,7 +228,7 @@ internal sealed class OutlookItemHandler : IOutlookItemHandler
 
     private static class SaveAsCache
     {
-        public static CallSite<Action<CallSite, object, string>> SaveSite;
+        public static CallSite<Action<CallSite, object, string, Microsoft.Office.Interop.Outlook.OlSaveAsType>> SaveSite;
     }
 
     private static class DeleteItemCache
