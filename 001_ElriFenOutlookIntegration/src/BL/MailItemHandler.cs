@@ -177,11 +177,11 @@ namespace ElriFen.OutlookIntegration.BL
                         copyMail.Close(OlInspectorClose.olDiscard);
                     }
                 }
-                catch 
+                catch (Exception ex)
                 {
                     // Any failure while opening, editing or saving the copy is reported as a
-                    // failure to remove attachments, and the original error is dropped.
-                    throw new UploadFailedException(LocalizedStrings.GetResourceText25())
+                    // failure to remove attachments, with the original error as its cause.
+                    throw new UploadFailedException(LocalizedStrings.GetResourceText25(), ex)
                     {
                         FailedReason = UploadFailedReason.FailedToRemoveAttachment
                     };
