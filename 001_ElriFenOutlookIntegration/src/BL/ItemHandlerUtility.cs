@@ -50,6 +50,8 @@ namespace ElriFen.OutlookIntegration.BL
                 _MailItem newMailItem = null;
                 Recipients oRecipients = null;
                 Microsoft.Office.Interop.Outlook.Recipient oRecip = null;
+                AddressEntry oEntry = null;
+                ExchangeUser oUser = null;
                 //Creating a dummy MailItem to get email address
                 try
                 {
@@ -60,14 +62,24 @@ namespace ElriFen.OutlookIntegration.BL
                     oRecipients = newMailItem.Recipients;
                     oRecip = oRecipients.Add(mailItem.SenderEmailAddress);
                     oRecipients.ResolveAll();
-                    senderEmail = oRecip.AddressEntry.GetExchangeUser().PrimarySmtpAddress;
+                    oEntry = oRecip.AddressEntry;
+                    oUser = oEntry.GetExchangeUser();
+                    senderEmail = oUser.PrimarySmtpAddress;
                 }
                 catch { }
                 finally
                 {
-                    // Release order is recipient, then collection, then draft, innermost first, so
-                    // each COM reference is dropped before the object that handed it out; the
-                    // draft is never saved or shown.
+                    // Release order is directory user, address entry, recipient, then collection,
+                    // then draft, innermost first, so each COM reference is dropped before the
+                    // object that handed it out; the draft is never saved or shown.
+                    if (oUser != null && System.Runtime.InteropServices.Marshal.IsComObject(oUser))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(oUser);
+                    }
+                    if (oEntry != null && System.Runtime.InteropServices.Marshal.IsComObject(oEntry))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(oEntry);
+                    }
                     if (oRecip != null && System.Runtime.InteropServices.Marshal.IsComObject(oRecip))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(oRecip);
@@ -114,6 +126,8 @@ namespace ElriFen.OutlookIntegration.BL
                 _MailItem newMailItem = null;
                 Recipients oRecipients = null;
                 Microsoft.Office.Interop.Outlook.Recipient oRecip = null;
+                AddressEntry oEntry = null;
+                ExchangeUser oUser = null;
                 //Creating a dummy  to get email address
                 try
                 {
@@ -123,11 +137,21 @@ namespace ElriFen.OutlookIntegration.BL
                     oRecipients = newMailItem.Recipients;
                     oRecip = oRecipients.Add(outlookItem.SenderEmailAddress);
                     oRecipients.ResolveAll();
-                    senderEmail = oRecip.AddressEntry.GetExchangeUser().PrimarySmtpAddress;
+                    oEntry = oRecip.AddressEntry;
+                    oUser = oEntry.GetExchangeUser();
+                    senderEmail = oUser.PrimarySmtpAddress;
                 }
                 catch { }
                 finally
                 {
+                    if (oUser != null && System.Runtime.InteropServices.Marshal.IsComObject(oUser))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(oUser);
+                    }
+                    if (oEntry != null && System.Runtime.InteropServices.Marshal.IsComObject(oEntry))
+                    {
+                        System.Runtime.InteropServices.Marshal.ReleaseComObject(oEntry);
+                    }
                     if (oRecip != null && System.Runtime.InteropServices.Marshal.IsComObject(oRecip))
                     {
                         System.Runtime.InteropServices.Marshal.ReleaseComObject(oRecip);
