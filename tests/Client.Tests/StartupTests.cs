@@ -46,6 +46,23 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
+        public void TwoNewMappingsOfOneNameGetOneFolderAndTheFirstsEntryIdIsPersisted()
+        {
+            Settings.Save(Settings.ClosedSite, "Reports", "Reports");
+            Application outlook = new Application(null);
+            ThisAddIn addIn = new ThisAddIn();
+            addIn.Application = outlook;
+            addIn.RequestRibbonExtensibility();
+
+            addIn.OnStartup();
+
+            MAPIFolder root = outlook.Session.Stores.Cast<Store>().Single(s => s.FilePath == OIFolderManager.StorePath).GetRootFolder();
+            OutlookIntegrationSettings saved = new ConfigurationLogic().LoadSettings();
+            Assert.Equal(new[] { root.Folders["Reports"].EntryID, null }, saved.AllMappingFolders.Select(m => m.MapiFolderEntryID));
+            addIn.OnShutdown();
+        }
+
+        [Fact]
         public void SavingTheSettingsFormsMappingsCreatesTheNewMappingsFolderAndDeletesTheRemovedOnes()
         {
             Settings.Save(Settings.ClosedSite, "Reports");

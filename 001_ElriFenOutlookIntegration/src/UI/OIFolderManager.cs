@@ -227,8 +227,11 @@ namespace ElriFen.OutlookIntegration.UI
                         {
                             // The root icon is an embedded resource. Any failure to load it or set
                             // it is ignored so the root can still be used.
-                            var img = Image.FromStream(typeof(OIFolderManager).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + StringResources2.GetString(-565574638)));
-                            this.mRoot.SetCustomIcon((StdPicture)ElriFen.Office.ConvertImage.Convert(img));
+                            using (var stream = typeof(OIFolderManager).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + StringResources2.GetString(-565574638)))
+                            using (var img = Image.FromStream(stream))
+                            {
+                                this.mRoot.SetCustomIcon((StdPicture)ElriFen.Office.ConvertImage.Convert(img));
+                            }
                         }
                         catch { }
                     }
@@ -261,8 +264,8 @@ namespace ElriFen.OutlookIntegration.UI
             {
                 return;
             }
-            // The snapshot is taken once, so folders added later in this loop do not appear in it.
-            // Two new mappings with the same name can therefore both be created.
+            // Folders added in this loop are added to the snapshot, so a second new mapping with the
+            // same name finds the name taken.
             var mapping = this.BuildMapping();
             foreach (SiteSettings ss in settings.SiteConnections)
             {
@@ -292,6 +295,7 @@ namespace ElriFen.OutlookIntegration.UI
                         var newFolder = this.AddMappingFolder(ms, ss.Version);
                         entryId = newFolder.EntryID;
                         ms.MapiFolderEntryID = entryId;
+                        mapping[entryId] = name;
                         settings.NeedPersist = true;
                     }
                     else if (!updateEntryIdOnly)
@@ -330,6 +334,7 @@ namespace ElriFen.OutlookIntegration.UI
                             var newFolder = this.AddMappingFolder(ms, ss.Version);
                             entryId = newFolder.EntryID;
                             ms.MapiFolderEntryID = entryId;
+                            mapping[entryId] = name;
                             settings.NeedPersist = true;
                         }
                     }
@@ -462,6 +467,7 @@ namespace ElriFen.OutlookIntegration.UI
                             var newFolder = this.AddMappingFolder(ms, ss.Version);
                             entryId = newFolder.EntryID;
                             ms.MapiFolderEntryID = entryId;
+                            mapping[entryId] = name;
                         }
                     }
                 }
