@@ -104,8 +104,11 @@ namespace ElriFen.OutlookIntegration
             Assembly solutionAssembly = Assembly.GetExecutingAssembly();
             // GetManifestResourceStream returns null when no resource has this exact,
             // case-sensitive name, and Image.FromStream then throws.
-            img = Image.FromStream(solutionAssembly.GetManifestResourceStream(pngName));
-            return ConvertImage.Convert(img);
+            using (Stream stream = solutionAssembly.GetManifestResourceStream(pngName))
+            using (img = Image.FromStream(stream))
+            {
+                return ConvertImage.Convert(img);
+            }
         }
 
         /// <summary>
@@ -233,7 +236,7 @@ namespace ElriFen.OutlookIntegration
         {
             Outlook.AttachmentSelection attachments = null;
             // From a context menu the control carries the attachment selection itself; otherwise
-            // the explorer is tried first, then an open inspector.
+            // the explorer is tried first, then an open inspector, if any.
             if (control.Context is Outlook.AttachmentSelection)
             {
                 attachments = control.Context as Outlook.AttachmentSelection;
@@ -244,7 +247,7 @@ namespace ElriFen.OutlookIntegration
                 {
                     attachments = OfficeIntegration.GetAddIn().Application.ActiveExplorer().AttachmentSelection;
                 }
-                else if (OfficeIntegration.GetAddIn().Application.ActiveInspector().AttachmentSelection.Count > 0)
+                else if (OfficeIntegration.GetAddIn().Application.ActiveInspector() != null && OfficeIntegration.GetAddIn().Application.ActiveInspector().AttachmentSelection.Count > 0)
                 {
                     attachments = OfficeIntegration.GetAddIn().Application.ActiveInspector().AttachmentSelection;
                 }

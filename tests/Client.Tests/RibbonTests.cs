@@ -49,6 +49,23 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
+        public void TheAttachmentButtonWithNoAttachmentSelectedAndNoItemWindowOpenWarns()
+        {
+            Settings.Save(Settings.ClosedSite, "Reports");
+            ThisAddIn addIn = new ThisAddIn();
+            addIn.Application = new Microsoft.Office.Interop.Outlook.Application(null);
+            Ribbon ribbon = (Ribbon)addIn.RequestRibbonExtensibility();
+            addIn.OnStartup();
+
+            using (Dialogs dialogs = new Dialogs())
+            {
+                ribbon.attachmentButton_Click(new RibbonControl("AttachmentCopyButton") { Tag = Guid.NewGuid().ToString("B") + "Reports" });
+                Assert.Equal(new[] { LabelResources.LabelText072() + ": " + LabelResources.LabelText071() }, dialogs.Seen);
+            }
+            addIn.OnShutdown();
+        }
+
+        [Fact]
         public void EveryListTypeIconTheSettingsBrowserLoadsIsEmbedded()
         {
             Assert.Equal(28, new ListTypeImageHelper().ImageList.Images.Count);
