@@ -82,6 +82,11 @@ namespace ElriFen.OutlookIntegration.UI
 
                                 DoProcessUpload(mappingFolderName, folderEntryID, outlookItems, removeSourceItem);
                             }
+                            catch (System.Exception ex)
+                            {
+                                // An exception left on this thread would end the host process.
+                                MessageBox.Show(ex.Message, LabelResources.LabelText096(), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                            }
                             finally
                             {
                                 listener.StartListen();
@@ -265,10 +270,9 @@ namespace ElriFen.OutlookIntegration.UI
                     try
                     {
                         dynamic item = o;
-                        item.Move(delFolder);
-                        // Takes the last item in Deleted Items as the one just moved and calls a
-                        // method on it by name through late binding.
-                        object lastItem = delFolder.Items.GetLast();
+                        // Move returns the item as it now is in Deleted Items; a method is called
+                        // on it by name through late binding.
+                        object lastItem = item.Move(delFolder);
                         lastItem.GetType().InvokeMember(StringResources2.GetString(-565558752), System.Reflection.BindingFlags.InvokeMethod, null, lastItem, null);
                     }
                     catch { }
