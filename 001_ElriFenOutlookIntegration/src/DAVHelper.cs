@@ -77,7 +77,7 @@ namespace ElriFen.OutlookIntegration
             try
             {
                 Uri u = new Uri(destUrl);
-                FileStream fileToUpload = File.OpenRead(sourcePath);
+                using FileStream fileToUpload = File.OpenRead(sourcePath);
                 WebRequest req = System.Net.WebRequest.Create(u);
                 req.Method = "PUT";
                 // With overwrite set to true, a file already at the destination URL is replaced
@@ -98,13 +98,15 @@ namespace ElriFen.OutlookIntegration
                     // The request stream has to be closed before GetResponse, because closing it
                     // completes the PUT body.
                     writeStream.Close();
-                    WebResponse resp = req.GetResponse();
+                    using WebResponse resp = req.GetResponse();
                     // A PUT that the server rejects makes GetResponse throw, and the error text is
                     // returned by the catch blocks below.
                     return "success";
                 }
                 else
                 {
+                    // Aborted, not closed: closing the request stream would send the partial body.
+                    req.Abort();
                     return result;
                 }
             }
@@ -139,11 +141,11 @@ namespace ElriFen.OutlookIntegration
                 // take a credentials argument.
                 req.Credentials = System.Net.CredentialCache.DefaultCredentials;
 
-                WebResponse read = req.GetResponse();
-                System.IO.Stream readStream = read.GetResponseStream();
-                // The destination is used as a file path. OpenOrCreate does not truncate, so a
-                // longer existing file keeps its trailing bytes.
-                System.IO.FileStream fs = new System.IO.FileStream(destFolder, System.IO.FileMode.OpenOrCreate);
+                using WebResponse read = req.GetResponse();
+                using System.IO.Stream readStream = read.GetResponseStream();
+                // The destination is used as a file path. Create truncates a longer existing file,
+                // so none of its old bytes stay after the new content.
+                using System.IO.FileStream fs = new System.IO.FileStream(destFolder, System.IO.FileMode.Create);
 
                 string result = Save(readStream, fs);
                 fs.Close();
@@ -216,7 +218,7 @@ namespace ElriFen.OutlookIntegration
                 // not from a login page the server redirects to.
                 wr.AllowAutoRedirect = false;
                 wr.Credentials = credentials;
-                HttpWebResponse resp = (HttpWebResponse)wr.GetResponse();
+                using HttpWebResponse resp = (HttpWebResponse)wr.GetResponse();
                 // If the header is missing, ToString throws on null and the method returns an
                 // empty string.
                 version = resp.Headers["MicrosoftSharePointTeamServices"].ToString();
@@ -253,7 +255,7 @@ namespace ElriFen.OutlookIntegration
                 wr.AllowAutoRedirect = false;
                 wr.Credentials = credentials;
                 // A successful response means the folder exists, and the result is not changed.
-                var resp = (HttpWebResponse)wr.GetResponse();
+                using var resp = (HttpWebResponse)wr.GetResponse();
             }
             catch (System.Net.WebException webEx)
             {

@@ -102,6 +102,30 @@ namespace ElriFen.OutlookIntegration.Tests
         }
 
         [Fact]
+        public void WebDAVUploadsAndDestinationChecksInARowReleaseTheirConnections()
+        {
+            UploadSetup setup = new UploadSetup(host);
+            MappingFolderSettings library = setup.Map("Put", 101, SupportedListType.DocumentLibrary, FileFormat.TXT);
+            string file = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllText(file, "The text.");
+
+            // A connection left held by an answer makes the next requests to the host wait for ever.
+            System.Threading.Tasks.Task<string> run = System.Threading.Tasks.Task.Run(delegate
+            {
+                UploadResult check = new UploadResult { Success = true };
+                for (int i = 0; i < 3; i++)
+                {
+                    DAVHelper.DoesDestinationExist(library.FolderFullUrl, check, host.Admin);
+                }
+                return string.Join(" ", Enumerable.Range(0, 3).Select(i => DAVHelper.UploadFile(library.FolderFullUrl + "/Note" + i + ".txt", file, host.Admin))) + " " + check.Success;
+            });
+
+            Assert.True(run.Wait(30000));
+            Assert.Equal("success success success True", run.Result);
+            Assert.Equal("The text.", Encoding.UTF8.GetString(host.Download(library.FolderFullUrl + "/Note2.txt")));
+        }
+
+        [Fact]
         public void AnExistingFileNameAsksToOverrideRenameOrCancelOnceForAllWhenAskedTo()
         {
             UploadSetup setup = new UploadSetup(host, UploadSetup.Mail("Plain note"), UploadSetup.Mail("Plain note"));
