@@ -55,6 +55,30 @@ namespace ElriFen.OutlookIntegration.Tests
             addIn.OnShutdown();
         }
 
+        [Fact]
+        public void StartupKeepsTheOldSitesWhenTheOldFolderSettingsFileIsEmpty()
+        {
+            string site = Settings.ClosedSite;
+            Settings.PauseEarlierListener();
+            ConfigurationLogic logic = new ConfigurationLogic();
+            File.Delete(logic.ConfigFilePath);
+            WriteOldSettings("Settings.xml", "<Settings><SiteConnection><Site><ServerUrl>" + site + "</ServerUrl><username>anna</username><domain />"
+                + "<password>secret</password><useWindowsAuth>false</useWindowsAuth></Site></SiteConnection></Settings>");
+            File.WriteAllText(Path.Combine(ConfigurationLogic.SettingsFilePath, "FolderSettings.xml"), string.Empty);
+
+            ThisAddIn addIn = new ThisAddIn();
+            addIn.Application = new Application(null);
+            addIn.RequestRibbonExtensibility();
+            addIn.OnStartup();
+
+            OutlookIntegrationSettings upgraded = logic.LoadSettings();
+            Assert.NotNull(upgraded);
+            SiteSettings connection = Assert.Single(upgraded.SiteConnections);
+            Assert.Equal(new[] { site, "anna", "secret" }, new[] { connection.SiteUrl, connection.Username, connection.Password });
+            Assert.Empty(connection.MappingFolders);
+            addIn.OnShutdown();
+        }
+
         private static void WriteOldSettings(string name, string xml)
         {
             ConfigurationLogic.EnsureConfigFilePath();

@@ -227,10 +227,10 @@ namespace ElriFen.OutlookIntegration.BL
                     }
 
                 }
-                // Writes the new config straight to disk, where LoadSettings picks it up. This
-                // happens only when FolderSettings.xml had content.
-                File.WriteAllText(Path.Combine(ConfigurationLogic.SettingsFilePath, "OutlookIntegrationContent.xml"), xmlPollerRoot.ParentNode.InnerXml.ToString());
             }
+            // Writes the new config straight to disk, where LoadSettings picks it up, also when
+            // FolderSettings.xml is empty, so the converted sites are kept without mappings.
+            File.WriteAllText(Path.Combine(ConfigurationLogic.SettingsFilePath, "OutlookIntegrationContent.xml"), xmlPollerRoot.ParentNode.InnerXml.ToString());
         }
 
         /// <summary>
@@ -253,7 +253,7 @@ namespace ElriFen.OutlookIntegration.BL
                 mapping.InnerText = dateSent.InnerText;
                 emFieldMapping.AppendChild(mapping);
 
-                XmlNode functionName = doc.CreateNode(XmlNodeType.Element, "FunctionName", "Null");
+                XmlNode functionName = doc.CreateNode(XmlNodeType.Element, "FunctionName", string.Empty);
                 functionName.InnerText = string.Empty;
                 emFieldMapping.AppendChild(functionName);
             }
@@ -368,7 +368,10 @@ namespace ElriFen.OutlookIntegration.BL
                     {
                         var list = helper.GetList(site, folder.ListId);
                         folder.ListType = OIListType.GetSupportedType(list.ServerTemplate);
-                        folder.FolderFullUrl = getFolderFullUrl(folder.WebUrl, list);
+                        // An empty URL (no web-level part found) keeps the converted folder URL.
+                        string folderFullUrl = getFolderFullUrl(folder.WebUrl, list);
+                        if (!string.IsNullOrEmpty(folderFullUrl))
+                            folder.FolderFullUrl = folderFullUrl;
 
                         var contenttype = helper.GetListContentType(site, list.ID, folder.MailMatadataMapping.ContentTypeID);
                         foreach (ElriFen.OutlookIntegration.Model.FieldMappingPair fieldMapping in folder.MailMatadataMapping.FieldMapping)
