@@ -310,20 +310,20 @@ namespace ElriFen.OutlookIntegration.UI
             returnValue = url.ToLower().Trim();
             if (returnValue.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
-                var body = returnValue.Substring(7);
-                if (body.IndexOf("/") > -1)
-                {
-                    body = body.Replace("/", "~");
-                    returnValue = string.Format("https://{0}", body);
-                }
-            }
-            else if (returnValue.StartsWith("htps://", StringComparison.OrdinalIgnoreCase))
-            {
                 var body = returnValue.Substring(8);
                 if (body.IndexOf("/") > -1)
                 {
-                    body = body.Replace("/", "~");
-                    returnValue = string.Format("htps://{0}", body);
+                    body = body.Replace("//", "/");
+                    returnValue = string.Format("https://{0}", body);
+                }
+            }
+            else if (returnValue.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+            {
+                var body = returnValue.Substring(7);
+                if (body.IndexOf("/") > -1)
+                {
+                    body = body.Replace("//", "/");
+                    returnValue = string.Format("http://{0}", body);
                 }
             }
             return returnValue;
