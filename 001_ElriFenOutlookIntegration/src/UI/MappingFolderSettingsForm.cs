@@ -11,8 +11,8 @@ namespace ElriFen.OutlookIntegration.UI
 {
     /// <summary>
     /// Dialog for one mail folder mapped to a library destination. It edits the passed
-    /// MappingFolderSettings in place, so the caller's object changes on OK; Cancel restores it
-    /// from a snapshot taken before any edits.
+    /// MappingFolderSettings in place, so the caller's object changes on OK; Cancel, or closing the
+    /// window, restores it from a snapshot taken before any edits.
     /// </summary>
     public class MappingFolderSettingsForm : Form
     {
@@ -246,6 +246,16 @@ namespace ElriFen.OutlookIntegration.UI
 
 
         /// <summary>
+        /// Closing the window other than by OK (for example by the title bar's close button) rolls
+        /// back as Cancel does.
+        /// </summary>
+        private void MappingFolderSettingsForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            if (this.DialogResult != DialogResult.OK)
+                mappingFolderSettings.CopyFrom(mappingFolderSettingsClone);
+        }
+
+        /// <summary>
         /// The name is trimmed before checking, so a name of only spaces counts as empty. Duplicate
         /// checks run only when the name differs case-insensitively from the current one, so
         /// keeping or re-casing the current name never hits itself.
@@ -267,9 +277,8 @@ namespace ElriFen.OutlookIntegration.UI
             // own message.
             if (!string.Equals(folderName, mappingFolderSettings.MappingFolderName, StringComparison.OrdinalIgnoreCase))
             {
-                // ExistsFolder receives the untrimmed text, while the message and the folder-tree
-                // check use the trimmed name.
-                if (this.ExistsFolder(textBoxFolderName.Text))
+                // Both checks and the messages use the trimmed name, the one that is saved.
+                if (this.ExistsFolder(folderName))
                 {
                     result = false;
                     MessageBox.Show(
@@ -351,6 +360,7 @@ namespace ElriFen.OutlookIntegration.UI
                 mappingFolderSettings.CopyFrom(settings);
                 currentSiteConnection = spListSelection.SelectedSiteConnection;
                 LoadSettings();
+                metadataMappingControl1.currentConnectionSettings = currentSiteConnection;
                 metadataMappingControl1.LoadContentTypes();
             }
 
@@ -609,6 +619,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.Name = StringResources2.GetString(-565572687);
             this.ShowInTaskbar = false;
             this.Load += new System.EventHandler(this.MappingFolderSettingsForm_Load);
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MappingFolderSettingsForm_FormClosing);
             this.groupBoxMailOptions.ResumeLayout(false);
             this.groupBoxMailOptions.PerformLayout();
             this.flowLayoutPanelActions.ResumeLayout(false);

@@ -1,0 +1,148 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Linq;
+using System.Windows.Forms;
+using ElriFen.OutlookIntegration.BL;
+using ElriFen.OutlookIntegration.Model;
+using ElriFen.OutlookIntegration.UI;
+using ElriFen.Tests.Host;
+using ElriFen.WS.Wrapper.Model;
+using Xunit;
+
+namespace ElriFen.OutlookIntegration.Tests
+{
+    /// <summary>The mapping-folder form and its library picker, driven as the user clicks through them.</summary>
+    [Collection("AddIn")]
+    public class MappingFolderTests : IClassFixture<HostFixture>
+    {
+        private readonly HostFixture host;
+
+        public MappingFolderTests(HostFixture host)
+        {
+            this.host = host;
+        }
+
+        /// <summary>A connection to the host signed in as its administrator, its version known.</summary>
+        private SiteSettings HostConnection()
+        {
+            SiteSettings site = new SiteSettings();
+            site.SiteUrl = host.Url;
+            site.SpecifyAccount = true;
+            site.Username = host.Admin.UserName;
+            site.Password = host.Admin.Password;
+            site.Version = SharePointVersion.SharePoint2010;
+            site.MappingFolders = new List<MappingFolderSettings>();
+            return site;
+        }
+
+        /// <summary>
+        /// Shows the form with show; every 100 ms runs the current step on the UI thread until it returns true, then the
+        /// next. A step that opens a dialog does so by BeginInvoke. After a minute every window still open is closed.
+        /// </summary>
+        private static void Drive(Action show, params Func<bool>[] steps)
+        {
+            int step = 0;
+            Stopwatch waited = Stopwatch.StartNew();
+            using (Timer timer = new Timer())
+            {
+                timer.Interval = 100;
+                timer.Tick += delegate
+                {
+                    if (step < steps.Length && steps[step]())
+                    {
+                        step++;
+                    }
+                    if (waited.Elapsed.TotalSeconds > 60)
+                    {
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToArray())
+                        {
+                            form.Close();
+                        }
+                    }
+                };
+                timer.Start();
+                show();
+            }
+            Assert.Equal(steps.Length, step);
+        }
+
+        private static SPListSelectionForm Picker()
+        {
+            return Application.OpenForms.OfType<SPListSelectionForm>().FirstOrDefault(f => f.Visible);
+        }
+
+        /// <summary>
+        /// Selects the list under the picker's root and presses its OK button. The picker lists no list in this build (the
+        /// list types it knows are hidden strings), so the list's node is put under the root as an expand builds it.
+        /// </summary>
+        private static bool Pick(int root, string listId)
+        {
+            SPListSelectionForm picker = Picker();
+            if (picker == null)
+            {
+                return false;
+            }
+            TreeNode web = SettingsTests.Field<TreeView>(picker, "treeView1").Nodes[root];
+            TreeNodeData data = (TreeNodeData)web.Tag;
+            WSList list = new ListHelper().GetList(data.Connection, listId);
+            TreeNode node = new TreeNode(list.Title);
+            node.Tag = new TreeNodeData() { NodeType = TreeNodeType.List, Connection = data.Connection, SiteInfo = data.SiteInfo, ListInfo = list };
+            web.Nodes.Add(node);
+            SettingsTests.Field<TreeView>(picker, "treeView1").SelectedNode = node;
+            SettingsTests.Field<Button>(picker, "button0").PerformClick();
+            return true;
+        }
+
+        private static bool MetadataLoaded(MappingFolderSettingsForm form)
+        {
+            MetadataMappingControl metadata = SettingsTests.Field<MetadataMappingControl>(form, "metadataMappingControl1");
+            return form.Visible && Picker() == null && !SettingsTests.Field<BackgroundWorker>(metadata, "metadataLoader").IsBusy;
+        }
+
+        [Fact]
+        public void BrowsingALibraryOnAnotherConnectionShowsItsContentTypesAndClosingTheWindowKeepsTheOldDestination()
+        {
+            OutlookIntegrationSettings settings = Settings.Save(Settings.ClosedSite, "Reports");
+            settings.SiteConnections.Add(HostConnection());
+            MappingFolderSettings mapping = settings.SiteConnections[0].MappingFolders[0];
+            string title = "Picked " + Guid.NewGuid().ToString("N");
+            string listId = host.AddList(host.Url, title, 101);
+            string[] contentTypes = null;
+
+            using (MappingFolderSettingsForm form = new MappingFolderSettingsForm(mapping))
+            {
+                form.SiteConnections = settings.SiteConnections;
+                Drive(delegate { form.ShowDialog(); },
+                    delegate
+                    {
+                        if (!MetadataLoaded(form))
+                        {
+                            return false;
+                        }
+                        form.BeginInvoke((MethodInvoker)SettingsTests.Field<Button>(form, "btnBrowseFolder").PerformClick);
+                        return true;
+                    },
+                    delegate { return Pick(1, listId); },
+                    delegate
+                    {
+                        if (!MetadataLoaded(form))
+                        {
+                            return false;
+                        }
+                        MetadataMappingControl metadata = SettingsTests.Field<MetadataMappingControl>(form, "metadataMappingControl1");
+                        contentTypes = SettingsTests.Field<ComboBox>(metadata, "comboBoxContentType").Items.Cast<object>().Select(o => o.ToString()).ToArray();
+                        // The title bar's close button.
+                        form.Close();
+                        return true;
+                    });
+            }
+
+            Assert.NotEmpty(contentTypes);
+            Assert.Equal("Reports", mapping.MappingFolderName);
+            Assert.Equal("Shared Documents", mapping.ListName);
+            Assert.Equal(Settings.ClosedSite, mapping.WebUrl);
+        }
+    }
+}
