@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using ElriFen.OutlookIntegration.BL;
@@ -143,6 +144,50 @@ namespace ElriFen.OutlookIntegration.Tests
             Assert.Equal("Reports", mapping.MappingFolderName);
             Assert.Equal("Shared Documents", mapping.ListName);
             Assert.Equal(Settings.ClosedSite, mapping.WebUrl);
+        }
+
+        [Fact]
+        public void ExpandingAConnectionWhoseVersionIsUnknownWhenTheSettingsCannotBeSavedShowsTheErrorInItsRow()
+        {
+            SiteSettings site = Settings.Save(Settings.ClosedSite).SiteConnections[0];
+            site.Version = SharePointVersion.Unknown;
+            string file = new ConfigurationLogic().ConfigFilePath;
+            string saved = File.ReadAllText(file);
+            File.Delete(file);
+            Directory.CreateDirectory(file);
+            TreeNode row = null;
+            try
+            {
+                using (SPListSelectionForm picker = new SPListSelectionForm(new List<SiteSettings> { site }))
+                {
+                    TreeNode root = null;
+                    Drive(delegate { picker.ShowDialog(); },
+                        delegate
+                        {
+                            root = SettingsTests.Field<TreeView>(picker, "treeView1").Nodes[0];
+                            root.Expand();
+                            return true;
+                        },
+                        delegate
+                        {
+                            if (picker.ServiceCaller.IsBusy || ((TreeNodeData)root.FirstNode.Tag).NodeType == TreeNodeType.loading)
+                            {
+                                return false;
+                            }
+                            row = root.FirstNode;
+                            picker.Close();
+                            return true;
+                        });
+                }
+            }
+            finally
+            {
+                Directory.Delete(file);
+                File.WriteAllText(file, saved);
+            }
+
+            Assert.Equal(TreeNodeType.Invalid, ((TreeNodeData)row.Tag).NodeType);
+            Assert.Equal(System.Drawing.Color.Red, row.ForeColor);
         }
     }
 }

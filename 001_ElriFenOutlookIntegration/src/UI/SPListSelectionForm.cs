@@ -510,10 +510,6 @@ namespace ElriFen.OutlookIntegration.UI
       /// </summary>
       private void bw_DoWork(object sender, DoWorkEventArgs e)
       {
-         // The version check may call out to each unknown site, save the settings and reload them.
-         // Running it here keeps that work off the UI thread. It runs again on every expand, but
-         // it only does anything while some connection is still Unknown.
-         CheckDefaultConnectionSettings();
          TreeNode node = e.Argument as TreeNode;
          TreeNodeData nodeData = node.Tag as TreeNodeData;
          SiteSettings connection = nodeData.Connection;
@@ -528,6 +524,11 @@ namespace ElriFen.OutlookIntegration.UI
          e.Result = result;
          try
          {
+            // The version check may call out to each unknown site, save the settings and reload them.
+            // Running it here keeps that work off the UI thread, and a failure of it in result.Error.
+            // It runs again on every expand, but it only does anything while some connection is
+            // still Unknown.
+            CheckDefaultConnectionSettings();
             switch (nodeData.NodeType)
             {
                case TreeNodeType.Web:
