@@ -93,6 +93,7 @@ namespace ElriFen.OutlookIntegration.UI
                 this.RefreshConnectionsList();
                 this.RaiseSettingEvent();
             }
+            this.dialog.Dispose();
         }
 
         /// <summary>
@@ -105,10 +106,12 @@ namespace ElriFen.OutlookIntegration.UI
             this.dialog = new SiteSettingsForm(site);
             if (DialogResult.OK == this.dialog.ShowDialog())
             {
+                this.dialog.Dispose();
                 oiSettings.SiteConnections.Add(site);
                 this.RaiseSettingEvent();
                 return true;
             }
+            this.dialog.Dispose();
             return false;
         }
 
@@ -140,6 +143,7 @@ namespace ElriFen.OutlookIntegration.UI
                 this.RefreshConnectionsList();
                 this.RaiseSettingEvent();
             }
+            this.dialog.Dispose();
         }
 
         private void btnRemove_Click(object sender, EventArgs e)

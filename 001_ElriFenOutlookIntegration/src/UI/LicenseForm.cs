@@ -155,6 +155,7 @@ namespace ElriFen.OutlookIntegration.UI
                 cInfoForm = new ClientInfoForm();
                 cInfoForm.ClientInfo = ClientContext.Current.ClientInfo;
                 cInfoForm.ShowDialog();
+                cInfoForm.Dispose();
                 cInfoForm = null;
             }
             else if (!cInfoForm.ContainsFocus)
@@ -367,6 +368,12 @@ namespace ElriFen.OutlookIntegration.UI
                         serverDescriptionHover = true;
                         return;
                     }
+                }
+                else if (descriptionItem != null && descriptionItem.Tag == null)
+                {
+                    // A row without error text hides the tooltip of the row left.
+                    this.toolTip.Hide(lsvLicense);
+                    hoverItem = null;
                 }
                 // When the pointer moves again over the same row, the flag is cleared; the tooltip
                 // is not shown again while hoverItem still matches.

@@ -431,12 +431,13 @@ namespace ElriFen.OutlookIntegration.UI
 
         /// <summary>
         /// Returns null when no icon exists for the type and version, so callers must handle that.
-        /// Otherwise the list image is converted to an OLE picture for the Office UI.
+        /// Otherwise the list image is converted to an OLE picture for the Office UI; the image list
+        /// gives a new bitmap on each access, which is released once converted.
         /// </summary>
         public stdole.StdPicture GetStdPicture(SupportedListType supportedListType, SharePointVersion version)
         {
-            Image img = GetListTypeImage(supportedListType, version);
-            return img == null ? null : (stdole.StdPicture)(object)ConvertImage.Convert(img);
+            using (Image img = GetListTypeImage(supportedListType, version))
+                return img == null ? null : (stdole.StdPicture)(object)ConvertImage.Convert(img);
         }
 
         private Image GetListTypeImage(SupportedListType supportedListType, SharePointVersion version)

@@ -23,7 +23,7 @@ namespace ElriFen.OutlookIntegration.UI
         #region Component Designer generated code
 
         /// <summary> 
-        /// Clean up any resources being used.
+        /// Clean up any resources being used: also stops the animation and releases the spinner image.
         /// </summary>
         /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
         protected override void Dispose(bool disposing)
@@ -31,6 +31,16 @@ namespace ElriFen.OutlookIntegration.UI
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && image != null)
+            {
+                if (isAnimate)
+                {
+                    ImageAnimator.StopAnimate(image, OnFrameChanged);
+                    isAnimate = false;
+                }
+                image.Dispose();
+                image = null;
             }
             base.Dispose(disposing);
         }
