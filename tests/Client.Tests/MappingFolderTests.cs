@@ -25,19 +25,6 @@ namespace ElriFen.OutlookIntegration.Tests
             this.host = host;
         }
 
-        /// <summary>A connection to the host signed in as its administrator, its version known.</summary>
-        private SiteSettings HostConnection()
-        {
-            SiteSettings site = new SiteSettings();
-            site.SiteUrl = host.Url;
-            site.SpecifyAccount = true;
-            site.Username = host.Admin.UserName;
-            site.Password = host.Admin.Password;
-            site.Version = SharePointVersion.SharePoint2010;
-            site.MappingFolders = new List<MappingFolderSettings>();
-            return site;
-        }
-
         /// <summary>
         /// Shows the form with show; every 100 ms runs the current step on the UI thread until it returns true, then the
         /// next. A step that opens a dialog does so by BeginInvoke. After a minute every window still open is closed.
@@ -106,7 +93,7 @@ namespace ElriFen.OutlookIntegration.Tests
         public void BrowsingALibraryOnAnotherConnectionShowsItsContentTypesAndClosingTheWindowKeepsTheOldDestination()
         {
             OutlookIntegrationSettings settings = Settings.Save(Settings.ClosedSite, "Reports");
-            settings.SiteConnections.Add(HostConnection());
+            settings.SiteConnections.Add(UploadSetup.HostConnection(host));
             MappingFolderSettings mapping = settings.SiteConnections[0].MappingFolders[0];
             string title = "Picked " + Guid.NewGuid().ToString("N");
             string listId = host.AddList(host.Url, title, 101);

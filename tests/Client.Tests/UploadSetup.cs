@@ -36,13 +36,20 @@ namespace ElriFen.OutlookIntegration.Tests
             Settings.PauseEarlierListener();
             AddIn = new ThisAddIn();
             AddIn.Application = Outlook;
-            Site = new SiteSettings();
-            Site.SiteUrl = host.Url;
-            Site.SpecifyAccount = true;
-            Site.Username = host.Admin.UserName;
-            Site.Password = host.Admin.Password;
-            Site.Version = SharePointVersion.SharePoint2010;
-            Site.MappingFolders = new List<MappingFolderSettings>();
+            Site = HostConnection(host);
+        }
+
+        /// <summary>A connection to the host signed in as its administrator, its version known.</summary>
+        public static SiteSettings HostConnection(HostFixture host)
+        {
+            SiteSettings site = new SiteSettings();
+            site.SiteUrl = host.Url;
+            site.SpecifyAccount = true;
+            site.Username = host.Admin.UserName;
+            site.Password = host.Admin.Password;
+            site.Version = SharePointVersion.SharePoint2010;
+            site.MappingFolders = new List<MappingFolderSettings>();
+            return site;
         }
 
         public Microsoft.Office.Interop.Outlook.Application Outlook { get; private set; }
