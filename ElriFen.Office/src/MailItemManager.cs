@@ -46,9 +46,8 @@ namespace ElriFen.Office
                 "http://schemas.microsoft.com/mapi/proptag/0x300B0102");
             // The property comes back as a byte array, and BinaryToString turns it into a hex
             // string that can serve as a key.
-            string conversationKey = mail.PropertyAccessor.BinaryToString(
+            return mail.PropertyAccessor.BinaryToString(
                 property);
-            return conversationKey;
         }
 
         #region Sender/Address

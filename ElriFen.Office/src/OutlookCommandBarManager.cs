@@ -177,11 +177,9 @@ namespace ElriFen.Office
 
             // There is no check for an existing button, so each call adds another one. It is
             // temporary.
-            CommandBarButton cbb = (CommandBarButton)
+            return (CommandBarButton)
                     toolBar.Controls.Add(buttonType, Type.Missing,
                     Type.Missing, Type.Missing, true);
-
-            return cbb;
         }
 
         /// <summary>

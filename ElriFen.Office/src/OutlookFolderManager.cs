@@ -39,9 +39,8 @@ namespace ElriFen.Office
             {
                 // Unknown or malformed IDs make GetFolderFromID throw. Every failure, and any
                 // result that is not a Folder, gives null.
-                Folder ft = application.Session.GetFolderFromID(
+                currentFolder = application.Session.GetFolderFromID(
                     folderEntryID, folderStoreID) as Microsoft.Office.Interop.Outlook.Folder;
-                currentFolder = ft as Folder;
             }
             catch (System.Exception)
             {
@@ -213,8 +212,7 @@ namespace ElriFen.Office
                 {
                     // Other item types are deleted through reflection. The first one with no
                     // Delete throws, and the items before it stay deleted.
-                    bool r = DeleteOutlookItem(item);
-                    if (!r)
+                    if (!DeleteOutlookItem(item))
                     {
                         throw new System.Exception("some unknown item type found during cleaning.");
                     }
