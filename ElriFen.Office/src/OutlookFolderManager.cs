@@ -241,7 +241,7 @@ namespace ElriFen.Office
         /// DeleteOutlookItem reports false. A FileNotFoundException ends the scan with whatever was
         /// found so far.
         /// </summary>
-        private static Type GetTypeFromAssembly(object obj)
+        private static Type GetTypeFromAssembly(object item)
         {
             Type unknown = null;
             try
@@ -251,7 +251,7 @@ namespace ElriFen.Office
 
                 foreach (Type type in types)
                 {
-                    if (type.IsInstanceOfType(obj))
+                    if (type.IsInstanceOfType(item))
                     {
                         MethodInfo methodInfo = type.GetMethod("Delete");
                         if (methodInfo != null)
