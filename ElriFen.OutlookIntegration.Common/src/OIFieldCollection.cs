@@ -38,15 +38,15 @@ namespace ElriFen.OutlookIntegration.Common.Model
         /// </summary>
         public static OIFieldCollection XmlToOIFieldCollection(string xml)
         {
-            OIFieldCollection firedCollection = null;
+            OIFieldCollection fieldCollection = null;
             try
             {
-                firedCollection =
+                fieldCollection =
                     ElriFen.Common.Xml.XmlSerializerT<OIFieldCollection>.Deserialize(xml);
             }
             catch (Exception ex)
             { }
-            return firedCollection;
+            return fieldCollection;
         }
     }
 }
