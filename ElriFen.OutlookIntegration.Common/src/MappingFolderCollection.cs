@@ -56,19 +56,19 @@ namespace ElriFen.OutlookIntegration.Common.Model
         /// </summary>
         public MappingFolder GetMappingFolderFromDestinationID(string destinationID)
         {
-            MappingFolder parentFolder = null;
+            MappingFolder mappingFolder = null;
             if (!string.IsNullOrEmpty(destinationID))
             {
                 foreach (MappingFolder item in Folders)
                 {
                     if (destinationID.Equals(item.DestinationID))
                     {
-                        parentFolder = item;
+                        mappingFolder = item;
                         break;
                     }
                 }
             }
-            return parentFolder;
+            return mappingFolder;
         }
 
         /// <summary>
@@ -76,19 +76,19 @@ namespace ElriFen.OutlookIntegration.Common.Model
         /// </summary>
         public MappingFolder GetMappingFolderFromEntryID(string entryID)
         {
-            MappingFolder parentFolder = null;
+            MappingFolder mappingFolder = null;
             if (!string.IsNullOrEmpty(entryID))
             {
                 foreach (MappingFolder item in Folders)
                 {
                     if (entryID.Equals(item.EntryID))
                     {
-                        parentFolder = item;
+                        mappingFolder = item;
                         break;
                     }
                 }
             }
-            return parentFolder;
+            return mappingFolder;
         }
         #endregion
 
