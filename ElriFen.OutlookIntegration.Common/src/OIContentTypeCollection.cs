@@ -49,20 +49,20 @@ namespace ElriFen.OutlookIntegration.Common.Model
         /// <summary>
         /// A null or empty string, or any deserialization error, yields null.
         /// </summary>
-        public static OIContentTypeCollection XmlToOIFieldCollection(string xml)
+        public static OIContentTypeCollection XmlToOIContentTypeCollection(string xml)
         {
-            OIContentTypeCollection fieldCollection = null;
+            OIContentTypeCollection contentTypes = null;
             try
             {
                 if (!string.IsNullOrEmpty(xml))
                 {
-                    fieldCollection =
+                    contentTypes =
                         ElriFen.Common.Xml.XmlSerializerT<OIContentTypeCollection>.Deserialize(xml);
                 }
             }
             catch (Exception ex)
             { }
-            return fieldCollection;
+            return contentTypes;
         }
     }
 }

@@ -174,7 +174,7 @@ namespace ElriFen.Tests.Server
             farm.Library.Fields.Add("Kind", SPFieldType.Choice, false);
             AllowDestination(farm.Library);
 
-            OIContentTypeCollection types = OIContentTypeCollection.XmlToOIFieldCollection(service.GetDestinationFields("/Shared Documents", "C-1"));
+            OIContentTypeCollection types = OIContentTypeCollection.XmlToOIContentTypeCollection(service.GetDestinationFields("/Shared Documents", "C-1"));
 
             OIContentType document = Assert.Single(types.Fields);
             Assert.Equal("Document", document.Name);
