@@ -1,11 +1,9 @@
 using System.Net;
 using ElriFen.WS.Wrapper.Reference.Authentication;
-using ElriFen.WS.Wrapper.Util.TypeConvertion;
 using ElriFen.WS.Wrapper.Model;
 using System.Xml.Serialization;
 using ElriFen.WS.Wrapper.Reference.UserGroup;
 using ElriFen.WS.Wrapper.Reference.Lists;
-using ElriFen.WS.Wrapper.Util;
 
 namespace ElriFen.WS.Wrapper
 {

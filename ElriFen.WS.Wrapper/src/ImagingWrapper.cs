@@ -1,12 +1,10 @@
 using System.Net;
 using ElriFen.WS.Wrapper.Reference.Imaging;
-using ElriFen.WS.Wrapper.Util.TypeConvertion;
 using ElriFen.WS.Wrapper.Model;
 using System.Xml.Serialization;
 using ElriFen.WS.Wrapper.Reference.UserGroup;
 using ElriFen.WS.Wrapper.Reference.Lists;
 using System.Xml;
-using ElriFen.WS.Wrapper.Util;
 
 namespace ElriFen.WS.Wrapper
 {
