@@ -316,14 +316,14 @@ namespace ElriFen.WS.Wrapper
 
             // Builds the proxy by hand instead of through GetWebsService so that construction
             // failures also fall under the catch blocks below.
-            Webs httpWebRequest = null;
+            Webs webs = null;
             try
             {
-                httpWebRequest = new Webs();
-                httpWebRequest.Credentials = Credentials;
-                httpWebRequest.Url = ServiceUrl;
+                webs = new Webs();
+                webs.Credentials = Credentials;
+                webs.Url = ServiceUrl;
                 // The result is discarded; only whether the call throws matters.
-                httpWebRequest.GetWebCollection();
+                webs.GetWebCollection();
             }
             catch (WebException we)
             {
@@ -346,9 +346,9 @@ namespace ElriFen.WS.Wrapper
             {
                 // The proxy may still be null if its constructor threw, so disposal is guarded; it
                 // runs on every path, including the rethrow above.
-                if (null != httpWebRequest)
+                if (null != webs)
                 {
-                    httpWebRequest.Dispose();
+                    webs.Dispose();
                 }
             }
             return ret;
