@@ -49,8 +49,7 @@ namespace ElriFen.WS.Wrapper
             using (Webs webs = GetWebsService())
             {
                 XmlNode node = webs.GetAllSubWebCollection();
-                WSWebs WSWebs = XmlSerializerT<WSWebs>.Deserialize(node);
-                return WSWebs;
+                return XmlSerializerT<WSWebs>.Deserialize(node);
             }
         }
 
@@ -109,8 +108,7 @@ namespace ElriFen.WS.Wrapper
             using (Webs webs = GetWebsService())
             {
                 XmlNode node = webs.GetColumns();
-                WSFields fields = XmlSerializerT<WSFields>.Deserialize(node);
-                return fields;
+                return XmlSerializerT<WSFields>.Deserialize(node);
             }
         }
 
@@ -119,8 +117,7 @@ namespace ElriFen.WS.Wrapper
             using (Webs webs = GetWebsService())
             {
                 XmlNode node = webs.GetContentType(contentTypeId);
-                WSContentType fields = XmlSerializerT<WSContentType>.Deserialize(node);
-                return fields;
+                return XmlSerializerT<WSContentType>.Deserialize(node);
             }
         }
 
@@ -130,8 +127,7 @@ namespace ElriFen.WS.Wrapper
             using (Webs webs = GetWebsService())
             {
                 XmlNode node = webs.GetContentTypes();
-                WSContentTypes types = XmlSerializerT<WSContentTypes>.Deserialize(node);
-                return types;
+                return XmlSerializerT<WSContentTypes>.Deserialize(node);
             }
         }
 
@@ -153,8 +149,7 @@ namespace ElriFen.WS.Wrapper
             using (Webs webs = GetWebsService())
             {
                 XmlNode node = webs.GetListTemplates();
-                WSListTemplates ret = XmlSerializerT<WSListTemplates>.Deserialize(node);
-                return ret;
+                return XmlSerializerT<WSListTemplates>.Deserialize(node);
             }
         }
 
@@ -168,8 +163,7 @@ namespace ElriFen.WS.Wrapper
             using (Webs webs = GetWebsService())
             {
                 XmlNode node = webs.GetWeb(webUrl);
-                WSWeb WSWeb = XmlSerializerT<WSWeb>.Deserialize(node);
-                return WSWeb;
+                return XmlSerializerT<WSWeb>.Deserialize(node);
             }
         }
 
