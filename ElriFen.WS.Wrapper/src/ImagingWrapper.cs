@@ -48,7 +48,7 @@ namespace ElriFen.WS.Wrapper
             {
                 try
                 {
-                    XmlNode ndReturn = imagingService.Upload(listName, folder, content, fileName, overWrite);
+                    imagingService.Upload(listName, folder, content, fileName, overWrite);
                 }
                 catch (System.Exception ex)
                 {

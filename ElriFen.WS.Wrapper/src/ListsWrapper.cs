@@ -124,8 +124,7 @@ namespace ElriFen.WS.Wrapper
                 try
                 {
                     XmlNode updatesNode = XmlSerializerT<WSBatch>.SerializeToXmlNode(updates);
-                    XmlNode resultNode = service.UpdateListItems(listName, updatesNode);
-                    return resultNode;
+                    return service.UpdateListItems(listName, updatesNode);
                 }
                 catch (Exception ex)
                 {                    
@@ -522,7 +521,7 @@ namespace ElriFen.WS.Wrapper
             {
                 try
                 {
-                    bool result = service.CheckInFile(pageUrl, comment, CheckinType);
+                    service.CheckInFile(pageUrl, comment, CheckinType);
                 }
                 catch (Exception ex)
                 {
@@ -549,7 +548,7 @@ namespace ElriFen.WS.Wrapper
             {
                 try
                 {
-                    bool result = service.CheckOutFile(pageUrl, checkoutToLocal, lastmodified);
+                    service.CheckOutFile(pageUrl, checkoutToLocal, lastmodified);
                 }
                 catch (Exception ex)
                 {
