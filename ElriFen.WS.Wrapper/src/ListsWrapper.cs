@@ -676,10 +676,10 @@ namespace ElriFen.WS.Wrapper
 
                     // Hidden and ReadOnly are true only for the value "TRUE" in any case; absent
                     // or other values count as false, so both always have a value.
-                    field.Hidden = new bool?(fieldElement.Attributes["Hidden"] != null &&
-                        String.Equals(fieldElement.Attributes["Hidden"].Value, "TRUE", StringComparison.OrdinalIgnoreCase));
-                    field.ReadOnly = new bool?(fieldElement.Attributes["ReadOnly"] != null &&
-                        String.Equals(fieldElement.Attributes["ReadOnly"].Value, "TRUE", StringComparison.OrdinalIgnoreCase));
+                    field.Hidden = fieldElement.Attributes["Hidden"] != null &&
+                        String.Equals(fieldElement.Attributes["Hidden"].Value, "TRUE", StringComparison.OrdinalIgnoreCase);
+                    field.ReadOnly = fieldElement.Attributes["ReadOnly"] != null &&
+                        String.Equals(fieldElement.Attributes["ReadOnly"].Value, "TRUE", StringComparison.OrdinalIgnoreCase);
                     if (fieldElement.Attributes["Type"] == null)
                     {
                         field.Type = null;

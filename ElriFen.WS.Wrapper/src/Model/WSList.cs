@@ -332,12 +332,11 @@ namespace ElriFen.WS.Wrapper.Model
         /// </summary>
         private void SetBool(ref string valueString, bool? value)
         {
-            bool bTrue = true;
             if (value == null)
                 valueString = null;
             else if (value == false)
                 valueString = "FALSE";
-            else if (value == bTrue)
+            else if (value == true)
                 valueString = "TRUE";
             else
                 valueString = null;
@@ -350,7 +349,7 @@ namespace ElriFen.WS.Wrapper.Model
         private bool? GetBool(string valueString)
         {
             if (string.IsNullOrEmpty(valueString))
-                return new bool?();
+                return null;
 
             if (valueString.Trim().ToLower() == "true")
                 return true;
