@@ -124,8 +124,7 @@ namespace ElriFen.WS.Wrapper
                 try
                 {
                     XmlNode updatesNode = XmlSerializerT<WSBatch>.SerializeToXmlNode(updates);
-                    XmlNode resultNode = service.UpdateListItems(listName, updatesNode);
-                    return resultNode;
+                    return service.UpdateListItems(listName, updatesNode);
                 }
                 catch (Exception ex)
                 {                    
@@ -522,7 +521,7 @@ namespace ElriFen.WS.Wrapper
             {
                 try
                 {
-                    bool result = service.CheckInFile(pageUrl, comment, CheckinType);
+                    service.CheckInFile(pageUrl, comment, CheckinType);
                 }
                 catch (Exception ex)
                 {
@@ -549,7 +548,7 @@ namespace ElriFen.WS.Wrapper
             {
                 try
                 {
-                    bool result = service.CheckOutFile(pageUrl, checkoutToLocal, lastmodified);
+                    service.CheckOutFile(pageUrl, checkoutToLocal, lastmodified);
                 }
                 catch (Exception ex)
                 {
@@ -677,10 +676,10 @@ namespace ElriFen.WS.Wrapper
 
                     // Hidden and ReadOnly are true only for the value "TRUE" in any case; absent
                     // or other values count as false, so both always have a value.
-                    field.Hidden = new bool?(fieldElement.Attributes["Hidden"] != null &&
-                        String.Equals(fieldElement.Attributes["Hidden"].Value, "TRUE", StringComparison.OrdinalIgnoreCase));
-                    field.ReadOnly = new bool?(fieldElement.Attributes["ReadOnly"] != null &&
-                        String.Equals(fieldElement.Attributes["ReadOnly"].Value, "TRUE", StringComparison.OrdinalIgnoreCase));
+                    field.Hidden = fieldElement.Attributes["Hidden"] != null &&
+                        String.Equals(fieldElement.Attributes["Hidden"].Value, "TRUE", StringComparison.OrdinalIgnoreCase);
+                    field.ReadOnly = fieldElement.Attributes["ReadOnly"] != null &&
+                        String.Equals(fieldElement.Attributes["ReadOnly"].Value, "TRUE", StringComparison.OrdinalIgnoreCase);
                     if (fieldElement.Attributes["Type"] == null)
                     {
                         field.Type = null;
