@@ -5,7 +5,6 @@ using Microsoft.SharePoint.Security;
 using Microsoft.SharePoint.Administration;
 using System.IO;
 using System.Web;
-using ElriFen.OutlookIntegrationService.Constants;
 
 namespace ElriFen.OutlookIntegrationService
 {

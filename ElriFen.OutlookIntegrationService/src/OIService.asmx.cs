@@ -20,7 +20,6 @@ using ElriFen.OutlookIntegrationService.BL;
 using System.IO;
 using System.Net;
 using System.Drawing.Imaging;
-using ElriFen.OutlookIntegrationService.Common;
 using System.Security.Principal;
 using System.Web.Hosting;
 using System.Xml;

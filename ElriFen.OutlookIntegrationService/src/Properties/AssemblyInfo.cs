@@ -5,12 +5,3 @@ using System.Runtime.CompilerServices;
 [assembly: AssemblyProduct("ElriFen Outlook Integration Service")]
 [assembly: AssemblyVersion("2.1.510.0")]
 [assembly: InternalsVisibleTo("Server.Tests")]
-
-// Namespaces that files import but from which nothing is used.
-namespace ElriFen.OutlookIntegrationService.Common
-{
-}
-
-namespace ElriFen.OutlookIntegrationService.Constants
-{
-}
