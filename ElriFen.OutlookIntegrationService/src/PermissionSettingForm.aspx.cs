@@ -555,7 +555,7 @@ namespace ElriFen.OutlookIntegrationService
 
                                 // Document and picture libraries get their own groups; every other
                                 // accepted template goes under Lists.
-                                switch ((SPListTemplateType)list.BaseTemplate)
+                                switch (list.BaseTemplate)
                                 {
                                     case SPListTemplateType.DocumentLibrary:
                                         rows4DocumentlList.Add(tr);
@@ -930,7 +930,7 @@ namespace ElriFen.OutlookIntegrationService
 
                                 #endregion
 
-                                switch ((SPListTemplateType)list.BaseTemplate)
+                                switch (list.BaseTemplate)
                                 {
                                     case SPListTemplateType.DocumentLibrary:
                                         rows4DocumentlList.Add(tr);
@@ -1106,7 +1106,7 @@ namespace ElriFen.OutlookIntegrationService
                     list.BaseTemplate == SPListTemplateType.Tasks ||
                     list.BaseTemplate == SPListTemplateType.PictureLibrary ||
                     list.BaseTemplate == SPListTemplateType.CustomGrid ||
-                    (int)list.BaseTemplate == 1100;
+                    list.BaseTemplate == SPListTemplateType.IssueTracking;
         }
 
         #endregion
@@ -1312,11 +1312,11 @@ namespace ElriFen.OutlookIntegrationService
                             case SPListTemplateType.CustomGrid:
                                 dstList.Type = DestinationListType.CustomGrid;
                                 break;
-                            // Template 1100 is accepted by IsValidDestinationList, so it is mapped
+                            // IssueTracking is accepted by IsValidDestinationList, so it is mapped
                             // here as well. Any other unmatched template leaves Type at its
                             // default.
                             default:
-                                if ((int)listType == 1100)
+                                if (listType == SPListTemplateType.IssueTracking)
                                 {
                                     dstList.Type = DestinationListType.IssueTracking;
                                 }
