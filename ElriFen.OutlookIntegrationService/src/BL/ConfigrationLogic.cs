@@ -280,17 +280,17 @@ namespace ElriFen.OutlookIntegrationService.BL
                 // enumerating EventReceivers would change the collection being enumerated.
                 // Receivers are matched by class name only, ignoring case, so registrations from
                 // any build of the assembly are removed.
-                List<SPEventReceiverDefinition> willDeletedRecivers = new List<SPEventReceiverDefinition>();
+                List<SPEventReceiverDefinition> receiversToDelete = new List<SPEventReceiverDefinition>();
 
                 foreach (SPEventReceiverDefinition receiver in clientDataList.EventReceivers)
                 {
                     if (string.Equals(receiver.Class, ListEventReceiverClassname, StringComparison.OrdinalIgnoreCase))
                     {
-                        willDeletedRecivers.Add(receiver);
+                        receiversToDelete.Add(receiver);
                     }
                 }
 
-                foreach (SPEventReceiverDefinition deleted in willDeletedRecivers)
+                foreach (SPEventReceiverDefinition deleted in receiversToDelete)
                 {
                     try
                     {
@@ -584,11 +584,11 @@ namespace ElriFen.OutlookIntegrationService.BL
             {
                 // A list found by title alone may not carry the marker. The caller checks this and
                 // reports ClientListExist in that case.
-                foreach (SPList listItem in web.Lists)
+                foreach (SPList candidate in web.Lists)
                 {
-                    if (listItem.Title == ClientListConfig.ListTitle)
+                    if (candidate.Title == ClientListConfig.ListTitle)
                     {
-                        list = listItem;
+                        list = candidate;
                         break;
                     }
                 }
@@ -664,12 +664,12 @@ namespace ElriFen.OutlookIntegrationService.BL
             {
                 // The page URL is the web URL without a trailing slash, joined with the view URL
                 // without a leading slash. For example, "W/" and "/V" give "W/V".
-                string strPageUrl = list.ParentWeb.Url.TrimEnd(new char[] { '/' });
-                string strPageUrl2 = strPageUrl + "/" + list.DefaultView.Url.TrimStart(new char[] { '/' });
+                string webUrl = list.ParentWeb.Url.TrimEnd(new char[] { '/' });
+                string pageUrl = webUrl + "/" + list.DefaultView.Url.TrimStart(new char[] { '/' });
                 string listViewWebPartID = "";
                 List<WebPart> filterWPs = new List<WebPart>();
 
-                using (SPLimitedWebPartManager webPartsManager = list.ParentWeb.GetLimitedWebPartManager(strPageUrl2, PersonalizationScope.Shared))
+                using (SPLimitedWebPartManager webPartsManager = list.ParentWeb.GetLimitedWebPartManager(pageUrl, PersonalizationScope.Shared))
                 {
 
                     // Only one list view part is expected. If there are several, the last one
@@ -729,7 +729,7 @@ namespace ElriFen.OutlookIntegrationService.BL
                 };
                 // The filter is added after the manager above is disposed. AddWebPartToPage and
                 // the helpers below each open their own manager for the same page.
-                AddTextFilterWebPart(list, ClientListConfig.ClientCodeFilterWebPartName, config.ClientCodeInternalName, strPageUrl2, listViewWebPartID);
+                AddTextFilterWebPart(list, ClientListConfig.ClientCodeFilterWebPartName, config.ClientCodeInternalName, pageUrl, listViewWebPartID);
             }
             catch
             {
@@ -737,7 +737,7 @@ namespace ElriFen.OutlookIntegrationService.BL
             }
         }
 
-        private static void AddTextFilterWebPart(SPList list, string webPartName, string filedToFilter, string pageUrl, string listViewWebPartId)
+        private static void AddTextFilterWebPart(SPList list, string webPartName, string fieldToFilter, string pageUrl, string listViewWebPartId)
         {
             // Index 0 in the "Main" zone places the filter above the other parts in that zone.
             string filterWebPartId = AddWebPartToPage(list.ParentWeb, pageUrl, ClientListConfig.FilterWebPartFileName, "Main", 0);
@@ -757,7 +757,7 @@ namespace ElriFen.OutlookIntegrationService.BL
                 {
                     // The consumer field is the list column's internal name. The provider field is
                     // the filter name, which is also set to webPartName.
-                    consumerFieldNameProperty.SetValue(transformer, new string[] { filedToFilter }, null);
+                    consumerFieldNameProperty.SetValue(transformer, new string[] { fieldToFilter }, null);
                     providerFieldNameProperty.SetValue(transformer, new string[] { webPartName }, null);
                     AddWebPartConnection(list.ParentWeb, pageUrl, filterWebPartId, listViewWebPartId, ClientListConfig.ProviderConnectionPointName, ClientListConfig.ConsumerConnectionPointName, transformer);
                 }
@@ -806,13 +806,13 @@ namespace ElriFen.OutlookIntegrationService.BL
             {
                 WebPart sourceWebPart = sourceManager.WebParts[webPartID];
                 Type t = sourceWebPart.GetType();
-                PropertyInfo myP = t.GetProperty(propertyName);
+                PropertyInfo property = t.GetProperty(propertyName);
                 // An empty value leaves the property untouched. Otherwise the string is converted
                 // to the property's type. Only public properties are found.
                 if (propertyValue != string.Empty)
                 {
-                    object obj = Convert.ChangeType(propertyValue, myP.PropertyType);
-                    myP.SetValue(sourceWebPart, obj, null);
+                    object convertedValue = Convert.ChangeType(propertyValue, property.PropertyType);
+                    property.SetValue(sourceWebPart, convertedValue, null);
                     sourceManager.SaveChanges(sourceWebPart);
                 }
             }
@@ -873,11 +873,11 @@ namespace ElriFen.OutlookIntegrationService.BL
             using (SPLimitedWebPartManager destinationManager = web.GetLimitedWebPartManager(pageUrl,
                                             PersonalizationScope.Shared))
             {
-                WebPart destinationWebPart = destinationManager.WebParts[providerWebPartID];
-                WebPart sourceWebPart = destinationManager.WebParts[consumerWebPartID];
+                WebPart providerWebPart = destinationManager.WebParts[providerWebPartID];
+                WebPart consumerWebPart = destinationManager.WebParts[consumerWebPartID];
                 ProviderConnectionPointCollection ps =
-                    destinationManager.GetProviderConnectionPoints(destinationWebPart);
-                ConsumerConnectionPointCollection cs = destinationManager.GetConsumerConnectionPoints(sourceWebPart);
+                    destinationManager.GetProviderConnectionPoints(providerWebPart);
+                ConsumerConnectionPointCollection cs = destinationManager.GetConsumerConnectionPoints(consumerWebPart);
                 ProviderConnectionPoint p = null;
                 // Connection points are matched by display name, ignoring case. If no point
                 // matches, null is passed on to SPConnectWebParts.
@@ -900,11 +900,11 @@ namespace ElriFen.OutlookIntegrationService.BL
                 }
                 if (transformer != null)
                 {
-                    destinationManager.SPConnectWebParts(destinationWebPart, p, sourceWebPart, c, transformer);
+                    destinationManager.SPConnectWebParts(providerWebPart, p, consumerWebPart, c, transformer);
                 }
                 else
                 {
-                    destinationManager.SPConnectWebParts(destinationWebPart, p, sourceWebPart, c);
+                    destinationManager.SPConnectWebParts(providerWebPart, p, consumerWebPart, c);
                 }
             }
         }
