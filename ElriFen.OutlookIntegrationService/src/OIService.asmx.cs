@@ -771,8 +771,7 @@ namespace ElriFen.OutlookIntegrationService
                                 tmpType = myType;
                                 if (!tmpType.ReadOnly)
                                 {
-                                    SPContentTypeId tmpId = tmpType.Id;
-                                    if (!tmpId.IsChildOf(SPBuiltInContentTypeId.Folder))
+                                    if (!tmpType.Id.IsChildOf(SPBuiltInContentTypeId.Folder))
                                     {
                                         type = new OI.OIContentType();
                                         type.Id = tmpType.Id.ToString();
@@ -1810,7 +1809,7 @@ namespace ElriFen.OutlookIntegrationService
                     {
                         case DraftVisibilityType.Approver:
                             result = item.DoesUserHavePermissions(user, SPBasePermissions.AddListItems | SPBasePermissions.EditListItems | SPBasePermissions.ApproveItems) ||
-                                     ((((object)item["Author"]).ToString().Contains(user.ID.ToString())) && (((object)item["Author"]).ToString().Contains(user.Name)));
+                                     ((item["Author"].ToString().Contains(user.ID.ToString())) && (item["Author"].ToString().Contains(user.Name)));
                             break;
                         case DraftVisibilityType.Author:
                             result = item.DoesUserHavePermissions(user, SPBasePermissions.AddListItems | SPBasePermissions.EditListItems);

@@ -914,10 +914,7 @@ namespace ElriFen.OutlookIntegrationService.BL
         #region get web part
         public static string GetAccountPassword(ClientStorageConfiguration config)
         {
-            string serverConfigureUserPassword = string.Empty;
-
-            serverConfigureUserPassword = config.Password;
-            return serverConfigureUserPassword;
+            return config.Password;
         }
         #endregion
         #endregion
