@@ -140,7 +140,7 @@ namespace ElriFen.OutlookIntegrationService.BL
         /// <returns>client status.</returns>
         public ClientStatus GetClientStatus(string clientCode)
         {
-            SPSecurity.CodeToRunElevated printHandler = null;
+            SPSecurity.CodeToRunElevated readClient = null;
 
             // run as system account
             {
@@ -148,14 +148,14 @@ namespace ElriFen.OutlookIntegrationService.BL
                 ClientInfo client = null;
                 try
                 {
-                    if (printHandler == null)
+                    if (readClient == null)
                     {
-                        printHandler = delegate()
+                        readClient = delegate()
                         {
                             client = storageLogic.GetClient(clientCode);
                         };
                     }
-                    SPSecurity.RunWithElevatedPrivileges(printHandler);
+                    SPSecurity.RunWithElevatedPrivileges(readClient);
                 }
                 catch (OINoServerConfigException ex)
                 {
@@ -228,7 +228,7 @@ namespace ElriFen.OutlookIntegrationService.BL
         /// <returns></returns>
         public DataStorageInfo GetStorageData()
         {
-            SPSecurity.CodeToRunElevated printHandler = null;
+            SPSecurity.CodeToRunElevated readPassword = null;
 
             // run as system account
             {
@@ -238,15 +238,15 @@ namespace ElriFen.OutlookIntegrationService.BL
 
                 try
                 {
-                    if (printHandler == null)
+                    if (readPassword == null)
                     {
-                        printHandler = delegate()
+                        readPassword = delegate()
                         {
                             data.password = ConfigrationLogic.GetAccountPassword(config);
                         };
                     }
                     //Use ElriFen SecurityUtility to run with elevated privileges
-                    ElriFen.SharePoint.SecurityUtility.RunWithElevatedPrivileges(printHandler);
+                    ElriFen.SharePoint.SecurityUtility.RunWithElevatedPrivileges(readPassword);
                 }
                 catch (Exception ex)
                 {
