@@ -53,10 +53,10 @@ namespace ElriFen.OutlookIntegrationService
             string rawPassword = postCollection[this.PasswordFieldClientID];
 
             //String *****
-            string emptyAsteriks = string.Empty.PadLeft(asteriks.Length, '*');
+            string allAsterisks = string.Empty.PadLeft(asteriks.Length, '*');
 
             //If the posted value is all asterisks, the password is not changed
-            if (asteriks == emptyAsteriks)
+            if (asteriks == allAsterisks)
             {
                 //Keep the raw value; OnPreRender registers it into the form again.
                 rawPassword = OISUtility.DecryptData(rawPassword);

@@ -715,11 +715,11 @@ namespace ElriFen.OutlookIntegrationService.BL
                             });
                         }
                     }
-                    filterWPs.ForEach(t =>
+                    filterWPs.ForEach(filter =>
                     {
                         try
                         {
-                            webPartsManager.DeleteWebPart(t);
+                            webPartsManager.DeleteWebPart(filter);
                         }
                         catch
                         {
