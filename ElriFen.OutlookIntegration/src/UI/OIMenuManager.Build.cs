@@ -24,21 +24,21 @@ namespace ElriFen.OutlookIntegration.UI
         private void BuildMyMenu()
         {
             mMenuBar = mToolbarManager.AddMenu(StringResources.StringResource092());
-            mUploadMenu = AddPopup(mMenuBar, "Copy to");
-            mGotoSPMenu = AddPopup(mMenuBar, "Move to");
+            mCopyMenu = AddPopup(mMenuBar, "Copy to");
+            mMoveMenu = AddPopup(mMenuBar, "Move to");
             if (ClientContext.Current.OISettings != null)
             {
                 foreach (MappingFolderSettings folder in ClientContext.Current.OISettings.AllMappingFolders)
                 {
                     string caption = UITextHelper.FormatCaption(folder.MappingFolderName);
-                    CommandBarButton copy = mToolbarManager.AddCommandButtonInMenu(mUploadMenu, MsoControlType.msoControlButton, caption);
+                    CommandBarButton copy = mToolbarManager.AddCommandButtonInMenu(mCopyMenu, MsoControlType.msoControlButton, caption);
                     copy.Parameter = folder.MappingFolderName;
-                    copy.Click += new _CommandBarButtonEvents_ClickEventHandler(OnUploadToBrandedLeftClick);
-                    mUploadExistingVersions.Add(copy);
-                    CommandBarButton move = mToolbarManager.AddCommandButtonInMenu(mGotoSPMenu, MsoControlType.msoControlButton, caption);
+                    copy.Click += new _CommandBarButtonEvents_ClickEventHandler(OnCopyToClicked);
+                    mCopyCommands.Add(copy);
+                    CommandBarButton move = mToolbarManager.AddCommandButtonInMenu(mMoveMenu, MsoControlType.msoControlButton, caption);
                     move.Parameter = folder.MappingFolderName;
-                    move.Click += new _CommandBarButtonEvents_ClickEventHandler(OnSubMenuCheckedOutUploadClicked);
-                    mGotoSPCommands.Add(move);
+                    move.Click += new _CommandBarButtonEvents_ClickEventHandler(OnMoveToClicked);
+                    mMoveCommands.Add(move);
                 }
             }
             mSettingsCommand = mToolbarManager.AddCommandButtonInMenu(mMenuBar, MsoControlType.msoControlButton, "Settings...");
@@ -59,8 +59,8 @@ namespace ElriFen.OutlookIntegration.UI
         private void RemoveMenuBar()
         {
             DeleteMenuBarItems();
-            mUploadExistingVersions.Clear();
-            mGotoSPCommands.Clear();
+            mCopyCommands.Clear();
+            mMoveCommands.Clear();
         }
     }
 }

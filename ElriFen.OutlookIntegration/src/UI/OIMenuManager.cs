@@ -9,14 +9,14 @@ namespace ElriFen.OutlookIntegration.UI
     public partial class OIMenuManager : OIUIComponent
     {
         private CommandBarPopup mMenuBar;
-        private CommandBarPopup mUploadMenu;
-        private CommandBarPopup mGotoSPMenu;
+        private CommandBarPopup mCopyMenu;
+        private CommandBarPopup mMoveMenu;
         /// <summary>
         /// Buttons kept as fields so their COM click handlers stay referenced and can be removed
         /// later.
         /// </summary>
-        private List<CommandBarButton> mUploadExistingVersions = new List<CommandBarButton>();
-        private List<CommandBarButton> mGotoSPCommands = new List<CommandBarButton>();
+        private List<CommandBarButton> mCopyCommands = new List<CommandBarButton>();
+        private List<CommandBarButton> mMoveCommands = new List<CommandBarButton>();
 
         private Explorer mCurrentExplorer;
         private CommandBarButton mOpenInSharePointCommand;
@@ -56,14 +56,14 @@ namespace ElriFen.OutlookIntegration.UI
             OfficeIntegration.GetAddIn().UIComponentManager.ShowGeneralSettingsForm();
         }
 
-        private void OnUploadToBrandedLeftClick(CommandBarButton Ctrl, ref bool CancelDefault)
+        private void OnCopyToClicked(CommandBarButton Ctrl, ref bool CancelDefault)
         {
             OIProcessManager processManager = OfficeIntegration.GetAddIn().ProcessManager;
             // Ctrl.Parameter carries the upload target. The final false means a normal upload; the
-            // checked-out handler passes true.
+            // move handler passes true.
             processManager.ProcessUpload(Ctrl.Parameter, null, mCurrentExplorer.Selection, false);
         }
-        private void OnSubMenuCheckedOutUploadClicked(CommandBarButton Ctrl, ref bool CancelDefault)
+        private void OnMoveToClicked(CommandBarButton Ctrl, ref bool CancelDefault)
         {
             OIProcessManager processManager = OfficeIntegration.GetAddIn().ProcessManager;
             processManager.ProcessUpload(Ctrl.Parameter, null, mCurrentExplorer.Selection, true);
@@ -81,10 +81,10 @@ namespace ElriFen.OutlookIntegration.UI
                 mMenuBar.Delete(Type.Missing);
                 mMenuBar = null;
             }
-            if (mUploadMenu != null)
+            if (mCopyMenu != null)
             {
-                mUploadMenu.Delete(Type.Missing);
-                mUploadMenu = null;
+                mCopyMenu.Delete(Type.Missing);
+                mCopyMenu = null;
             }
             // Forces collection so the released COM wrappers for the deleted controls are freed
             // promptly.
