@@ -123,7 +123,7 @@ namespace ElriFen.OutlookIntegration.UI
             foreach (var connection in siteConnections)
             {
                TreeNode rootNode = new TreeNode(connection.SiteUrl);
-               int imageIndex = imglist.CustomOISiteImageIndex;
+               int imageIndex = imageHelper.CustomOISiteImageIndex;
                rootNode.ImageIndex = imageIndex;
                rootNode.SelectedImageIndex = imageIndex;
                rootNode.Tag = new TreeNodeData()
@@ -144,13 +144,13 @@ namespace ElriFen.OutlookIntegration.UI
          switch (version)
          {
             case SharePointVersion.Unknown:
-               return imglist.NoImageIndex;
+               return imageHelper.NoImageIndex;
             case SharePointVersion.SharePoint2007:
-               return imglist.SiteImageIndex;
+               return imageHelper.SiteImageIndex;
             case SharePointVersion.SharePoint2010:
-               return imglist.Site2010ImageIndex;
+               return imageHelper.Site2010ImageIndex;
             default:
-               return imglist.NoImageIndex;
+               return imageHelper.NoImageIndex;
          }
       }
 
@@ -166,8 +166,8 @@ namespace ElriFen.OutlookIntegration.UI
             NodeType = TreeNodeType.loading
                                  };
          node.Tag = nodeData;
-         node.ImageIndex = imglist.NoImageIndex;
-         node.SelectedImageIndex = imglist.NoImageIndex;
+         node.ImageIndex = imageHelper.NoImageIndex;
+         node.SelectedImageIndex = imageHelper.NoImageIndex;
          return node;
       }
 
@@ -475,7 +475,7 @@ namespace ElriFen.OutlookIntegration.UI
       }
 
       private string _DataStorageId = string.Empty;
-      private ElriFen.OutlookIntegration.UI.ListTypeImageHelper imglist;
+      private ListTypeImageHelper imageHelper;
       private BackgroundWorker bw;
 
 
@@ -499,8 +499,8 @@ namespace ElriFen.OutlookIntegration.UI
 
       private void InitTreeViewImages()
       {
-         imglist = new ListTypeImageHelper();
-         this.treeView1.ImageList = imglist.ImageList;
+         imageHelper = new ListTypeImageHelper();
+         this.treeView1.ImageList = imageHelper.ImageList;
       }
 
       /// <summary>
@@ -616,8 +616,8 @@ namespace ElriFen.OutlookIntegration.UI
                   firstNode.Text = result.Error.Message;
                   firstNode.ForeColor = Color.Red;
                   (firstNode.Tag as TreeNodeData).NodeType = TreeNodeType.Invalid;
-                  firstNode.ImageIndex = this.imglist.ErrorImageIndex;
-                  firstNode.SelectedImageIndex = this.imglist.ErrorImageIndex;
+                  firstNode.ImageIndex = this.imageHelper.ErrorImageIndex;
+                  firstNode.SelectedImageIndex = this.imageHelper.ErrorImageIndex;
                   return;
                }
             }
@@ -642,8 +642,8 @@ namespace ElriFen.OutlookIntegration.UI
                            && !string.Equals(listInfo.ID, _DataStorageId, StringComparison.OrdinalIgnoreCase))
                         {
                            TreeNode node = new TreeNode(listInfo.Title);
-                           node.ImageIndex = imglist.GetListImageIndex(listInfo.ServerTemplate, nodeData.Connection.Version);
-                           node.SelectedImageIndex = imglist.GetListImageIndex(listInfo.ServerTemplate, nodeData.Connection.Version);
+                           node.ImageIndex = imageHelper.GetListImageIndex(listInfo.ServerTemplate, nodeData.Connection.Version);
+                           node.SelectedImageIndex = imageHelper.GetListImageIndex(listInfo.ServerTemplate, nodeData.Connection.Version);
                            node.Tag = new TreeNodeData()
                            {
                               NodeType = TreeNodeType.List,
@@ -686,8 +686,8 @@ namespace ElriFen.OutlookIntegration.UI
                      foreach (WSFolderItem folder in rootFolders)
                      {
                         TreeNode node = new TreeNode(folder.Title);
-                        node.ImageIndex = imglist.FolderImageIndex;
-                        node.SelectedImageIndex = imglist.FolderImageIndex;
+                        node.ImageIndex = imageHelper.FolderImageIndex;
+                        node.SelectedImageIndex = imageHelper.FolderImageIndex;
 
                         node.Tag = new TreeNodeData()
                         {
@@ -712,8 +712,8 @@ namespace ElriFen.OutlookIntegration.UI
                      foreach (WSFolderItem folder in folders)
                      {
                         TreeNode node = new TreeNode(folder.Title);
-                        node.ImageIndex = imglist.FolderImageIndex;
-                        node.SelectedImageIndex = imglist.FolderImageIndex;
+                        node.ImageIndex = imageHelper.FolderImageIndex;
+                        node.SelectedImageIndex = imageHelper.FolderImageIndex;
 
                         node.Tag = new TreeNodeData()
                         {

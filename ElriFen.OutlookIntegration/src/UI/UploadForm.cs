@@ -17,7 +17,7 @@ namespace ElriFen.OutlookIntegration.UI
 
         private UploadLogic uploader;
 
-        private ListTypeImageHelper intlhelper;
+        private ListTypeImageHelper imageHelper;
 
         /// <summary>
         /// use background worker to call web service.
@@ -172,8 +172,8 @@ namespace ElriFen.OutlookIntegration.UI
         #region TreeView
         private void InitImageHelper()
         {
-            this.intlhelper = new ListTypeImageHelper();
-            this.treeView_Destination.ImageList = this.intlhelper.ImageList;
+            this.imageHelper = new ListTypeImageHelper();
+            this.treeView_Destination.ImageList = this.imageHelper.ImageList;
         }
 
         private TreeNode InitEmptyNode()
@@ -182,8 +182,8 @@ namespace ElriFen.OutlookIntegration.UI
             TreeNodeData tag = new TreeNodeData();
             tag.NodeType = TreeNodeType.loading;
             tn.Tag = tag;
-            tn.ImageIndex = intlhelper.NoImageIndex;
-            tn.SelectedImageIndex = intlhelper.NoImageIndex;
+            tn.ImageIndex = imageHelper.NoImageIndex;
+            tn.SelectedImageIndex = imageHelper.NoImageIndex;
             return tn;
         }
 
@@ -193,14 +193,14 @@ namespace ElriFen.OutlookIntegration.UI
             TreeNode tn = new TreeNode(CurrentMappingFolder.MappingFolderName);
             if (CurrentMappingFolder.IsRootFolder)
             {
-                tn.ImageIndex = intlhelper.GetListImageIndex(CurrentMappingFolder.ListType, CurrentConnection.Version);
+                tn.ImageIndex = imageHelper.GetListImageIndex(CurrentMappingFolder.ListType, CurrentConnection.Version);
                 tn.SelectedImageIndex = tn.ImageIndex;
                 tn.Tag = new TreeNodeData() { NodeType = TreeNodeType.List };
             }
             else
             {
-                tn.ImageIndex = intlhelper.FolderImageIndex;
-                tn.SelectedImageIndex = intlhelper.FolderImageIndex;
+                tn.ImageIndex = imageHelper.FolderImageIndex;
+                tn.SelectedImageIndex = imageHelper.FolderImageIndex;
                 tn.Tag = new TreeNodeData()
                 {
                     NodeType = TreeNodeType.Folder,
@@ -287,8 +287,8 @@ namespace ElriFen.OutlookIntegration.UI
                             firstNode.Text = result.Error.Message;
                             firstNode.ForeColor = Color.Red;
                             (firstNode.Tag as TreeNodeData).NodeType = TreeNodeType.Invalid;
-                            firstNode.ImageIndex = intlhelper.ErrorImageIndex;
-                            firstNode.SelectedImageIndex = intlhelper.ErrorImageIndex;
+                            firstNode.ImageIndex = imageHelper.ErrorImageIndex;
+                            firstNode.SelectedImageIndex = imageHelper.ErrorImageIndex;
                             return;
                         }
                     }
@@ -303,8 +303,8 @@ namespace ElriFen.OutlookIntegration.UI
                         foreach (WSFolderItem f in folders)
                         {
                             TreeNode tn = new TreeNode(f.Title);
-                            tn.ImageIndex = intlhelper.FolderImageIndex;
-                            tn.SelectedImageIndex = intlhelper.FolderImageIndex;
+                            tn.ImageIndex = imageHelper.FolderImageIndex;
+                            tn.SelectedImageIndex = imageHelper.FolderImageIndex;
                             tn.Tag = new TreeNodeData() { NodeType = TreeNodeType.Folder, FolderUrl = f.EncodedAbsUrl, Folder = f.ServerRelativeUrl };
                             tn.Nodes.Add(InitEmptyNode());
                             node.Nodes.Add(tn);
