@@ -214,7 +214,6 @@ namespace ElriFen.OutlookIntegration.UI
                   }
                   return;
                }
-               ListHelper helper = new ListHelper();
                node.Nodes.Clear();
                node.Nodes.Add(GetLoadingNode());
                // Checked marks this node as the one in flight, so the busy branch above leaves it
@@ -371,13 +370,13 @@ namespace ElriFen.OutlookIntegration.UI
       /// Adds "(2)", "(3)" and so on until no mapping in any connection uses the name, ignoring
       /// case. For example, if "Docs" and "Docs(2)" are both taken, the result is "Docs(3)".
       /// </summary>
-      private string GetDuplicateMappingFolderName(string managedPropName)
+      private string GetDuplicateMappingFolderName(string folderName)
       {
          int index = 2;
-         string duplicateFolderName = managedPropName;
+         string duplicateFolderName = folderName;
          while (CheckDuplicateFolderName(duplicateFolderName))
          {
-            duplicateFolderName = managedPropName + "(" + index++ + ")";
+            duplicateFolderName = folderName + "(" + index++ + ")";
          }
 
          return duplicateFolderName;
@@ -414,27 +413,27 @@ namespace ElriFen.OutlookIntegration.UI
       /// </returns>
       private string GetListRelativeUrl(WSList listinfo)
       {
-         string managedPropName = string.Empty;
+         string relativeUrl = string.Empty;
 
          var listType = OIListType.GetSupportedType(listinfo.ServerTemplate);
          if (!string.IsNullOrEmpty(listinfo.DefaultViewUrl))
          {
             if (OIListType.IsDocumentLibrary(listType))
             {
-               managedPropName = listinfo.DefaultViewUrl.Substring(listinfo.WebFullUrl.Length);
-               string[] segments = managedPropName.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
+               relativeUrl = listinfo.DefaultViewUrl.Substring(listinfo.WebFullUrl.Length);
+               string[] segments = relativeUrl.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
                if (segments.Length > 0)
                {
-                  managedPropName = segments[0].TrimStart(new char[] { '/' });
+                  relativeUrl = segments[0].TrimStart(new char[] { '/' });
                }
             }
             else if (OIListType.IsItemBasedList(listType))
             {
-               managedPropName = listinfo.DefaultViewUrl.Substring(listinfo.WebFullUrl.Length);
-               string[] segments = managedPropName.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
+               relativeUrl = listinfo.DefaultViewUrl.Substring(listinfo.WebFullUrl.Length);
+               string[] segments = relativeUrl.Split(new string[] { "/" }, StringSplitOptions.RemoveEmptyEntries);
                if (segments.Length > 1)
                {
-                  managedPropName = string.Format("{0}/{1}", segments[0], segments[1]).TrimStart(new char[] { '/' });
+                  relativeUrl = string.Format("{0}/{1}", segments[0], segments[1]).TrimStart(new char[] { '/' });
                }
             }
          }
@@ -449,14 +448,14 @@ namespace ElriFen.OutlookIntegration.UI
 
                   listinfo.RootFolder = detailList.RootFolder;
                }
-               managedPropName = listinfo.RootFolder.Substring(listinfo.WebFullUrl.Length).TrimStart(new char[] { '/' });
+               relativeUrl = listinfo.RootFolder.Substring(listinfo.WebFullUrl.Length).TrimStart(new char[] { '/' });
             }
             catch (Exception err)
             {
                throw new Exception(LabelResources.LabelText034(), err);
             }
          }
-         return managedPropName;
+         return relativeUrl;
       }
 
       /// <summary>
@@ -465,13 +464,13 @@ namespace ElriFen.OutlookIntegration.UI
       /// </summary>
       private string GetListUrl(string siteUrl, WSList wslist)
       {
-         string managedPropName = string.Empty;
+         string listUrl = string.Empty;
          string relativeUrl = GetListRelativeUrl(wslist);
          if (!string.IsNullOrEmpty(relativeUrl))
          {
-            managedPropName = string.Format("{0}/{1}", siteUrl.TrimEnd(new char[] { '/' }), relativeUrl);
+            listUrl = string.Format("{0}/{1}", siteUrl.TrimEnd(new char[] { '/' }), relativeUrl);
          }
-         return managedPropName;
+         return listUrl;
       }
 
       private string _DataStorageId = string.Empty;
@@ -533,14 +532,12 @@ namespace ElriFen.OutlookIntegration.UI
             {
                case TreeNodeType.Web:
                   CompareFixParentWebUrl(nodeData.SiteInfo, connection);
-                  WSLists lists = helper.GetListCollection(connection, nodeData.SiteInfo);
-                  result.Lists = lists;
+                  result.Lists = helper.GetListCollection(connection, nodeData.SiteInfo);
                   // A missing sub-site collection must not hide lists that were already loaded.
                   // Only this call has its failure swallowed, and in that case Webs stays null.
                   try
                   {
-                     WSWebs webs = helper.GetWebCollection(connection, nodeData.SiteInfo);
-                     result.Webs = webs;
+                     result.Webs = helper.GetWebCollection(connection, nodeData.SiteInfo);
                   }
                   catch (Exception)
                   {
@@ -549,12 +546,10 @@ namespace ElriFen.OutlookIntegration.UI
 
                   break;
                case TreeNodeType.List:
-                  List<WSFolderItem> rootFolders = helper.GetWSFolders(connection, node.Text, nodeData.SiteInfo);
-                  result.Folders = rootFolders;
+                  result.Folders = helper.GetWSFolders(connection, node.Text, nodeData.SiteInfo);
                   break;
                case TreeNodeType.Folder:
-                  List<WSFolderItem> folders = helper.GetWSFolderSubFolders(connection, nodeData.Folder, nodeData.ListInfo.ID);
-                  result.Folders = folders;
+                  result.Folders = helper.GetWSFolderSubFolders(connection, nodeData.Folder, nodeData.ListInfo.ID);
                   break;
                case TreeNodeType.Invalid:
                case TreeNodeType.loading:
