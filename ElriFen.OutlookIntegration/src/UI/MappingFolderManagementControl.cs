@@ -200,7 +200,7 @@ namespace ElriFen.OutlookIntegration.UI
             // connections, the user is only warned.
             if (SiteConnections.Count == 0)
             {
-                var dr = MessageBox.Show(LabelResources.LabelText038(), LabelResources.LabelText037(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(LabelResources.LabelText038(), LabelResources.LabelText037(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             var mappingFolderSettingsForm = new MappingFolderSettingsForm();
@@ -228,10 +228,8 @@ namespace ElriFen.OutlookIntegration.UI
 
         private void listViewMappingFolders_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            var list = listViewMappingFolders;
-            var x = e.X;
             // Only a double-click on an item opens the editor. Empty space is ignored.
-            var item = list.GetItemAt(x, e.Y);
+            var item = listViewMappingFolders.GetItemAt(e.X, e.Y);
             if (item != null)
             {
                 EditMappingFolder(item);
@@ -423,8 +421,8 @@ namespace ElriFen.OutlookIntegration.UI
         {
             // Clear also removes the columns, so they are added again on every rebuild.
             listViewMappingFolders.Clear();
-            ColumnHeader mappingFolderColumn = listViewMappingFolders.Columns.Add(LabelResources.LabelText036(), 170);
-            ColumnHeader mappingSitesUrlColumn = listViewMappingFolders.Columns.Add(LabelResources.LabelText039(), 380);
+            listViewMappingFolders.Columns.Add(LabelResources.LabelText036(), 170);
+            listViewMappingFolders.Columns.Add(LabelResources.LabelText039(), 380);
 
             if (SiteConnections != null)
             {
@@ -432,8 +430,7 @@ namespace ElriFen.OutlookIntegration.UI
                 {
                     foreach (var mappingFolderSetting in siteSetting.MappingFolders)
                     {
-                        ListViewItem item;
-                        item = new ListViewItem(mappingFolderSetting.MappingFolderName);
+                        ListViewItem item = new ListViewItem(mappingFolderSetting.MappingFolderName);
                         item.Tag = mappingFolderSetting;
                         item.UseItemStyleForSubItems = false;
                         item.SubItems.Add(new ListViewItem.ListViewSubItem(item, mappingFolderSetting.FolderFullUrl));

@@ -117,8 +117,7 @@ namespace ElriFen.OutlookIntegration.UI
 
             // The connection has to be resolved before LoadContentTypes. The control reads
             // currentConnectionSettings to fetch content types for that site.
-            SiteSettings currentConnectionSettings = GetCurrentConnection();
-            metadataMappingControl1.currentConnectionSettings = currentConnectionSettings;
+            metadataMappingControl1.currentConnectionSettings = GetCurrentConnection();
             // The loading and completed events disable and re-enable OK, so the user cannot save
             // while mapping data is still partial. They are wired before LoadContentTypes so the
             // first load is covered.
@@ -214,8 +213,7 @@ namespace ElriFen.OutlookIntegration.UI
         /// </summary>
         private void SaveFolderSettings()
         {
-            MappingFolderSettings folderSettings = this.mappingFolderSettings;
-            folderSettings.MappingFolderName = this.textBoxFolderName.Text.Trim();
+            mappingFolderSettings.MappingFolderName = this.textBoxFolderName.Text.Trim();
             mappingFolderSettings.RemoveSourceMail = radioBtnRemove.Checked;
             mappingFolderSettings.UploadFileFormat =
                 (comboBoxUploadFormat.SelectedItem as FileFormatItem).MailFormat;
@@ -268,7 +266,7 @@ namespace ElriFen.OutlookIntegration.UI
             if (String.IsNullOrEmpty(folderName))
             {
                 result = false;
-                DialogResult validForm = MessageBox.Show(LabelResources.LabelText043(), LabelResources.LabelText042(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(LabelResources.LabelText043(), LabelResources.LabelText042(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return result;
             }
 
@@ -351,13 +349,12 @@ namespace ElriFen.OutlookIntegration.UI
             newSetting.UploadFileFormat = FileFormat.MSGUnicode;
             newSetting.ReconfirmDestination = false;
             newSetting.MapiFolderEntryID = mappingFolderSettings.MapiFolderEntryID;
-            MappingFolderSettings settings = newSetting;
             spListSelection = new SPListSelectionForm(SiteConnections);
             spListSelection.BrowseMode = true;
-            spListSelection.MappingFolderSetting = settings;
+            spListSelection.MappingFolderSetting = newSetting;
             if (DialogResult.OK == spListSelection.ShowDialog())
             {
-                mappingFolderSettings.CopyFrom(settings);
+                mappingFolderSettings.CopyFrom(newSetting);
                 currentSiteConnection = spListSelection.SelectedSiteConnection;
                 LoadSettings();
                 metadataMappingControl1.currentConnectionSettings = currentSiteConnection;

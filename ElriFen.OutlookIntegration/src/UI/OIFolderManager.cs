@@ -353,8 +353,7 @@ namespace ElriFen.OutlookIntegration.UI
             {
                 return;
             }
-            StdPicture iconEnhanced = null;
-            iconEnhanced = ImageHelper.GetStdPicture(listType, version);
+            StdPicture iconEnhanced = ImageHelper.GetStdPicture(listType, version);
             if (iconEnhanced != null)
             {
                 mapiFolder.SetCustomIcon(iconEnhanced);

@@ -122,7 +122,7 @@ namespace ElriFen.OutlookIntegration.UI
             MethodInvoker method = new MethodInvoker(FocusSetting);
             if (generalSettingsForm != null)
             {
-                object result = generalSettingsForm.Invoke(method);
+                generalSettingsForm.Invoke(method);
             }
         }
 
@@ -143,7 +143,7 @@ namespace ElriFen.OutlookIntegration.UI
         private void ShowFormDialog()
         {
             generalSettingsForm = new OISettingsForm();
-            System.Windows.Forms.DialogResult result = generalSettingsForm.ShowDialog();
+            generalSettingsForm.ShowDialog();
             generalSettingsForm = null;
         }
 

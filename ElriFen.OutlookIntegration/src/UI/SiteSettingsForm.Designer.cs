@@ -306,8 +306,7 @@ namespace ElriFen.OutlookIntegration.UI
 
         private string NormalizeSiteUrl(string url)
         {
-            string returnValue = string.Empty;
-            returnValue = url.ToLower().Trim();
+            string returnValue = url.ToLower().Trim();
             if (returnValue.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 var body = returnValue.Substring(8);
@@ -485,7 +484,7 @@ namespace ElriFen.OutlookIntegration.UI
                 return;
             }
 
-            var siteUrlValid = ValidateSiteUrl();
+            ValidateSiteUrl();
             ValidateUserName();
             ValidatePassword();
         }
@@ -555,42 +554,42 @@ namespace ElriFen.OutlookIntegration.UI
 
         private void SiteUrlTextBox_Leave(object sender, EventArgs e)
         {
-            var returnValue = this.ValidateSiteUrl();
+            this.ValidateSiteUrl();
         }
 
         private void UserNameTextBox_Enter(object sender, EventArgs e)
         {
-            var returnValue = this.ValidateUserName();
+            this.ValidateUserName();
         }
 
         private void UserNameTextBox_Leave(object sender, EventArgs e)
         {
-            var returnValue = this.ValidateUserName();
+            this.ValidateUserName();
         }
 
         private void PasswordTextBox_Enter(object sender, EventArgs e)
         {
-            var returnValue = this.ValidatePassword();
+            this.ValidatePassword();
         }
 
         private void PasswordTextBox_Leave(object sender, EventArgs e)
         {
-            var returnValue = this.ValidatePassword();
+            this.ValidatePassword();
         }
 
         private void SiteUrlTextBox_KeyUp(object sender, KeyEventArgs e)
         {
-            var returnValue = this.ValidateSiteUrl();
+            this.ValidateSiteUrl();
         }
 
         private void UserNameTextBox_KeyUp(object sender, KeyEventArgs e)
         {
-            var returnValue = this.ValidateUserName();
+            this.ValidateUserName();
         }
 
         private void PasswordTextBox_KeyUp(object sender, KeyEventArgs e)
         {
-            var returnValue = this.ValidatePassword();
+            this.ValidatePassword();
         }
     }
 }

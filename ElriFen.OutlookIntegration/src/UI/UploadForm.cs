@@ -83,7 +83,6 @@ namespace ElriFen.OutlookIntegration.UI
 
         private void btn_Upload_Click(object sender, EventArgs e)
         {
-            UploadLogic uploader = this.uploader;
             // The result is handed over through the shared UploadLogic before DialogResult is set,
             // because setting it closes a modal dialog. This constructor must have been used, or
             // uploader is null here.
@@ -100,9 +99,7 @@ namespace ElriFen.OutlookIntegration.UI
         #region Private Methods
         private UploadData GetUploadData()
         {
-            SiteSettings targetConnection = CurrentConnection;
-            MappingFolderSettings targetFolderSetting = CurrentMappingFolder;
-            UploadData data = OIUtility.BuildUploadData(targetConnection, targetFolderSetting, ItemsToUpload);
+            UploadData data = OIUtility.BuildUploadData(CurrentConnection, CurrentMappingFolder, ItemsToUpload);
             this.SetUploadTarget(data);
             // When the option is unset, the value chosen by BuildUploadData is kept.
             if (RemoveSourceItem.HasValue)
@@ -119,13 +116,12 @@ namespace ElriFen.OutlookIntegration.UI
         /// </summary>
         private void SetUploadTarget(UploadData data)
         {
-            TreeNode selectedNode;
             if (CurrentMappingFolder == null)
             {
                 return;
             }
 
-            selectedNode = this.treeView_Destination.SelectedNode;
+            TreeNode selectedNode = this.treeView_Destination.SelectedNode;
             if (selectedNode != null)
             {
                 TreeNodeData tag = selectedNode.Tag as TreeNodeData;
@@ -210,8 +206,7 @@ namespace ElriFen.OutlookIntegration.UI
             }
             // Even the root starts with only a placeholder, so its subfolders are fetched on its
             // first expand.
-            TreeNode emptyNode = InitEmptyNode();
-            tn.Nodes.Add(emptyNode);
+            tn.Nodes.Add(InitEmptyNode());
             treeView_Destination.Nodes.Add(tn);
             treeView_Destination.Select(); 
         }
@@ -239,7 +234,6 @@ namespace ElriFen.OutlookIntegration.UI
                         return;
                     }
 
-                    ListHelper helper = new ListHelper();
                     node.Nodes.Clear();
                     node.Nodes.Add(InitEmptyNode());
                     // The node itself is passed so the completion handler knows which node to
@@ -334,15 +328,13 @@ namespace ElriFen.OutlookIntegration.UI
                 {
                     // The list root is queried by ListId with no folder, which returns its
                     // top-level folders.
-                    List<WSFolderItem> folders = helper.GetWSFolders(CurrentConnection, CurrentMappingFolder.ListId, null);
-                    res.Folders = folders;
+                    res.Folders = helper.GetWSFolders(CurrentConnection, CurrentMappingFolder.ListId, null);
                 }
                 else if (tag.NodeType == TreeNodeType.Folder)
                 {
                     // The folder path is sent without its leading slash, e.g. "/sites/a/Docs/X"
                     // becomes "sites/a/Docs/X".
-                    List<WSFolderItem> subFolders = helper.GetWSFolderSubFolders(CurrentConnection, tag.Folder.TrimStart('/'), CurrentMappingFolder.ListId);
-                    res.Folders = subFolders;
+                    res.Folders = helper.GetWSFolderSubFolders(CurrentConnection, tag.Folder.TrimStart('/'), CurrentMappingFolder.ListId);
                 }
             }
             catch (WebException wex)
