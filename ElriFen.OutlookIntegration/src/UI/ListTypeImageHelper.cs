@@ -437,7 +437,7 @@ namespace ElriFen.OutlookIntegration.UI
         public stdole.StdPicture GetStdPicture(SupportedListType supportedListType, SharePointVersion version)
         {
             using (Image img = GetListTypeImage(supportedListType, version))
-                return img == null ? null : (stdole.StdPicture)(object)ConvertImage.Convert(img);
+                return img == null ? null : (stdole.StdPicture)ConvertImage.Convert(img);
         }
 
         private Image GetListTypeImage(SupportedListType supportedListType, SharePointVersion version)

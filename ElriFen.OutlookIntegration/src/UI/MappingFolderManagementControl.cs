@@ -73,7 +73,7 @@ namespace ElriFen.OutlookIntegration.UI
             // 
             resources.ApplyResources(this.btnAdd, "btnAdd");
             this.btnAdd.FlatAppearance.BorderSize = 0;
-            this.btnAdd.Image = (System.Drawing.Image)StringResources.StringImage2();
+            this.btnAdd.Image = StringResources.StringImage2();
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.UseVisualStyleBackColor = true;
             this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
@@ -86,7 +86,7 @@ namespace ElriFen.OutlookIntegration.UI
             // 
             resources.ApplyResources(this.btnEdit, "btnEdit");
             this.btnEdit.FlatAppearance.BorderSize = 0;
-            this.btnEdit.Image = (System.Drawing.Image)StringResources.StringImage1();
+            this.btnEdit.Image = StringResources.StringImage1();
             this.btnEdit.Name = "btnEdit";
             this.btnEdit.UseVisualStyleBackColor = true;
             this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
@@ -99,7 +99,7 @@ namespace ElriFen.OutlookIntegration.UI
             // 
             resources.ApplyResources(this.btnDelete, "btnDelete");
             this.btnDelete.FlatAppearance.BorderSize = 0;
-            this.btnDelete.Image = (System.Drawing.Image)StringResources.StringImage5();
+            this.btnDelete.Image = StringResources.StringImage5();
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.UseVisualStyleBackColor = true;
             this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
