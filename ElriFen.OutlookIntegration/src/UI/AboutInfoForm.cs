@@ -64,7 +64,7 @@ namespace ElriFen.OutlookIntegration.UI
             }
         }
 
-        private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        private void linkCoCWebsite_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Process.Start opens the alias key with the shell's default handler.
             Process.Start(PluginIdentity.AliasKey);
@@ -114,7 +114,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.linkCoCWebsite.Cursor = System.Windows.Forms.Cursors.Hand;
             this.linkCoCWebsite.Name = "linkCoCWebsite";
             this.linkCoCWebsite.TabStop = true;
-            this.linkCoCWebsite.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkLabel1_LinkClicked);
+            this.linkCoCWebsite.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.linkCoCWebsite_LinkClicked);
             // 
             // lblSolutionName
             // 

@@ -36,27 +36,27 @@ namespace ElriFen.OutlookIntegration.UI
         {
             add
             {
-                SettingChangeHandler handler2;
-                SettingChangeHandler handler = this._handler;
+                SettingChangeHandler oldHandler;
+                SettingChangeHandler tempHandler = this._handler;
                 do
                 {
-                    handler2 = handler;
-                    SettingChangeHandler value2 = (SettingChangeHandler) Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange<SettingChangeHandler>(ref this._handler, value2, handler2);
+                    oldHandler = tempHandler;
+                    SettingChangeHandler newHandler = (SettingChangeHandler) Delegate.Combine(oldHandler, value);
+                    tempHandler = Interlocked.CompareExchange<SettingChangeHandler>(ref this._handler, newHandler, oldHandler);
                 }
-                while (handler != handler2);
+                while (tempHandler != oldHandler);
             }
             remove
             {
-                SettingChangeHandler handler2;
-                SettingChangeHandler handler = this._handler;
+                SettingChangeHandler oldHandler;
+                SettingChangeHandler tempHandler = this._handler;
                 do
                 {
-                    handler2 = handler;
-                    SettingChangeHandler value2 = (SettingChangeHandler) Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<SettingChangeHandler>(ref this._handler, value2, handler2);
+                    oldHandler = tempHandler;
+                    SettingChangeHandler newHandler = (SettingChangeHandler) Delegate.Remove(oldHandler, value);
+                    tempHandler = Interlocked.CompareExchange<SettingChangeHandler>(ref this._handler, newHandler, oldHandler);
                 }
-                while (handler != handler2);
+                while (tempHandler != oldHandler);
             }
         }
 
@@ -128,15 +128,15 @@ namespace ElriFen.OutlookIntegration.UI
         {
             // SiteUrl is read before the null check, so an item whose Tag is not SiteSettings
             // fails with NullReferenceException rather than the ArgumentException below.
-            SiteSettings tag = item.Tag as SiteSettings;
-            this.defaultUrl = tag.SiteUrl;
-            if (tag == null)
+            SiteSettings site = item.Tag as SiteSettings;
+            this.defaultUrl = site.SiteUrl;
+            if (site == null)
             {
                 throw new ArgumentException(LabelResources.LabelText050());
             }
             // The dialog edits this SiteSettings instance directly, so the list only needs
             // rebinding on OK.
-            this.dialog = new SiteSettingsForm(tag);
+            this.dialog = new SiteSettingsForm(site);
             this.dialog.IsEditMode = true;
             if (DialogResult.OK == this.dialog.ShowDialog())
             {
@@ -158,9 +158,9 @@ namespace ElriFen.OutlookIntegration.UI
                 {
                     foreach (ListViewItem item in this.listConnections.SelectedItems)
                     {
-                        SiteSettings tag = item.Tag as SiteSettings;
+                        SiteSettings site = item.Tag as SiteSettings;
                         // A Tag that is not SiteSettings is passed on as null.
-                        this.m_oiSettings.RemoveSiteConnection(tag);
+                        this.m_oiSettings.RemoveSiteConnection(site);
                     }
                     this.RefreshConnectionsList();
                     this.RaiseSettingEvent();

@@ -65,7 +65,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.listViewMappingFolders.Name = "listViewMappingFolders";
             this.listViewMappingFolders.UseCompatibleStateImageBehavior = false;
             this.listViewMappingFolders.View = System.Windows.Forms.View.Details;
-            this.listViewMappingFolders.SelectedIndexChanged += new System.EventHandler(this.listViewmarketingFolders_SelectedIndexChanged);
+            this.listViewMappingFolders.SelectedIndexChanged += new System.EventHandler(this.listViewMappingFolders_SelectedIndexChanged);
             this.listViewMappingFolders.KeyUp += new System.Windows.Forms.KeyEventHandler(this.listViewMappingFolders_KeyUp);
             this.listViewMappingFolders.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.listViewMappingFolders_MouseDoubleClick);
             // 
@@ -123,7 +123,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.Controls.Add(this.flowLayoutPanelButtons);
             this.Controls.Add(this.listViewMappingFolders);
             this.Name = "MappingFolderManagementControl";
-            this.Load += new System.EventHandler(this.MappingControlFolder_Load);
+            this.Load += new System.EventHandler(this.MappingFolderManagementControl_Load);
             this.flowLayoutPanelButtons.ResumeLayout(false);
             this.flowLayoutPanelButtons.PerformLayout();
             this.ResumeLayout(false);
@@ -185,13 +185,13 @@ namespace ElriFen.OutlookIntegration.UI
         public void RefreshMappingFolders()
         {
             AddMappingFolders();
-            RefreshLogoutControlVisibility();
+            RefreshButtonsStatus();
         }
 
-        private void MappingControlFolder_Load(object sender, EventArgs e)
+        private void MappingFolderManagementControl_Load(object sender, EventArgs e)
         {
             AddMappingFolders();
-            RefreshLogoutControlVisibility();
+            RefreshButtonsStatus();
         }
 
         private void btnAdd_Click(object sender, EventArgs e)
@@ -249,9 +249,9 @@ namespace ElriFen.OutlookIntegration.UI
             }
         }
 
-        private void listViewmarketingFolders_SelectedIndexChanged(object sender, EventArgs e)
+        private void listViewMappingFolders_SelectedIndexChanged(object sender, EventArgs e)
         {
-            RefreshLogoutControlVisibility();
+            RefreshButtonsStatus();
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -402,15 +402,15 @@ namespace ElriFen.OutlookIntegration.UI
                 // Removes every selected link and then rebuilds the list once.
                 foreach (ListViewItem item in listViewMappingFolders.SelectedItems)
                 {
-                    var siteSetting = item.Tag as MappingFolderSettings;
-                    OiSettings.RemoveMappingFolder(siteSetting);
+                    var mappingFolder = item.Tag as MappingFolderSettings;
+                    OiSettings.RemoveMappingFolder(mappingFolder);
                 }
                 RefreshMappingFolders();
                 SettingChanged();
             }
         }
 
-        private void RefreshLogoutControlVisibility()
+        private void RefreshButtonsStatus()
         {
             // Edit is enabled only for a single selection. Delete is enabled for one or more.
             btnEdit.Enabled = (listViewMappingFolders.SelectedItems.Count == 1);

@@ -223,10 +223,10 @@ namespace ElriFen.OutlookIntegration.UI
                 currentSiteConnection.MappingFolders.Add(mappingFolderSettings);
             // A null mapping from the control keeps the previous MailMatadataMapping instead of
             // clearing it.
-            MatadataMapping MatadataMapping = metadataMappingControl1.CollectMatadataMapping();
+            MatadataMapping mapping = metadataMappingControl1.CollectMatadataMapping();
 
-            if (MatadataMapping != null)
-                mappingFolderSettings.MailMatadataMapping = MatadataMapping;
+            if (mapping != null)
+                mappingFolderSettings.MailMatadataMapping = mapping;
         }
 
         /// <summary>

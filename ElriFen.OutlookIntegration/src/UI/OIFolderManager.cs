@@ -78,11 +78,11 @@ namespace ElriFen.OutlookIntegration.UI
             mRoot = null;
         }
 
-        private void SetCommandBarEnable(CommandBar cb, Store mapiFolder)
+        private void SetCommandBarEnable(CommandBar cb, Store store)
         {
             // Disables the bar while the selected store is the add-in's own store. The path
             // comparison ignores case because file paths on Windows are not case-sensitive.
-            cb.Enabled = !string.Equals(mapiFolder.FilePath, OIFolderManager.StorePath, StringComparison.OrdinalIgnoreCase);
+            cb.Enabled = !string.Equals(store.FilePath, OIFolderManager.StorePath, StringComparison.OrdinalIgnoreCase);
         }
 
         private void SetCommandBarEnable(CommandBar cb, MAPIFolder mapiFolder)

@@ -107,7 +107,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.Name = "OverrideConfirmForm";
             this.ShowInTaskbar = false;
             this.TopMost = true;
-            this.Load += new System.EventHandler(this.UploadConfirmForm_Load);
+            this.Load += new System.EventHandler(this.OverrideConfirmForm_Load);
             this.panel1.ResumeLayout(false);
             this.panel1.PerformLayout();
             this.ResumeLayout(false);
@@ -142,7 +142,7 @@ namespace ElriFen.OutlookIntegration.UI
 
         #region WinForm events
 
-        private void UploadConfirmForm_Load(object sender, EventArgs e)
+        private void OverrideConfirmForm_Load(object sender, EventArgs e)
         {
             this.LoadLabelText();
         }
