@@ -219,7 +219,7 @@ namespace ElriFen.OutlookIntegration.UI
                             // only an explicit true or false overrides it.
                             if (removeSourceItem.HasValue)
                             {
-                                operationData.RemoveSourceAfterUploading = removeSourceItem.HasValue ? removeSourceItem.Value : false;
+                                operationData.RemoveSourceAfterUploading = removeSourceItem.Value;
                             }
                             uploader.OperationData = operationData;
                         }
@@ -228,8 +228,8 @@ namespace ElriFen.OutlookIntegration.UI
                         do
                         {
                             //Check the output items to ensure tell the user automatically if a item fall into fail or partial success easily.
-                            UploadProgressForm checkForm = new UploadProgressForm(uploader);
-                            checkForm.ShowDialog();
+                            UploadProgressForm progressForm = new UploadProgressForm(uploader);
+                            progressForm.ShowDialog();
                             uploader.UploadResults.ForEach(r => { if (r.Success) uploadedItems.Add(r.ItemToUpload); });
 
                             if (uploader.HasUploadError)
