@@ -117,13 +117,13 @@ namespace ElriFen.OutlookIntegration.UI
             this.mFolderIds.Clear();
             if (ClientContext.Current.OISettings != null)
             {
-                foreach (MappingFolderSettings ss in ClientContext.Current.OISettings.AllMappingFolders)
+                foreach (MappingFolderSettings ms in ClientContext.Current.OISettings.AllMappingFolders)
                 {
                     // Mappings that have no folder yet carry no entry ID and are left out of the
                     // cache.
-                    if (!string.IsNullOrEmpty(ss.MapiFolderEntryID))
+                    if (!string.IsNullOrEmpty(ms.MapiFolderEntryID))
                     {
-                        this.mFolderIds.Add(ss.MapiFolderEntryID);
+                        this.mFolderIds.Add(ms.MapiFolderEntryID);
                     }
                 }
             }
