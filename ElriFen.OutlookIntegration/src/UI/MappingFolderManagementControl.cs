@@ -65,7 +65,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.listViewMappingFolders.Name = "listViewMappingFolders";
             this.listViewMappingFolders.UseCompatibleStateImageBehavior = false;
             this.listViewMappingFolders.View = System.Windows.Forms.View.Details;
-            this.listViewMappingFolders.SelectedIndexChanged += new System.EventHandler(this.listViewmarketingFolders_SelectedIndexChanged);
+            this.listViewMappingFolders.SelectedIndexChanged += new System.EventHandler(this.listViewMappingFolders_SelectedIndexChanged);
             this.listViewMappingFolders.KeyUp += new System.Windows.Forms.KeyEventHandler(this.listViewMappingFolders_KeyUp);
             this.listViewMappingFolders.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.listViewMappingFolders_MouseDoubleClick);
             // 
@@ -73,7 +73,7 @@ namespace ElriFen.OutlookIntegration.UI
             // 
             resources.ApplyResources(this.btnAdd, "btnAdd");
             this.btnAdd.FlatAppearance.BorderSize = 0;
-            this.btnAdd.Image = (System.Drawing.Image)StringResources.StringImage2();
+            this.btnAdd.Image = StringResources.StringImage2();
             this.btnAdd.Name = "btnAdd";
             this.btnAdd.UseVisualStyleBackColor = true;
             this.btnAdd.Click += new System.EventHandler(this.btnAdd_Click);
@@ -86,7 +86,7 @@ namespace ElriFen.OutlookIntegration.UI
             // 
             resources.ApplyResources(this.btnEdit, "btnEdit");
             this.btnEdit.FlatAppearance.BorderSize = 0;
-            this.btnEdit.Image = (System.Drawing.Image)StringResources.StringImage1();
+            this.btnEdit.Image = StringResources.StringImage1();
             this.btnEdit.Name = "btnEdit";
             this.btnEdit.UseVisualStyleBackColor = true;
             this.btnEdit.Click += new System.EventHandler(this.btnEdit_Click);
@@ -99,7 +99,7 @@ namespace ElriFen.OutlookIntegration.UI
             // 
             resources.ApplyResources(this.btnDelete, "btnDelete");
             this.btnDelete.FlatAppearance.BorderSize = 0;
-            this.btnDelete.Image = (System.Drawing.Image)StringResources.StringImage5();
+            this.btnDelete.Image = StringResources.StringImage5();
             this.btnDelete.Name = "btnDelete";
             this.btnDelete.UseVisualStyleBackColor = true;
             this.btnDelete.Click += new System.EventHandler(this.btnDelete_Click);
@@ -123,7 +123,7 @@ namespace ElriFen.OutlookIntegration.UI
             this.Controls.Add(this.flowLayoutPanelButtons);
             this.Controls.Add(this.listViewMappingFolders);
             this.Name = "MappingFolderManagementControl";
-            this.Load += new System.EventHandler(this.MappingControlFolder_Load);
+            this.Load += new System.EventHandler(this.MappingFolderManagementControl_Load);
             this.flowLayoutPanelButtons.ResumeLayout(false);
             this.flowLayoutPanelButtons.PerformLayout();
             this.ResumeLayout(false);
@@ -185,13 +185,13 @@ namespace ElriFen.OutlookIntegration.UI
         public void RefreshMappingFolders()
         {
             AddMappingFolders();
-            RefreshLogoutControlVisibility();
+            RefreshButtonsStatus();
         }
 
-        private void MappingControlFolder_Load(object sender, EventArgs e)
+        private void MappingFolderManagementControl_Load(object sender, EventArgs e)
         {
             AddMappingFolders();
-            RefreshLogoutControlVisibility();
+            RefreshButtonsStatus();
         }
 
         private void btnAdd_Click(object sender, EventArgs e)
@@ -200,7 +200,7 @@ namespace ElriFen.OutlookIntegration.UI
             // connections, the user is only warned.
             if (SiteConnections.Count == 0)
             {
-                var dr = MessageBox.Show(LabelResources.LabelText038(), LabelResources.LabelText037(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                MessageBox.Show(LabelResources.LabelText038(), LabelResources.LabelText037(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return;
             }
             var mappingFolderSettingsForm = new MappingFolderSettingsForm();
@@ -228,10 +228,8 @@ namespace ElriFen.OutlookIntegration.UI
 
         private void listViewMappingFolders_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            var list = listViewMappingFolders;
-            var x = e.X;
             // Only a double-click on an item opens the editor. Empty space is ignored.
-            var item = list.GetItemAt(x, e.Y);
+            var item = listViewMappingFolders.GetItemAt(e.X, e.Y);
             if (item != null)
             {
                 EditMappingFolder(item);
@@ -251,9 +249,9 @@ namespace ElriFen.OutlookIntegration.UI
             }
         }
 
-        private void listViewmarketingFolders_SelectedIndexChanged(object sender, EventArgs e)
+        private void listViewMappingFolders_SelectedIndexChanged(object sender, EventArgs e)
         {
-            RefreshLogoutControlVisibility();
+            RefreshButtonsStatus();
         }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
@@ -404,15 +402,15 @@ namespace ElriFen.OutlookIntegration.UI
                 // Removes every selected link and then rebuilds the list once.
                 foreach (ListViewItem item in listViewMappingFolders.SelectedItems)
                 {
-                    var siteSetting = item.Tag as MappingFolderSettings;
-                    OiSettings.RemoveMappingFolder(siteSetting);
+                    var mappingFolder = item.Tag as MappingFolderSettings;
+                    OiSettings.RemoveMappingFolder(mappingFolder);
                 }
                 RefreshMappingFolders();
                 SettingChanged();
             }
         }
 
-        private void RefreshLogoutControlVisibility()
+        private void RefreshButtonsStatus()
         {
             // Edit is enabled only for a single selection. Delete is enabled for one or more.
             btnEdit.Enabled = (listViewMappingFolders.SelectedItems.Count == 1);
@@ -423,8 +421,8 @@ namespace ElriFen.OutlookIntegration.UI
         {
             // Clear also removes the columns, so they are added again on every rebuild.
             listViewMappingFolders.Clear();
-            ColumnHeader mappingFolderColumn = listViewMappingFolders.Columns.Add(LabelResources.LabelText036(), 170);
-            ColumnHeader mappingSitesUrlColumn = listViewMappingFolders.Columns.Add(LabelResources.LabelText039(), 380);
+            listViewMappingFolders.Columns.Add(LabelResources.LabelText036(), 170);
+            listViewMappingFolders.Columns.Add(LabelResources.LabelText039(), 380);
 
             if (SiteConnections != null)
             {
@@ -432,8 +430,7 @@ namespace ElriFen.OutlookIntegration.UI
                 {
                     foreach (var mappingFolderSetting in siteSetting.MappingFolders)
                     {
-                        ListViewItem item;
-                        item = new ListViewItem(mappingFolderSetting.MappingFolderName);
+                        ListViewItem item = new ListViewItem(mappingFolderSetting.MappingFolderName);
                         item.Tag = mappingFolderSetting;
                         item.UseItemStyleForSubItems = false;
                         item.SubItems.Add(new ListViewItem.ListViewSubItem(item, mappingFolderSetting.FolderFullUrl));

@@ -78,11 +78,11 @@ namespace ElriFen.OutlookIntegration.UI
             mRoot = null;
         }
 
-        private void SetCommandBarEnable(CommandBar cb, Store mapiFolder)
+        private void SetCommandBarEnable(CommandBar cb, Store store)
         {
             // Disables the bar while the selected store is the add-in's own store. The path
             // comparison ignores case because file paths on Windows are not case-sensitive.
-            cb.Enabled = !string.Equals(mapiFolder.FilePath, OIFolderManager.StorePath, StringComparison.OrdinalIgnoreCase);
+            cb.Enabled = !string.Equals(store.FilePath, OIFolderManager.StorePath, StringComparison.OrdinalIgnoreCase);
         }
 
         private void SetCommandBarEnable(CommandBar cb, MAPIFolder mapiFolder)
@@ -117,13 +117,13 @@ namespace ElriFen.OutlookIntegration.UI
             this.mFolderIds.Clear();
             if (ClientContext.Current.OISettings != null)
             {
-                foreach (MappingFolderSettings ss in ClientContext.Current.OISettings.AllMappingFolders)
+                foreach (MappingFolderSettings ms in ClientContext.Current.OISettings.AllMappingFolders)
                 {
                     // Mappings that have no folder yet carry no entry ID and are left out of the
                     // cache.
-                    if (!string.IsNullOrEmpty(ss.MapiFolderEntryID))
+                    if (!string.IsNullOrEmpty(ms.MapiFolderEntryID))
                     {
-                        this.mFolderIds.Add(ss.MapiFolderEntryID);
+                        this.mFolderIds.Add(ms.MapiFolderEntryID);
                     }
                 }
             }
@@ -353,8 +353,7 @@ namespace ElriFen.OutlookIntegration.UI
             {
                 return;
             }
-            StdPicture iconEnhanced = null;
-            iconEnhanced = ImageHelper.GetStdPicture(listType, version);
+            StdPicture iconEnhanced = ImageHelper.GetStdPicture(listType, version);
             if (iconEnhanced != null)
             {
                 mapiFolder.SetCustomIcon(iconEnhanced);

@@ -17,7 +17,7 @@ namespace ElriFen.OutlookIntegration.UI
 
         private UploadLogic uploader;
 
-        private ListTypeImageHelper intlhelper;
+        private ListTypeImageHelper imageHelper;
 
         /// <summary>
         /// use background worker to call web service.
@@ -83,7 +83,6 @@ namespace ElriFen.OutlookIntegration.UI
 
         private void btn_Upload_Click(object sender, EventArgs e)
         {
-            UploadLogic uploader = this.uploader;
             // The result is handed over through the shared UploadLogic before DialogResult is set,
             // because setting it closes a modal dialog. This constructor must have been used, or
             // uploader is null here.
@@ -100,9 +99,7 @@ namespace ElriFen.OutlookIntegration.UI
         #region Private Methods
         private UploadData GetUploadData()
         {
-            SiteSettings targetConnection = CurrentConnection;
-            MappingFolderSettings targetFolderSetting = CurrentMappingFolder;
-            UploadData data = OIUtility.BuildUploadData(targetConnection, targetFolderSetting, ItemsToUpload);
+            UploadData data = OIUtility.BuildUploadData(CurrentConnection, CurrentMappingFolder, ItemsToUpload);
             this.SetUploadTarget(data);
             // When the option is unset, the value chosen by BuildUploadData is kept.
             if (RemoveSourceItem.HasValue)
@@ -119,13 +116,12 @@ namespace ElriFen.OutlookIntegration.UI
         /// </summary>
         private void SetUploadTarget(UploadData data)
         {
-            TreeNode selectedNode;
             if (CurrentMappingFolder == null)
             {
                 return;
             }
 
-            selectedNode = this.treeView_Destination.SelectedNode;
+            TreeNode selectedNode = this.treeView_Destination.SelectedNode;
             if (selectedNode != null)
             {
                 TreeNodeData tag = selectedNode.Tag as TreeNodeData;
@@ -172,8 +168,8 @@ namespace ElriFen.OutlookIntegration.UI
         #region TreeView
         private void InitImageHelper()
         {
-            this.intlhelper = new ListTypeImageHelper();
-            this.treeView_Destination.ImageList = this.intlhelper.ImageList;
+            this.imageHelper = new ListTypeImageHelper();
+            this.treeView_Destination.ImageList = this.imageHelper.ImageList;
         }
 
         private TreeNode InitEmptyNode()
@@ -182,8 +178,8 @@ namespace ElriFen.OutlookIntegration.UI
             TreeNodeData tag = new TreeNodeData();
             tag.NodeType = TreeNodeType.loading;
             tn.Tag = tag;
-            tn.ImageIndex = intlhelper.NoImageIndex;
-            tn.SelectedImageIndex = intlhelper.NoImageIndex;
+            tn.ImageIndex = imageHelper.NoImageIndex;
+            tn.SelectedImageIndex = imageHelper.NoImageIndex;
             return tn;
         }
 
@@ -193,14 +189,14 @@ namespace ElriFen.OutlookIntegration.UI
             TreeNode tn = new TreeNode(CurrentMappingFolder.MappingFolderName);
             if (CurrentMappingFolder.IsRootFolder)
             {
-                tn.ImageIndex = intlhelper.GetListImageIndex(CurrentMappingFolder.ListType, CurrentConnection.Version);
+                tn.ImageIndex = imageHelper.GetListImageIndex(CurrentMappingFolder.ListType, CurrentConnection.Version);
                 tn.SelectedImageIndex = tn.ImageIndex;
                 tn.Tag = new TreeNodeData() { NodeType = TreeNodeType.List };
             }
             else
             {
-                tn.ImageIndex = intlhelper.FolderImageIndex;
-                tn.SelectedImageIndex = intlhelper.FolderImageIndex;
+                tn.ImageIndex = imageHelper.FolderImageIndex;
+                tn.SelectedImageIndex = imageHelper.FolderImageIndex;
                 tn.Tag = new TreeNodeData()
                 {
                     NodeType = TreeNodeType.Folder,
@@ -210,8 +206,7 @@ namespace ElriFen.OutlookIntegration.UI
             }
             // Even the root starts with only a placeholder, so its subfolders are fetched on its
             // first expand.
-            TreeNode emptyNode = InitEmptyNode();
-            tn.Nodes.Add(emptyNode);
+            tn.Nodes.Add(InitEmptyNode());
             treeView_Destination.Nodes.Add(tn);
             treeView_Destination.Select(); 
         }
@@ -239,7 +234,6 @@ namespace ElriFen.OutlookIntegration.UI
                         return;
                     }
 
-                    ListHelper helper = new ListHelper();
                     node.Nodes.Clear();
                     node.Nodes.Add(InitEmptyNode());
                     // The node itself is passed so the completion handler knows which node to
@@ -287,8 +281,8 @@ namespace ElriFen.OutlookIntegration.UI
                             firstNode.Text = result.Error.Message;
                             firstNode.ForeColor = Color.Red;
                             (firstNode.Tag as TreeNodeData).NodeType = TreeNodeType.Invalid;
-                            firstNode.ImageIndex = intlhelper.ErrorImageIndex;
-                            firstNode.SelectedImageIndex = intlhelper.ErrorImageIndex;
+                            firstNode.ImageIndex = imageHelper.ErrorImageIndex;
+                            firstNode.SelectedImageIndex = imageHelper.ErrorImageIndex;
                             return;
                         }
                     }
@@ -303,8 +297,8 @@ namespace ElriFen.OutlookIntegration.UI
                         foreach (WSFolderItem f in folders)
                         {
                             TreeNode tn = new TreeNode(f.Title);
-                            tn.ImageIndex = intlhelper.FolderImageIndex;
-                            tn.SelectedImageIndex = intlhelper.FolderImageIndex;
+                            tn.ImageIndex = imageHelper.FolderImageIndex;
+                            tn.SelectedImageIndex = imageHelper.FolderImageIndex;
                             tn.Tag = new TreeNodeData() { NodeType = TreeNodeType.Folder, FolderUrl = f.EncodedAbsUrl, Folder = f.ServerRelativeUrl };
                             tn.Nodes.Add(InitEmptyNode());
                             node.Nodes.Add(tn);
@@ -334,15 +328,13 @@ namespace ElriFen.OutlookIntegration.UI
                 {
                     // The list root is queried by ListId with no folder, which returns its
                     // top-level folders.
-                    List<WSFolderItem> folders = helper.GetWSFolders(CurrentConnection, CurrentMappingFolder.ListId, null);
-                    res.Folders = folders;
+                    res.Folders = helper.GetWSFolders(CurrentConnection, CurrentMappingFolder.ListId, null);
                 }
                 else if (tag.NodeType == TreeNodeType.Folder)
                 {
                     // The folder path is sent without its leading slash, e.g. "/sites/a/Docs/X"
                     // becomes "sites/a/Docs/X".
-                    List<WSFolderItem> subFolders = helper.GetWSFolderSubFolders(CurrentConnection, tag.Folder.TrimStart('/'), CurrentMappingFolder.ListId);
-                    res.Folders = subFolders;
+                    res.Folders = helper.GetWSFolderSubFolders(CurrentConnection, tag.Folder.TrimStart('/'), CurrentMappingFolder.ListId);
                 }
             }
             catch (WebException wex)
