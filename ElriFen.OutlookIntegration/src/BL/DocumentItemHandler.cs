@@ -1,5 +1,4 @@
 using Microsoft.Office.Interop.Outlook;
-using ElriFen.Office.Common;
 using ElriFen.OutlookIntegration.Model;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using ElriFen.OutlookIntegration.Components.Mapping;
 using Microsoft.VisualStudio.Tools.Applications.Runtime;
 
 namespace ElriFen.OutlookIntegration.Model

@@ -1,7 +1,6 @@
 using System;
 using System.Net;
 using System.Collections.Generic;
-using ElriFen.OutlookIntegration.FileConversion;
 using ElriFen.WS.Wrapper.SharePointService;
 using ElriFen.WS.Wrapper;
 using System.Collections;
