@@ -247,7 +247,7 @@ namespace ElriFen.OutlookIntegration.BL
         /// <param name="fieldValues">The field values.</param>
         protected void UpdateListItem(string listItemId, List<FieldValueData> fieldValues, UploadResult result)
         {
-            string errorMessage = null;
+            string itemId = null;
             WSBatch batch = new WSBatch();
             // DateInUtc tells the service that date values in this batch are UTC, which matches
             // the output of FormatUTCToListTimeZone.
@@ -292,7 +292,7 @@ namespace ElriFen.OutlookIntegration.BL
                     methodResultBlock = ListService.UpdateListItems(OperationData.TargetListId, batch);
 
                     // The out value from the result parser is discarded here.
-                    ParseResultForException(methodResultBlock, result,out errorMessage);
+                    ParseResultForException(methodResultBlock, result,out itemId);
                 }
             }
             catch (WSException wsError)
@@ -324,7 +324,7 @@ namespace ElriFen.OutlookIntegration.BL
             batch.RootFolder = fileRootFolder;
             batch.Methods = new List<WSMethod>();
 
-            string errorMessage=null;
+            string itemId=null;
 
             WSMethod m = new WSMethod();
             m.Cmd = "New";
@@ -355,7 +355,7 @@ namespace ElriFen.OutlookIntegration.BL
                 {
                     methodResultBlock = ListService.UpdateListItems(OperationData.TargetListId, batch);
 
-                    ParseResultForException(methodResultBlock, result,out errorMessage);
+                    ParseResultForException(methodResultBlock, result,out itemId);
                     
                 }
             }
@@ -376,10 +376,9 @@ namespace ElriFen.OutlookIntegration.BL
             if (!result.Success && result.FailedReason == UploadFailedReason.Unknown)
                 FindFailReason(result);
 
-            // The out value of ParseResultForException is the new item's ows_ID, so despite the
-            // name this returns the created item id, or an empty string or null when none was
-            // read.
-            return errorMessage;
+            // The out value of ParseResultForException is the new item's ows_ID, so this returns
+            // the created item id, or an empty string or null when none was read.
+            return itemId;
         }
 
         /// <summary>
