@@ -45,7 +45,7 @@ namespace ElriFen.OutlookIntegration.BL
                         // checks that found the name taken.
                         int i = 2;
                         int failCountInChangeName = 0;
-                        string deCodedItemServerRelativeUrl = fileName;
+                        string newFileName = fileName;
                         // The loop also ends as soon as a failure sets result.Success to false,
                         // for example when an existence check throws.
                         while (itemExist && result.Success)
@@ -55,15 +55,15 @@ namespace ElriFen.OutlookIntegration.BL
                                 // Numbering starts at 2, so the first candidate is the name built
                                 // with 2, then 3, and so on; i keeps counting across failed
                                 // uploads, so a retry never reuses a name.
-                                deCodedItemServerRelativeUrl = OIUtility.BuildNumberedFileName(fileName, (i++));
-                                itemExist = CheckItemExist(deCodedItemServerRelativeUrl, OperationData.TargetRelativeFolderPath, result);
+                                newFileName = OIUtility.BuildNumberedFileName(fileName, (i++));
+                                itemExist = CheckItemExist(newFileName, OperationData.TargetRelativeFolderPath, result);
                             }
 
                             if (!itemExist)//not exist
                             {
                                 if (ParentLogic.BeginMainStep(result, UploadProgressState.UploadWithNewName, false))
                                 {
-                                    UploadWithoutOverride(localFilePath, deCodedItemServerRelativeUrl, metadataCollection, LibraryRequireCheckout, specifyContentType, result);
+                                    UploadWithoutOverride(localFilePath, newFileName, metadataCollection, LibraryRequireCheckout, specifyContentType, result);
                                     failCountInChangeName++;
 
                                     // A failed upload under a new name is retried with the next
@@ -71,7 +71,7 @@ namespace ElriFen.OutlookIntegration.BL
                                     // Clearing Success, FailedReason and ErrorMessage keeps the
                                     // loop running, and setting itemExist to true forces the next
                                     // numbered name to be checked.
-                                    if (!result.Success && failCountInChangeName <= 10 && !this.ParentLogic.IsUploadFatalError(result.FailedReason))
+                                    if (!result.Success && failCountInChangeName <= MaximunDuplicateNameTryCount && !this.ParentLogic.IsUploadFatalError(result.FailedReason))
                                     {
                                         result.Success = true;
                                         itemExist = true;//Here trickily treat itemExist as changle for execution, do not use itemExist anymore
@@ -327,8 +327,7 @@ namespace ElriFen.OutlookIntegration.BL
                 int rowCount = GetResultCount(items);
                 // Any ItemCount above zero counts as existing; a failed query returns false with
                 // the failure recorded in result.
-                bool fileExist = (rowCount == 0) ? false : true;
-                return fileExist;
+                return (rowCount == 0) ? false : true;
             }
             catch (WSException wsex)
             {
@@ -449,13 +448,12 @@ namespace ElriFen.OutlookIntegration.BL
         {
             try
             {
-                string localFile = localFilePath;
-                string r = DAVHelper.UploadFile(encodedItemUrl, localFile, OperationData.Credentials);
+                string response = DAVHelper.UploadFile(encodedItemUrl, localFilePath, OperationData.Credentials);
 
 
                 // Only a "success" response counts as success; any other response or exception
                 // leaves result unchanged, so the earlier failure stays recorded.
-                if (r == "success")
+                if (response == "success")
                 {
                     result.FailedReason = UploadFailedReason.Success;
                     result.ErrorMessage = string.Empty;
