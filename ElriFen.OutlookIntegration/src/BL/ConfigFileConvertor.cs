@@ -25,15 +25,15 @@ namespace ElriFen.OutlookIntegration.BL
         public static string LoadOldSettings(bool folderSettings)
         {
             string settingsString = string.Empty;
-            FileStream crossfold = null;
+            FileStream fileStream = null;
             StreamReader sr = null;
             try
             {
                 string fileName = folderSettings ? oldFolderSettingsFileName : oldSettingsFileName;
                 // OpenOrCreate means a missing file is created empty rather than failing, so the
                 // caller gets an empty string and skips conversion for that part.
-                crossfold = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-                sr = new StreamReader(crossfold, Encoding.UTF8);
+                fileStream = new FileStream(fileName, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
+                sr = new StreamReader(fileStream, Encoding.UTF8);
                 settingsString = sr.ReadToEnd();
 
                 // Decryption runs only on non-empty content, so an empty or new file comes back as
@@ -41,19 +41,19 @@ namespace ElriFen.OutlookIntegration.BL
                 if (!string.IsNullOrEmpty(settingsString))
                     settingsString = ElriFen.Common.Encrypt.TripleDESEncrypt.Decrypt(settingsString, "<decryption-key>");
             }
-            catch (Exception SettingFilePathCannotLoad)
+            catch (Exception ex)
             {
                 // Any read or decrypt failure is rethrown wrapped, so the original error stays in
                 // InnerException.
-                throw new Exception("Setting file path cannot be load", SettingFilePathCannotLoad);
+                throw new Exception("Setting file path cannot be load", ex);
             }
             finally
             {
                 if (sr != null)
                     sr.Dispose();
 
-                if (crossfold != null)
-                    crossfold.Dispose();
+                if (fileStream != null)
+                    fileStream.Dispose();
             }
 
             return settingsString;
@@ -239,8 +239,8 @@ namespace ElriFen.OutlookIntegration.BL
         /// </summary>
         private static void SetValuesForEmailMetaData(XmlDocument doc, XmlElement emFieldMappings, XmlNode oldfieldMappingNode, string newPropertyXPath, string oldPropertyXPath)
         {
-            XmlNode dateSent = oldfieldMappingNode.SelectSingleNode(newPropertyXPath);
-            if (dateSent != null && !string.IsNullOrEmpty(dateSent.InnerText))
+            XmlNode oldValueNode = oldfieldMappingNode.SelectSingleNode(newPropertyXPath);
+            if (oldValueNode != null && !string.IsNullOrEmpty(oldValueNode.InnerText))
             {
                 XmlElement emFieldMapping = doc.CreateElement("FieldMappingPair");
                 emFieldMappings.AppendChild(emFieldMapping);
@@ -250,7 +250,7 @@ namespace ElriFen.OutlookIntegration.BL
                 emFieldMapping.AppendChild(property);
 
                 XmlNode mapping = doc.CreateNode(XmlNodeType.Element, "InternalName", string.Empty);
-                mapping.InnerText = dateSent.InnerText;
+                mapping.InnerText = oldValueNode.InnerText;
                 emFieldMapping.AppendChild(mapping);
 
                 XmlNode functionName = doc.CreateNode(XmlNodeType.Element, "FunctionName", string.Empty);

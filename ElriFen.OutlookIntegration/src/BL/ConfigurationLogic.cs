@@ -41,9 +41,7 @@ namespace ElriFen.OutlookIntegration.BL
         {
             get
             {
-                string filePath = SettingsFilePath;
-
-                return Path.Combine(filePath, DefaultConfigFileName);
+                return Path.Combine(SettingsFilePath, DefaultConfigFileName);
             }
         }
 
@@ -100,7 +98,7 @@ namespace ElriFen.OutlookIntegration.BL
         {
             if (!Directory.Exists(SettingsFilePath))
             {
-                DirectoryInfo dirInfo = Directory.CreateDirectory(SettingsFilePath);
+                Directory.CreateDirectory(SettingsFilePath);
             }
         }
 
