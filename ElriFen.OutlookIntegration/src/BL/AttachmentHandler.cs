@@ -61,14 +61,14 @@ namespace ElriFen.OutlookIntegration.BL
                 if (pair.ItemProperty != default(OutlookItemProperty))
                     continue;
 
-                FieldValueData fiel = new FieldValueData();
+                FieldValueData field = new FieldValueData();
                 // Each produced field takes the attachment's display name as its source value.
-                fiel.SourceValue = this.DisplayName;
-                fiel.SourceItemProperty = pair.ItemProperty;
-                fiel.FieldInternalName = pair.InternalName;
-                fiel.ValueType = pair.ValueType;
+                field.SourceValue = this.DisplayName;
+                field.SourceItemProperty = pair.ItemProperty;
+                field.FieldInternalName = pair.InternalName;
+                field.ValueType = pair.ValueType;
 
-                fields.Add(fiel);
+                fields.Add(field);
             }
 
             return fields;

@@ -224,8 +224,7 @@ namespace ElriFen.OutlookIntegration.BL
                     result = ItemHandlerUtility.GetImportanceString(importance);
                     break;
                 case OutlookItemProperty.Flag:
-                    String flagIconContent = ItemHandlerUtility.GetFlagRequest(outlookItem);
-                    result = flagIconContent;
+                    result = ItemHandlerUtility.GetFlagRequest(outlookItem);
                     break;
                 case OutlookItemProperty.Category:
                     result = outlookItem.Categories;

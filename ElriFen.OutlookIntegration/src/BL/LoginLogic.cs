@@ -57,8 +57,6 @@ namespace ElriFen.OutlookIntegration.BL
             // with enough rights returns true.
             bool result = true;
             string url = settings.SiteUrl;
-            string name = settings.Username;
-            string pwd = settings.Password;
             UserGroupWrapper service = new UserGroupWrapper(OIUtility.CreateCredentials(settings), url);
             try
             {

@@ -47,8 +47,7 @@ namespace ElriFen.OutlookIntegration.BL
         /// <returns>File name.</returns>
         public string GetFileName(FileFormat fileFormat)
         {
-            var subject = DisplayName;
-            return subject + OIUtility.GetFileExtension(fileFormat);
+            return DisplayName + OIUtility.GetFileExtension(fileFormat);
         }
 
         /// <summary>

@@ -133,11 +133,11 @@ namespace ElriFen.OutlookIntegration.BL
         {
             CurrentItemIndex = currentItemIndex;
             CurrentItemDisplayName = displayName;
-            int num = (CurrentItemIndex - 1) * 100 / TotalItemCount;
+            int progress = (CurrentItemIndex - 1) * 100 / TotalItemCount;
             // Resetting the sub-index lets the new item's sub-states report again from the start.
             currentSubIndex = 0;
             CurrentUploadState = UploadProgressState.BeginUpload;
-            ReportCurrentProgress(num);
+            ReportCurrentProgress(progress);
         }
 
         public void ReportSubProgress(UploadProgressState subState)
@@ -169,8 +169,7 @@ namespace ElriFen.OutlookIntegration.BL
                     uploadingState.UploadingMessage = string.Format(LocalizedStrings.GetResourceText26(), CurrentItemIndex, TotalItemCount);
                     uploadingState.UploadState = CurrentUploadState;
                     uploadingState.CannotStop = CannotStop;
-                    UploadingState state = uploadingState;
-                    reportProgressHandler(state);
+                    reportProgressHandler(uploadingState);
                 }
             }
         }
