@@ -21,15 +21,13 @@ namespace ElriFen.OutlookIntegration.BL
         /// <returns>WSFolderItem collection.</returns>
         public List<WSFolderItem> GetWSFolders(SiteSettings siteSettings, string folderName, WSWeb siteInfo)
         {
-            List<WSFolderItem> item = null;
             // A null siteInfo falls back to the configured site URL; otherwise the sub-site URL
             // from siteInfo is used whenever it differs from the configured one.
             string url = siteInfo == null ? siteSettings.SiteUrl : (siteSettings.SiteUrl == siteInfo.Url ? siteSettings.SiteUrl : siteInfo.Url);
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), url);
             // The empty second argument is passed unchanged to the wrapper for every folder query
             // made here.
-            item = service.GetListFolderItems(folderName, string.Empty);
-            return item;
+            return service.GetListFolderItems(folderName, string.Empty);
         }
 
         /// <summary>
@@ -41,13 +39,11 @@ namespace ElriFen.OutlookIntegration.BL
         /// <returns>Sub-folder collection in library.</returns>
         public List<WSFolderItem> GetWSFolderSubFolders(SiteSettings siteSettings, string subFolderPath, string listName)
         {
-            List<WSFolderItem> item = null;
             // Always queries the configured site URL, so the list named here must live on that
             // site and not on a sub-site.
             string url = siteSettings.SiteUrl;
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), url);
-            item=service.GetListFolderSubFolders(listName, string.Empty, subFolderPath);
-            return item;
+            return service.GetListFolderSubFolders(listName, string.Empty, subFolderPath);
         }
 
         /// <summary>
@@ -56,11 +52,9 @@ namespace ElriFen.OutlookIntegration.BL
         /// </summary>
         public List<WSFolderItem> GetWSFolderSubFolders1(SiteSettings siteSettings, string subFolderPath, string listName)
         {
-            List<WSFolderItem> item = null;
             string url = siteSettings.SiteUrl;
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), url);
-            item = service.GetListFolderSubFolders(listName, string.Empty, subFolderPath);
-            return item;
+            return service.GetListFolderSubFolders(listName, string.Empty, subFolderPath);
         }
         /// <summary>
         /// Gets list collection.
@@ -72,10 +66,8 @@ namespace ElriFen.OutlookIntegration.BL
             // siteInfo must not be null here, unlike in GetWSFolders, or reading its Url throws.
             string url = siteSettings.SiteUrl == siteInfo.Url ? siteSettings.SiteUrl : siteInfo.Url;
 
-            WSLists retVal;
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), url);
-            retVal = service.GetListCollection();
-            return retVal;
+            return service.GetListCollection();
         }
 
         /// <summary>
@@ -86,10 +78,8 @@ namespace ElriFen.OutlookIntegration.BL
         /// <returns>Returns list.</returns>
         public WSList GetList(SiteSettings siteSettings, string listName)
         {
-            WSList retVal;
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), siteSettings.SiteUrl);
-            retVal = service.GetList(listName);
-            return retVal;
+            return service.GetList(listName);
         }
 
         #region Sites & Workspcace List
@@ -105,10 +95,8 @@ namespace ElriFen.OutlookIntegration.BL
             // siteInfo must not be null; the sub-sites returned are those under siteInfo's URL
             // when it differs from the configured site.
             string url = siteSettings.SiteUrl == siteInfo.Url ? siteSettings.SiteUrl : siteInfo.Url;
-            WSWebs retVal;
             WebsWrapper service = new WebsWrapper(OIUtility.CreateCredentials(siteSettings), url);
-            retVal = service.GetWebCollection();
-            return retVal;
+            return service.GetWebCollection();
         }
         
         #endregion
@@ -120,12 +108,10 @@ namespace ElriFen.OutlookIntegration.BL
         /// <returns>WSContentTypes.</returns>
         public WSContentTypes GetListContentTypes(SiteSettings siteSettings, string listName)
         {
-            WSContentTypes retVal;
             // Uses the configured site URL only, so a list on a sub-site is not found through this
             // call.
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), siteSettings.SiteUrl);
-            retVal = service.GetListContentTypes(listName, string.Empty);
-            return retVal;
+            return service.GetListContentTypes(listName, string.Empty);
         }
 
         /// <summary>
@@ -137,12 +123,10 @@ namespace ElriFen.OutlookIntegration.BL
         /// <returns>WSContentType.</returns>
         public WSContentType GetListContentType(SiteSettings siteSettings, string listName, string contentTypeId)
         {
-            WSContentType retVal;
             // contentTypeId is passed through unchanged, so it must match the ID format the list
             // reports.
             ListsWrapper service = new ListsWrapper(OIUtility.CreateCredentials(siteSettings), siteSettings.SiteUrl);
-            retVal = service.GetListContentType(listName, contentTypeId);
-            return retVal;
+            return service.GetListContentType(listName, contentTypeId);
         }
 
         /// <summary>
