@@ -310,7 +310,7 @@ namespace ElriFen.OutlookIntegration
         {
             if (button != null)
             {
-                button.BackgroundImage = (Image)StringResources.StringImage3();
+                button.BackgroundImage = StringResources.StringImage3();
             }
         }
 
@@ -326,7 +326,7 @@ namespace ElriFen.OutlookIntegration
         {
             if (button != null)
             {
-                button.BackgroundImage = (Image)StringResources.StringImage4();
+                button.BackgroundImage = StringResources.StringImage4();
             }
         }
 
@@ -335,12 +335,12 @@ namespace ElriFen.OutlookIntegration
             if (form != null)
             {
                 IntPtr systemMenu = GetSystemMenu(form.Handle, false);
-                int num = 0;
+                int flags = 0;
                 if (!enableClose)
                 {
-                    num |= 3;
+                    flags |= 3;
                 }
-                EnableMenuItem(systemMenu, 0xf060, num);
+                EnableMenuItem(systemMenu, 0xf060, flags);
             }
         }
 
