@@ -130,13 +130,12 @@ namespace ElriFen.OutlookIntegration
             // content.
             if (ClientContext.Current.OISettings != null)
             {
-                string xmlString = string.Empty;
                 StringBuilder btnNodesMail = new StringBuilder(RibbonXmlGenerator.OPEN_TAB);
                 int i = 0;
                 // One braced GUID ("B" format, 38 characters) is shared by every button in this
                 // menu, and the click handlers strip exactly 38 characters from the tag, so the
                 // format must stay "B".
-                string syncCopy = Guid.NewGuid().ToString("B");
+                string tagPrefix = Guid.NewGuid().ToString("B");
                 foreach (MappingFolderSettings folderSetting in ClientContext.Current.OISettings.AllMappingFolders)
                 {
                     string action = string.Empty;
@@ -146,34 +145,33 @@ namespace ElriFen.OutlookIntegration
                     string spFolderName = folderSetting.MappingFolderName;
                     // The tag joins the GUID and the folder name with nothing between them, so
                     // Substring(38) returns the bare name.
-                    string spFolderId = syncCopy + folderSetting.MappingFolderName;
+                    string tag = tagPrefix + folderSetting.MappingFolderName;
                     // A control id not listed here leaves action empty, so that folder gets no
                     // button and the menu may come back with only the open and close tags.
                     switch (control.Id)
                     {
                         case "CopyButton":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.COPYACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.COPYACTION, tag);
                             break;
                         case "ContextMenuAttachmentCopy":
                         case "AttachmentCopyButton":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.ATTACHMENTACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.ATTACHMENTACTION, tag);
                             break;
                         case "ContextMenuMove":
                         case "SyncMoveActiveFolderButtonMail":
                         case "SyncMoveActiveFolderButtonCalendar":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.MOVEACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.MOVEACTION, tag);
                             break;
                         case "SyncItemsNowButton":
                         case "SyncMenu":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.SYNCANDCOPYACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.SYNCANDCOPYACTION, tag);
                             break;
                     }
                     btnNodesMail.Append(action);
                 }
 
                 btnNodesMail.Append(RibbonXmlGenerator.CLOSE_TAB);
-                xmlString = btnNodesMail.ToString();
-                return xmlString;
+                return btnNodesMail.ToString();
             }
 
             return string.Empty;
