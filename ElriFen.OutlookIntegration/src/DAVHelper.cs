@@ -126,9 +126,9 @@ namespace ElriFen.OutlookIntegration
         /// Download file by WebDav
         /// </summary>
         /// <param name="sourceUrl">string:Source URL </param>
-        /// <param name="destFolder">string:Destination Folder </param>
+        /// <param name="destPath">string:Destination file path </param>
         /// <returns>Success or Error Message</returns>
-        public static string DownloadFile(string sourceUrl, string destFolder)
+        public static string DownloadFile(string sourceUrl, string destPath)
         {
             try
             {
@@ -145,7 +145,7 @@ namespace ElriFen.OutlookIntegration
                 using System.IO.Stream readStream = read.GetResponseStream();
                 // The destination is used as a file path. Create truncates a longer existing file,
                 // so none of its old bytes stay after the new content.
-                using System.IO.FileStream fs = new System.IO.FileStream(destFolder, System.IO.FileMode.Create);
+                using System.IO.FileStream fs = new System.IO.FileStream(destPath, System.IO.FileMode.Create);
 
                 string result = Save(readStream, fs);
                 fs.Close();
@@ -183,8 +183,8 @@ namespace ElriFen.OutlookIntegration
             {
                 // The data is copied in 1 KB chunks until Read returns 0. A 2500-byte file takes
                 // three reads of 1024, 1024 and 452 bytes.
-                int Length = 1024;
-                Byte[] buffer = new Byte[Length];
+                int bufferSize = 1024;
+                Byte[] buffer = new Byte[bufferSize];
                 int bytesRead = readStream.Read(buffer, 0, buffer.Length);
                 while (bytesRead > 0)
                 {

@@ -100,7 +100,7 @@ namespace ElriFen.OutlookIntegration.Model
   /// Scans every site without stopping early, so the last matching folder is returned; both outputs
   /// stay null when none matches.
   /// </summary>
-  internal void FindFolderByName(string pNewMappingName, out SiteSettings site, out MappingFolderSettings folder)
+  internal void FindFolderByName(string name, out SiteSettings site, out MappingFolderSettings folder)
   {
    site = null;
    folder = null;
@@ -109,7 +109,7 @@ namespace ElriFen.OutlookIntegration.Model
    {
     foreach (MappingFolderSettings tFolder in t.MappingFolders)
     {
-     if (tFolder.MappingFolderName == pNewMappingName)
+     if (tFolder.MappingFolderName == name)
      {
       site = t;
       folder = tFolder;
@@ -121,7 +121,7 @@ namespace ElriFen.OutlookIntegration.Model
   /// <summary>
   /// Same last-match rule as FindFolderByName, keyed on the MAPI entry ID.
   /// </summary>
-  internal void FindFolderByEntryId(string pNewFolderEntryID, out SiteSettings site, out MappingFolderSettings folder)
+  internal void FindFolderByEntryId(string entryID, out SiteSettings site, out MappingFolderSettings folder)
   {
    site = null;
    folder = null;
@@ -130,7 +130,7 @@ namespace ElriFen.OutlookIntegration.Model
    {
     foreach (MappingFolderSettings tFolder in t.MappingFolders)
     {
-     if (tFolder.MapiFolderEntryID == pNewFolderEntryID)
+     if (tFolder.MapiFolderEntryID == entryID)
      {
       site = t;
       folder = tFolder;
