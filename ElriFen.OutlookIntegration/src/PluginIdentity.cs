@@ -15,7 +15,7 @@ namespace ElriFen.OutlookIntegration
         /// <summary>
         /// Web view of the root folder; none, since no address of another machine is used.
         /// </summary>
-        public const string NameKey = "";
+        public const string RootFolderWebViewUrl = "";
 
         /// <summary>
         /// Sub-folders of the user's application data that hold the settings.
@@ -31,11 +31,11 @@ namespace ElriFen.OutlookIntegration
         /// <summary>
         /// Product name in the About title.
         /// </summary>
-        public const string TargetKey = "ElriFen Outlook Integration";
+        public const string ProductName = "ElriFen Outlook Integration";
 
         /// <summary>
         /// The About link; the maker's web site is not named here, so the link opens a blank page.
         /// </summary>
-        public const string AliasKey = "about:blank";
+        public const string AboutUrl = "about:blank";
     }
 }

@@ -75,7 +75,7 @@ namespace ElriFen.OutlookIntegration.Tests
 
             Dictionary<string, string> about = Dialog(delegate { new Ribbon().OIRibbonButtonAbout_Click(new RibbonControl("InfoButton")); }).Value;
 
-            Assert.StartsWith(PluginIdentity.TargetKey + " (", about["lblSolutionName"]);
+            Assert.StartsWith(PluginIdentity.ProductName + " (", about["lblSolutionName"]);
             Assert.Equal("Version 2.1.510.0", about["lblVersion"]);
             Assert.Equal("Web site", about["linkCoCWebsite"]);
             addIn.OnShutdown();

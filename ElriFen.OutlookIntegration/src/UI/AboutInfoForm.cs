@@ -60,14 +60,14 @@ namespace ElriFen.OutlookIntegration.UI
             {
                 // The format string comes from resources and takes the target key as {0} and the
                 // ribbon label as {1}.
-                return string.Format(Resources.SolutionResources.AboutFormProductName, PluginIdentity.TargetKey, GetVersionRibbon());
+                return string.Format(Resources.SolutionResources.AboutFormProductName, PluginIdentity.ProductName, GetVersionRibbon());
             }
         }
 
         private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // Process.Start opens the alias key with the shell's default handler.
-            Process.Start(PluginIdentity.AliasKey);
+            Process.Start(PluginIdentity.AboutUrl);
         }
 
         protected override void Dispose(bool disposing)

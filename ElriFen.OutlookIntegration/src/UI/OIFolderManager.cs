@@ -210,7 +210,7 @@ namespace ElriFen.OutlookIntegration.UI
                         // If the rescan finds nothing, s is null here, the catch swallows the
                         // error, and the method ends up returning false.
                         mRoot.Name = RootOIFolderName;
-                        SetWebView(mRoot, PluginIdentity.NameKey);
+                        SetWebView(mRoot, PluginIdentity.RootFolderWebViewUrl);
                     }
                     catch (System.Exception)
                     {
