@@ -1,7 +1,7 @@
 namespace ElriFen.OutlookIntegration
 {
     /// <summary>
-    /// Middle parts of the ribbon images' resource names ("{SourceKey}.{glyph}.png").
+    /// Middle parts of the ribbon images' resource names ("{ResourcePrefix}.{glyph}.png").
     /// </summary>
     public static class GlyphHelper
     {

@@ -1,7 +1,7 @@
 namespace ElriFen.OutlookIntegration
 {
     /// <summary>
-    /// Resource names of the list-type icons, appended to PluginIdentity.SourceKey.
+    /// Resource names of the list-type icons, appended to PluginIdentity.ResourcePrefix.
     /// </summary>
     public static class NameManager
     {

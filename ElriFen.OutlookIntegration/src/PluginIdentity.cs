@@ -10,7 +10,7 @@ namespace ElriFen.OutlookIntegration
         /// <summary>
         /// Prefix of the embedded images and the spinner.
         /// </summary>
-        public const string SourceKey = "ElriFen.OutlookIntegration.Resources";
+        public const string ResourcePrefix = "ElriFen.OutlookIntegration.Resources";
 
         /// <summary>
         /// Web view of the root folder; none, since no address of another machine is used.

@@ -69,36 +69,36 @@ namespace ElriFen.OutlookIntegration
             switch (control.Id)
             {
                 case "InfoButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.AboutGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.AboutGlyph);
                     break;
                 case "LicenseButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.LicenseGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.LicenseGlyph);
                     break;
                 case "ContextMenuMove":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.AttachmentGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.AttachmentGlyph);
                     break;
                 case "CopyButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.CopyGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.CopyGlyph);
                     break;
                 case "SettingsButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.GearGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.GearGlyph);
                     break;
                 case "SyncItemsNowButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.RefreshGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.RefreshGlyph);
                     break;
                 case "SyncMenu":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.RefreshGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.RefreshGlyph);
                     break;
                 case "SyncMoveActiveFolderButtonMail":
                 case "SyncMoveActiveFolderButtonCalendar":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.SyncGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.SyncGlyph);
                     break;
                 case "ContextMenuAttachmentCopy":
                 case "AttachmentCopyButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.AttachmentGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.AttachmentGlyph);
                     break;
                 default:
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.GearGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.GearGlyph);
                     break;
             }
             Assembly solutionAssembly = Assembly.GetExecutingAssembly();

@@ -251,96 +251,96 @@ namespace ElriFen.OutlookIntegration.UI
             // so the first Add lands at 0, then each Add and its index assignment are paired in
             // order. Inserting, removing or reordering one load shifts every later icon unless all
             // the following numbers are updated to match.
-            Image imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_DocumentLibrary));
+            Image imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_DocumentLibrary));
             myImageList.Images.Add(imageAdd);
             DocumentLibraryImageIndex = 0;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_Folder));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_Folder));
             myImageList.Images.Add(imageAdd);
             FolderImageIndex = 1;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_CustomList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_CustomList));
             myImageList.Images.Add(imageAdd);
             CustomListImageIndex = 2;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_Site));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_Site));
             myImageList.Images.Add(imageAdd);
             SiteImageIndex = 3;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_AnnouncementsList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_AnnouncementsList));
             myImageList.Images.Add(imageAdd);
             AnnouncementListImageIndex = 4;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_ContactsList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_ContactsList));
             myImageList.Images.Add(imageAdd);
             ContactsListImageIndex = 5;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_TasksList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_TasksList));
             myImageList.Images.Add(imageAdd);
             TasksListImageIndex = 6;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_PictureLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_PictureLibrary));
             myImageList.Images.Add(imageAdd);
             PictureLibraryImageIndex = 7;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_GantTasksList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_GantTasksList));
             myImageList.Images.Add(imageAdd);
             GanttTasksListImageIndex = 8;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_AgendaList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_AgendaList));
             myImageList.Images.Add(imageAdd);
             AgendaListImageIndex = 9;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_ReportLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_ReportLibrary));
             myImageList.Images.Add(imageAdd);
             ReportLibraryImageIndex = 10;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_AssetLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_AssetLibrary));
             myImageList.Images.Add(imageAdd);
             AssetLibraryImageIndex = 11;
             // The issues-tracking slot (12) is filled from the Gantt tasks resource, so both types
             // show the same picture in the first style. Its index stays 12 either way.
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_GantTasksList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_GantTasksList));
             myImageList.Images.Add(imageAdd);
             IssuesTrackingListImageIndex = 12;
 
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_DocumentLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_DocumentLibrary));
             myImageList.Images.Add(imageAdd);
             DocumentLibrary2010ImageIndex = 13;
             // The 2010 folder slot (14) reuses the first-style folder resource.
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_Folder));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_Folder));
             myImageList.Images.Add(imageAdd);
             Folder2010ImageIndex = 14;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_CustomList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_CustomList));
             myImageList.Images.Add(imageAdd);
             CustomList2010ImageIndex = 15;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_Site));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_Site));
             myImageList.Images.Add(imageAdd);
             Site2010ImageIndex = 16;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_AnnouncementsList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_AnnouncementsList));
             myImageList.Images.Add(imageAdd);
             AnnouncementList2010ImageIndex = 17;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_ContactsList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_ContactsList));
             myImageList.Images.Add(imageAdd);
             ContactsList2010ImageIndex = 18;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_TasksList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_TasksList));
             myImageList.Images.Add(imageAdd);
             TasksList2010ImageIndex = 19;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_PictureLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_PictureLibrary));
             myImageList.Images.Add(imageAdd);
             PictureLibrary2010ImageIndex = 20;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_GantTasksList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_GantTasksList));
             myImageList.Images.Add(imageAdd);
             GanttTasksList2010ImageIndex = 21;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_AgendaList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_AgendaList));
             myImageList.Images.Add(imageAdd);
             AgendaList2010ImageIndex = 22;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_ReportLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_ReportLibrary));
             myImageList.Images.Add(imageAdd);
             ReportLibrary2010ImageIndex = 23;
             // The 2010 asset library slot (24) reuses the first-style asset library resource.
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2007_AssetLibrary));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2007_AssetLibrary));
             myImageList.Images.Add(imageAdd);
             AssetLibrary2010ImageIndex = 24;
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.img2010_IssuesTrackingList));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.img2010_IssuesTrackingList));
             myImageList.Images.Add(imageAdd);
             IssuesTrackingList2010ImageIndex = 25;
 
             
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.imgError));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.imgError));
             myImageList.Images.Add(imageAdd);
             ErrorImageIndex = 26;
             // custom o365 site
-            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + NameManager.imgCustomO365Site));
+            imageAdd = Image.FromStream(typeof(ListTypeImageHelper).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + NameManager.imgCustomO365Site));
             myImageList.Images.Add(imageAdd);
             // Site icons (3, 16, 27) and the folder and error icons are only reachable through
             // their properties. GetListImageIndex never returns them.

@@ -116,7 +116,7 @@ namespace ElriFen.OutlookIntegration.UI
             DoubleBuffered = true;
             // The spinner is read from a resource embedded in the add-in assembly, so the resource
             // name must match the source key plus "spinner.gif".
-            image = Image.FromStream(typeof(ThisAddIn).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + "spinner.gif"));
+            image = Image.FromStream(typeof(ThisAddIn).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + "spinner.gif"));
             base.OnLoad(e);
         }
     }

@@ -227,7 +227,7 @@ namespace ElriFen.OutlookIntegration.UI
                         {
                             // The root icon is an embedded resource. Any failure to load it or set
                             // it is ignored so the root can still be used.
-                            using (var stream = typeof(OIFolderManager).Assembly.GetManifestResourceStream(PluginIdentity.SourceKey + StringResources2.GetString(-565574638)))
+                            using (var stream = typeof(OIFolderManager).Assembly.GetManifestResourceStream(PluginIdentity.ResourcePrefix + StringResources2.GetString(-565574638)))
                             using (var img = Image.FromStream(stream))
                             {
                                 this.mRoot.SetCustomIcon((StdPicture)ElriFen.Office.ConvertImage.Convert(img));
