@@ -189,12 +189,12 @@ namespace ElriFen.OutlookIntegration.BL
                     object accessor = itemObject.GetType().InvokeMember(StringResources2.GetString(-565552724),
                         System.Reflection.BindingFlags.GetProperty,
                         null, itemObject, null);
-                    object objCompose = accessor.GetType().InvokeMember(StringResources2.GetString(-565552706),
+                    object propertyValue = accessor.GetType().InvokeMember(StringResources2.GetString(-565552706),
                         System.Reflection.BindingFlags.InvokeMethod,
                         null, accessor, new object[] { StringResources2.GetString(-565552681) });
                     // Both attempts failing leaves an empty string rather than null or an
                     // exception.
-                    result = objCompose != null ? objCompose.ToString() : string.Empty;
+                    result = propertyValue != null ? propertyValue.ToString() : string.Empty;
                 }
                 catch { }
             }

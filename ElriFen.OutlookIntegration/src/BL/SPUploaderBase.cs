@@ -112,11 +112,10 @@ namespace ElriFen.OutlookIntegration.BL
         protected List<string> ParseItemIds(XmlNode resultNode)
         {
             List<string> fileIds = new List<string>();
-            XmlNode resultRoot = resultNode;
             XmlNode resultData = null;
             // Only the first child named "rs:data" is examined; rows under any other data node are
             // ignored.
-            resultData = FindChilldNode(resultRoot, "rs:data");
+            resultData = FindChilldNode(resultNode, "rs:data");
 
             if (resultData != null)
             {
@@ -636,10 +635,10 @@ namespace ElriFen.OutlookIntegration.BL
                 // returned unchanged because the exception is swallowed.
                 DateTime time = DateTime.Parse(date);
                 DateTime utcTime = time.ToUniversalTime();
-                int ab=-1;
+                int sign=-1;
                 // The list's offset in minutes is subtracted from UTC; for example, 12:00 UTC with
                 // an offset of 60 becomes 11:00, formatted with the invariant culture.
-                formattedTime = utcTime.AddMinutes(ab * timeZoneOffset).ToString(CultureInfo.InvariantCulture);
+                formattedTime = utcTime.AddMinutes(sign * timeZoneOffset).ToString(CultureInfo.InvariantCulture);
             }
             catch
             {
