@@ -69,36 +69,36 @@ namespace ElriFen.OutlookIntegration
             switch (control.Id)
             {
                 case "InfoButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.AboutGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.AboutGlyph);
                     break;
                 case "LicenseButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.LicenseGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.LicenseGlyph);
                     break;
                 case "ContextMenuMove":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.AttachmentGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.AttachmentGlyph);
                     break;
                 case "CopyButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.CopyGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.CopyGlyph);
                     break;
                 case "SettingsButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.GearGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.GearGlyph);
                     break;
                 case "SyncItemsNowButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.RefreshGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.RefreshGlyph);
                     break;
                 case "SyncMenu":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.RefreshGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.RefreshGlyph);
                     break;
                 case "SyncMoveActiveFolderButtonMail":
                 case "SyncMoveActiveFolderButtonCalendar":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.SyncGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.SyncGlyph);
                     break;
                 case "ContextMenuAttachmentCopy":
                 case "AttachmentCopyButton":
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.AttachmentGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.AttachmentGlyph);
                     break;
                 default:
-                    pngName = string.Format("{0}.{1}.png", PluginIdentity.SourceKey, GlyphHelper.GearGlyph);
+                    pngName = string.Format("{0}.{1}.png", PluginIdentity.ResourcePrefix, GlyphHelper.GearGlyph);
                     break;
             }
             Assembly solutionAssembly = Assembly.GetExecutingAssembly();
@@ -130,13 +130,12 @@ namespace ElriFen.OutlookIntegration
             // content.
             if (ClientContext.Current.OISettings != null)
             {
-                string xmlString = string.Empty;
                 StringBuilder btnNodesMail = new StringBuilder(RibbonXmlGenerator.OPEN_TAB);
                 int i = 0;
                 // One braced GUID ("B" format, 38 characters) is shared by every button in this
                 // menu, and the click handlers strip exactly 38 characters from the tag, so the
                 // format must stay "B".
-                string syncCopy = Guid.NewGuid().ToString("B");
+                string tagPrefix = Guid.NewGuid().ToString("B");
                 foreach (MappingFolderSettings folderSetting in ClientContext.Current.OISettings.AllMappingFolders)
                 {
                     string action = string.Empty;
@@ -146,34 +145,33 @@ namespace ElriFen.OutlookIntegration
                     string spFolderName = folderSetting.MappingFolderName;
                     // The tag joins the GUID and the folder name with nothing between them, so
                     // Substring(38) returns the bare name.
-                    string spFolderId = syncCopy + folderSetting.MappingFolderName;
+                    string tag = tagPrefix + folderSetting.MappingFolderName;
                     // A control id not listed here leaves action empty, so that folder gets no
                     // button and the menu may come back with only the open and close tags.
                     switch (control.Id)
                     {
                         case "CopyButton":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.COPYACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.COPYACTION, tag);
                             break;
                         case "ContextMenuAttachmentCopy":
                         case "AttachmentCopyButton":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.ATTACHMENTACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.ATTACHMENTACTION, tag);
                             break;
                         case "ContextMenuMove":
                         case "SyncMoveActiveFolderButtonMail":
                         case "SyncMoveActiveFolderButtonCalendar":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.MOVEACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.MOVEACTION, tag);
                             break;
                         case "SyncItemsNowButton":
                         case "SyncMenu":
-                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.SYNCANDCOPYACTION, spFolderId);
+                            action = this.GenerateDynamicButton(menuId, spFolderName, RibbonXmlGenerator.SYNCANDCOPYACTION, tag);
                             break;
                     }
                     btnNodesMail.Append(action);
                 }
 
                 btnNodesMail.Append(RibbonXmlGenerator.CLOSE_TAB);
-                xmlString = btnNodesMail.ToString();
-                return xmlString;
+                return btnNodesMail.ToString();
             }
 
             return string.Empty;

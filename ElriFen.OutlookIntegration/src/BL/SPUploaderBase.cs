@@ -112,11 +112,10 @@ namespace ElriFen.OutlookIntegration.BL
         protected List<string> ParseItemIds(XmlNode resultNode)
         {
             List<string> fileIds = new List<string>();
-            XmlNode resultRoot = resultNode;
             XmlNode resultData = null;
             // Only the first child named "rs:data" is examined; rows under any other data node are
             // ignored.
-            resultData = FindChilldNode(resultRoot, "rs:data");
+            resultData = FindChilldNode(resultNode, "rs:data");
 
             if (resultData != null)
             {
@@ -247,7 +246,7 @@ namespace ElriFen.OutlookIntegration.BL
         /// <param name="fieldValues">The field values.</param>
         protected void UpdateListItem(string listItemId, List<FieldValueData> fieldValues, UploadResult result)
         {
-            string errorMessage = null;
+            string itemId = null;
             WSBatch batch = new WSBatch();
             // DateInUtc tells the service that date values in this batch are UTC, which matches
             // the output of FormatUTCToListTimeZone.
@@ -292,7 +291,7 @@ namespace ElriFen.OutlookIntegration.BL
                     methodResultBlock = ListService.UpdateListItems(OperationData.TargetListId, batch);
 
                     // The out value from the result parser is discarded here.
-                    ParseResultForException(methodResultBlock, result,out errorMessage);
+                    ParseResultForException(methodResultBlock, result,out itemId);
                 }
             }
             catch (WSException wsError)
@@ -324,7 +323,7 @@ namespace ElriFen.OutlookIntegration.BL
             batch.RootFolder = fileRootFolder;
             batch.Methods = new List<WSMethod>();
 
-            string errorMessage=null;
+            string itemId=null;
 
             WSMethod m = new WSMethod();
             m.Cmd = "New";
@@ -355,7 +354,7 @@ namespace ElriFen.OutlookIntegration.BL
                 {
                     methodResultBlock = ListService.UpdateListItems(OperationData.TargetListId, batch);
 
-                    ParseResultForException(methodResultBlock, result,out errorMessage);
+                    ParseResultForException(methodResultBlock, result,out itemId);
                     
                 }
             }
@@ -376,10 +375,9 @@ namespace ElriFen.OutlookIntegration.BL
             if (!result.Success && result.FailedReason == UploadFailedReason.Unknown)
                 FindFailReason(result);
 
-            // The out value of ParseResultForException is the new item's ows_ID, so despite the
-            // name this returns the created item id, or an empty string or null when none was
-            // read.
-            return errorMessage;
+            // The out value of ParseResultForException is the new item's ows_ID, so this returns
+            // the created item id, or an empty string or null when none was read.
+            return itemId;
         }
 
         /// <summary>
@@ -637,10 +635,10 @@ namespace ElriFen.OutlookIntegration.BL
                 // returned unchanged because the exception is swallowed.
                 DateTime time = DateTime.Parse(date);
                 DateTime utcTime = time.ToUniversalTime();
-                int ab=-1;
+                int sign=-1;
                 // The list's offset in minutes is subtracted from UTC; for example, 12:00 UTC with
                 // an offset of 60 becomes 11:00, formatted with the invariant culture.
-                formattedTime = utcTime.AddMinutes(ab * timeZoneOffset).ToString(CultureInfo.InvariantCulture);
+                formattedTime = utcTime.AddMinutes(sign * timeZoneOffset).ToString(CultureInfo.InvariantCulture);
             }
             catch
             {
